@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Fabric
+{
+	[AddComponentMenu("")]
+	public class BlendComponent : Component
+	{}
+}

@@ -1,0 +1,4 @@
+public class DebugRaceData : RaceData {
+	
+	public override RaceVariant Variant { get { return RaceVariant.Debug; } }
+}

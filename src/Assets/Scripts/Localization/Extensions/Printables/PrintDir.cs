@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace MIVEFEN.Localization.Extensions.Printables
+{
+    public enum PrintDir
+    {
+        Horizontal,
+        Vertical
+    }
+}

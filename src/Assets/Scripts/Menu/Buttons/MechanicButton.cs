@@ -1,0 +1,27 @@
+using I2.Loc;
+using UnityEngine;
+
+public class MechanicButton : MenuButton
+{
+  public StringLabel raceCountDisplay;
+  public TextMesh costDisplay;
+  public SpriteRenderer icon;
+
+  public void SetData(MechanicHelpData data)
+  {
+    raceCountDisplay.RefreshWithParams(new[] { data.raceCount.ToString() });
+
+    costDisplay.text = data.premiumCost.ToString();
+    costDisplay.transform.SetLocalPositionX(27);
+    icon.enabled = true;
+  }
+
+  public void SetFree(MechanicHelpData data)
+  {
+    raceCountDisplay.RefreshWithParams(new[] { data.raceCount.ToString() });
+
+    costDisplay.text = StringManager.Get("upgrades_free");
+    costDisplay.transform.SetLocalPositionX(0);
+    icon.enabled = false;
+  }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using Fabric.Answers;
+
+public class Structs {
+	public const char SaveSeparator = '.';
+	
+}

@@ -1,0 +1,5 @@
+using System;
+
+namespace MIVEFEN.PlayFabPhotonPlugin {   
+    public delegate DateTime DateResult();
+}

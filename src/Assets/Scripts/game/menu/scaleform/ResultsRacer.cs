@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ResultsRacer : MonoBehaviour
+{
+
+	void Start()
+	{
+	
+	}
+	
+	void Update()
+	{
+	
+	}
+}

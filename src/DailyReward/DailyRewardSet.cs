@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class DailyRewardSet
+{
+    public string id;
+    public DailyReward[] dailyRewards;
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class HouseAdRepairManager : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+	
+	void Update ()
+	{
+	}
+
+	public void TryRepair()
+	{
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SpecialLootboxOfferData {
+
+	public string id; // Used for analytics etc
+
+	public enum Condition {
+		TierFinished,
+		CarBought
+	}
+	public Condition conditionType;
+	public int conditionValue;
+	public int durationHours; // How long the player has to buy it
+
+	public int priceHard;
+	public string lootboxId;
+}

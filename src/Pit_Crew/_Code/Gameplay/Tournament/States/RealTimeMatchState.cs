@@ -1,0 +1,21 @@
+using System;
+using NetBase.Structs;
+
+
+[System.Serializable]
+public class VersusStreakReward {
+
+    public enum Variant {
+        CurrencySoft,
+        CurrencyHard,
+        CurrencyVersus,
+        Part,
+        Blueprint,
+        Lootbox,
+        Car
+    }
+
+    public Variant variant;
+    public string detailId; // Car id, Part invId, Lootbox id
+    public int quantity;
+}

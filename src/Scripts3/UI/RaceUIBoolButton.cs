@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class RaceUIBoolButton : MultiTouchable {
+
+	public bool pressable = true;
+	public bool isPressed = false;
+
+	private Vector3 initialSize;
+
+	private void Awake() {
+		initialSize = transform.localScale;
+	}
+
+	public override void OnTouchDown (Vector2 position) {
+		if (pressable) {
+			transform.localScale = initialSize * 0.9f;
+			isPressed = true;
+		}
+	}
+
+	public override void OnTouchUp(Vector2 position) {
+		if (pressable) {
+			transform.localScale = initialSize;
+		}
+		isPressed = false;
+	}
+
+	public void SetActive(bool active) {
+		this.gameObject.SetActive(active);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameDataSO : ScriptableObject
+{
+    public GameData gameData;
+}

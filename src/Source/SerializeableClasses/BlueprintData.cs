@@ -1,0 +1,7 @@
+[System.Serializable]
+public class BlueprintData
+{
+    public int id;
+    public string invId;
+    public string carId;
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class SubPartSocket
+{
+    public int requiredLevel;
+    public SubPartType partType;
+    public SubPart[] matchingSubParts;
+}

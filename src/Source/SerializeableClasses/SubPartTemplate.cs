@@ -1,0 +1,21 @@
+using System;
+
+[Serializable]
+public class SubPartTemplate
+{
+    [Serializable]
+    public class SocketGroup
+    {
+        public UpgradeType upgradeType;
+        public Socket[] sockets = new Socket[0];
+    }
+
+    [Serializable]
+    public class Socket
+    {
+        public SubPartType type;
+        public int requiredLevel;
+    }
+
+    public SocketGroup[] socketGroups = new SocketGroup[0];
+}

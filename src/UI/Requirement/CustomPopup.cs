@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CustomPopup : Popup
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class TutorialRaceData : RaceData 
+{
+	public TutorialRaceData ()
+	{
+	}
+
+	public override RaceVariant Variant
+	{
+		get
+		{
+			return RaceVariant.Tutorial;
+		}
+	}
+}

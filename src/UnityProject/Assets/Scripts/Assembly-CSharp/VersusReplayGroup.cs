@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class VersusReplayGroup
+{
+	public IntRange ratingRange;
+
+	public VersusReplay[] replays;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class VersusVisibilityData 
+{
+	public int tier;
+
+	public int reqRace;
+}

@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class TSVFileMetadata {
+	public Nullable<DateTime> updatedTime;
+}
