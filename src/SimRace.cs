@@ -137,7 +137,7 @@ public class SimRace {
 
         var f1 = car.carFrames[i];
         var f2 = car.carFrames[i - 1];
-        FInt p = MathFInt.ClampedILerp(f2.position, f1.position, targetDistance);
+        FInt p = MathFInt.ClampedILerp(targetDistance, f2.position, f1.position);
         return MathFInt.Lerp(f2.speed, f1.speed, p).ToFloat();
     }
 
@@ -176,7 +176,7 @@ public class SimRace {
 
         var f1 = car.carFrames[i];
         var f2 = car.carFrames[i - 1];
-        FInt p = MathFInt.ClampedILerp(f2.position, f1.position, targetDistance);
+        FInt p = MathFInt.ClampedILerp(targetDistance, f2.position, f1.position);
         FInt t = MathFInt.Lerp(f2.totalTime, f1.totalTime, p) - revvingTime;
 
 		return (t * 1000).ToInt();

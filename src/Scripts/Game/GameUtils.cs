@@ -54,7 +54,7 @@ public class GameUtils
 
     public static int GetPowerMultiplierPercent(int currentRating, int targetRating)
     {
-        FInt ratio = (FInt)currentRating / targetRating;
+        FInt ratio = (FInt)targetRating / currentRating;
         return ((1 - (1 - ratio) / 5) * 100).ToInt();
     }
 }

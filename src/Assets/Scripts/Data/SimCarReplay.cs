@@ -31,7 +31,7 @@ public class SimCarReplay {
         for(int i=0; i < inputs.Length; i++) {
             CarInputFrame frame = inputs [i];
             if (frame.shift) {
-                if (inputs.Length >= i + 1 || !inputs [i + 1].shift) {
+                if (inputs.Length <= i + 1 || !inputs [i + 1].shift) {
                     CarInputFrame neutralFrame = new CarInputFrame ();
                     neutralFrame.frame = frame.frame + 1;
                     framesList.Add (neutralFrame);

@@ -296,13 +296,17 @@ public class Car
         Car car = (Car)MemberwiseClone();
 
         car.input = input.Clone();
-        if (isAiEnabled)
+        if (isAiEnabled) {
             car.ai = ai.Clone();
+            car.ai.car = car;
+        }
 
         car.engine = engine.Clone();
         car.engine.input = car.input;
         car.engine.car = car;
 
+        car.gearShifts = (Nullable<ShiftType>[])gearShifts.Clone();
+        car.inputFrames = new List<CarInputFrame>(car.inputFrames);
         car.engineFrames = new List<CarEngineFrame>(car.engineFrames);
         car.carFrames = new List<CarFrame>(car.carFrames);
 

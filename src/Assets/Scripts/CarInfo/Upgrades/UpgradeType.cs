@@ -1,0 +1,10 @@
+public enum UpgradeType
+{
+    Engine,
+    Turbo,
+    Intake,
+    Nitro,
+    Body,
+    Tires,
+    Gearbox
+}

@@ -1,0 +1,36 @@
+using System.Collections;
+using UnityEngine;
+
+// Invoke and coroutine calls that take a method of the behaviour itself instead of its name.
+public static class MonoBehExtensions
+{
+    public delegate void Task();
+    public delegate IEnumerator CoroutineTask();
+
+    public static void Invoke(this MonoBehaviour behaviour, Task task, float delay)
+    {
+        behaviour.Invoke(task.Method.Name, delay);
+    }
+
+    public static void CancelInvoke(this MonoBehaviour behaviour, Task task)
+    {
+        behaviour.CancelInvoke(task.Method.Name);
+    }
+
+    public static void Reinvoke(this MonoBehaviour behaviour, Task task, float delay)
+    {
+        behaviour.CancelInvoke(task.Method.Name);
+        behaviour.Invoke(task.Method.Name, delay);
+    }
+
+    public static void ReinvokeRepeating(this MonoBehaviour behaviour, Task task, float delay, float rate)
+    {
+        behaviour.CancelInvoke(task.Method.Name);
+        behaviour.InvokeRepeating(task.Method.Name, delay, rate);
+    }
+
+    public static Coroutine StartCoroutine(this MonoBehaviour behaviour, CoroutineTask task)
+    {
+        return behaviour.StartCoroutine(task());
+    }
+}

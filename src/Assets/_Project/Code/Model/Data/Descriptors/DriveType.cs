@@ -1,0 +1,6 @@
+public enum DriveType
+{
+    RWD,
+    FWD,
+    AWD
+}

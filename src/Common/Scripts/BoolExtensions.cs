@@ -1,0 +1,12 @@
+public static class BoolExtensions
+{
+    public static int ToBit(this bool value)
+    {
+        return value ? 1 : 0;
+    }
+
+    public static string ToBitString(this bool value)
+    {
+        return value ? "1" : "0";
+    }
+}

@@ -1,0 +1,7 @@
+public enum RaceDifficulty
+{
+    Easy,
+    Challenging,
+    Difficult,
+    Impossible
+}

@@ -1,0 +1,5 @@
+public enum RaceDistance
+{
+    Quarter,
+    Half
+}

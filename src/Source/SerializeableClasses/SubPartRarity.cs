@@ -1,0 +1,8 @@
+public enum SubPartRarity
+{
+    None,
+    Common,
+    Uncommon,
+    Rare,
+    Epic
+}

@@ -1,0 +1,9 @@
+public enum SubPartType
+{
+    Power,
+    Weight,
+    Grip,
+    Gearbox,
+    NitroPower,
+    Locked
+}

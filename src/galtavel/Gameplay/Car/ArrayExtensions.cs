@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+
+public static class ArrayExtensions
+{
+    public static int Count<T>(T[] array, Predicate<T> match, int startIndex)
+    {
+        int count = 0;
+        for (int i = startIndex; i < array.Length; i++) {
+            if (match(array[i]))
+                count++;
+        }
+        return count;
+    }
+
+    public static bool TrueForAll<T>(T[] array, Predicate<T> match)
+    {
+        return Array.TrueForAll(array, match);
+    }
+
+    public static bool IsNullOrEmpty<T>(this T[] array)
+    {
+        return array == null || array.Length == 0;
+    }
+
+    public static T GetRandom<T>(this IList<T> list)
+    {
+        return list[UnityEngine.Random.Range(0, list.Count)];
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: an int kept in memory under a per-value key,
+// used exactly like an int.
+using System;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+    [Serializable]
+    public struct ObscuredInt
+    {
+        private static readonly Random keys = new Random();
+
+        private int key;
+        private int hiddenValue;
+
+        private ObscuredInt(int value)
+        {
+            key = keys.Next();
+            hiddenValue = value ^ key;
+        }
+
+        private int Value { get { return hiddenValue ^ key; } }
+
+        public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
+        public static implicit operator int(ObscuredInt value) { return value.Value; }
+        public override string ToString() { return Value.ToString(); }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.AnimationClip (Unity engine): a named animation asset.
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        internal AnimationClip() { }
+    }
+}

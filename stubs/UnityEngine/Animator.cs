@@ -1,0 +1,38 @@
+// Stand-in for UnityEngine.Animator (Unity engine): runs no state machine; keeps its speed, the state last asked
+// to play and the triggers set.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        readonly HashSet<string> triggers = new HashSet<string>();
+
+        public float speed { get; set; } = 1f;
+
+        internal int playingHash { get; private set; }
+
+        // A stable hash of the name (FNV-1a), standing in for Unity's own.
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                uint h = 2166136261;
+                foreach (char c in name ?? "") { h ^= c; h *= 16777619; }
+                return (int)h;
+            }
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            Play(StringToHash(stateName), layer, normalizedTime);
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            playingHash = stateNameHash;
+        }
+
+        public void SetTrigger(string name) { triggers.Add(name); }
+    }
+}

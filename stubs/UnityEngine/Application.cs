@@ -1,0 +1,52 @@
+// Stand-in for UnityEngine.Application (Unity engine): a player on an Android device. persistentDataPath is the
+// folder named by UNITY_PERSISTENT_DATA_PATH (default: drag-racing-player under the temp folder); OpenURL prints the URL.
+using System;
+using System.IO;
+using StandIn;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { Android = 11 }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+
+    public enum SystemLanguage { English = 10 }
+
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+
+    public static class Application
+    {
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Path.GetTempPath(), "drag-racing-player");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static NetworkReachability internetReachability { get { return Host.Reachability; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+
+        public static void OpenURL(string url)
+        {
+            Host.opened.Add(url);
+            Console.WriteLine("OpenURL: " + url);
+        }
+
+        public static AsyncOperation LoadLevelAsync(string levelName)
+        {
+            var op = new AsyncOperation();
+            SceneLoader.Load(levelName, op);
+            return op;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.AudioListener (Unity engine): the scene's ears; only enabled, as there is no sound.
+namespace UnityEngine
+{
+    public class AudioListener : Behaviour
+    {
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for UnityEngine.AudioSource (Unity engine): makes no sound; keeps clip, volume, pitch and loop, and is
+// playing from Play until Stop or Pause, or until the clip's length has run (in real time, scaled by pitch) when
+// it does not loop.
+using System;
+
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        bool playing;
+        float startedAt;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+
+        public bool isPlaying
+        {
+            get
+            {
+                if (!playing || !clip) return false;
+                if (loop || pitch == 0f) return true;
+                return (Time.realtimeSinceStartup - startedAt) * Math.Abs(pitch) <= clip.length;
+            }
+        }
+
+        public void Play()
+        {
+            playing = clip;
+            startedAt = Time.realtimeSinceStartup;
+        }
+
+        public void Pause() { playing = false; }
+        public void Stop() { playing = false; }
+    }
+}

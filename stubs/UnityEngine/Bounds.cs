@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Bounds (Unity engine): an axis-aligned box by centre and size
+// (read as label.bounds.size by the text stand-ins).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Bounds
+    {
+        public Vector3 center;
+        public Vector3 size;
+
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for the Unity player (not Unity API; namespace StandIn): the host entry. The Player and the tests run frames,
+// register and load scenes, press OnGUI buttons, send pause and quit, and read what the engine caught, only through it.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace StandIn
+{
+    public static class Host
+    {
+        internal static readonly List<string> opened = new List<string>();
+
+        // Runs count frames, each frameSeconds of unscaled game time long.
+        public static void RunFrames(int count, float frameSeconds)
+        {
+            for (int i = 0; i < count; i++) Loop.Frame(frameSeconds);
+        }
+
+        // A scene is built as a GameObject named like the scene holding a rootComponent.
+        public static void RegisterScene(string name, Type rootComponent)
+        {
+            if (rootComponent == null || !typeof(Component).IsAssignableFrom(rootComponent) || rootComponent.IsAbstract)
+                throw new ArgumentException("A scene's root must be a concrete Component type", "rootComponent");
+            SceneLoader.Registered[name] = rootComponent;
+        }
+
+        // Loads a registered scene as SceneManager.LoadScene does (at once outside a frame).
+        public static void LoadScene(string name) { SceneManager.LoadScene(name); }
+
+        public static string ActiveScene { get { return SceneLoader.ActiveName; } }
+
+        // During the next OnGUI pass, GUI.Button with exactly this label returns true once.
+        public static void Click(string label) { GUI.Click(label); }
+
+        // The texts of the OnGUI buttons ("[label]") and boxes drawn in the last frame's OnGUI pass.
+        public static IReadOnlyList<string> GuiTexts { get { return GUI.LastPass; } }
+
+        public static void Pause(bool paused) { Loop.Broadcast("OnApplicationPause", paused); }
+
+        public static void Focus(bool focused) { Loop.Broadcast("OnApplicationFocus", focused); }
+
+        // The player quits: OnApplicationQuit to every live component, then PlayerPrefs are saved.
+        public static void Quit()
+        {
+            Loop.Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
+
+        // What Application.internetReachability answers.
+        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // The URLs the game opened with Application.OpenURL.
+        public static IReadOnlyList<string> OpenedUrls { get { return opened; } }
+
+        // Exceptions thrown by game callbacks (messages, coroutines, Invoke) that the loop caught and went on.
+        public static IReadOnlyList<Exception> Errors { get { return Loop.Errors; } }
+
+        public static void ClearErrors() { Loop.Errors.Clear(); }
+
+        // The live root GameObjects of the scene (DontDestroyOnLoad ones included), in creation order.
+        public static IReadOnlyList<GameObject> Roots
+        {
+            get { return Loop.Roots.FindAll(r => !r.destroyed).AsReadOnly(); }
+        }
+
+        // Called by Reset, for other stand-ins that keep static state tied to the scene.
+        public static event Action Resetting;
+
+        // For tests: everything goes at once without messages; pending invokes, coroutines, destroys, scene loads,
+        // clicks and errors are dropped, Time starts again at 0, loaded resources are forgotten and PlayerPrefs are
+        // read again from the current data folder. Registered scenes stay.
+        public static void Reset()
+        {
+            Action handlers = Resetting;
+            if (handlers != null) handlers();
+            Loop.Clear();
+            SceneLoader.Reset();
+            Time.Reset();
+            GUI.Reset();
+            Resources.Reset();
+            PlayerPrefs.Reload();
+            opened.Clear();
+            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.LayerMask (Unity engine): a bit mask of layers, and NameToLayer over Unity's built-in
+// layer names (the project's own layer names are not known here, so they answer -1 as an unknown name does).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+
+        public int value;
+
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
+
+        public static int NameToLayer(string layerName)
+        {
+            for (int i = 0; i < builtin.Length; i++)
+                if (builtin[i] != null && builtin[i] == layerName) return i;
+            return -1;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for UnityEngine.ScriptableObject (Unity engine): a data asset; CreateInstance sends Awake and OnEnable.
+using System;
+using StandIn;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        internal bool awoken;
+
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Create(typeof(T)); }
+
+        internal static ScriptableObject Create(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            if (Loop.Suspended == 0) Awaken(so);
+            return so;
+        }
+
+        internal static void Awaken(ScriptableObject so)
+        {
+            if (so.awoken) return;
+            so.awoken = true;
+            Loop.Send(so, "Awake");
+            Loop.Send(so, "OnEnable");
+        }
+    }
+}

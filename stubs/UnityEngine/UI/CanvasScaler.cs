@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.UI.CanvasScaler (Unity UI): keeps its scale mode; nothing is scaled.
+namespace UnityEngine.UI
+{
+    public class CanvasScaler : MonoBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+
+        public ScaleMode uiScaleMode { get; set; }
+    }
+}

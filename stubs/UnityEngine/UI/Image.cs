@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.UI.Image (Unity UI): a UI picture that keeps its sprite.
+namespace UnityEngine.UI
+{
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.UI.Text (Unity UI): a UI label that keeps its text, font and font size.
+namespace UnityEngine.UI
+{
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+        public Font font { get; set; }
+        public int fontSize { get; set; } = 14;
+    }
+}
