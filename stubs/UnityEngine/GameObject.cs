@@ -125,7 +125,7 @@ namespace UnityEngine
                 var cache = new Dictionary<Type, Object>();
                 foreach (Component held in GetComponentsInChildren<Component>(true))
                     if (!(held is Transform) && !cache.ContainsKey(held.GetType())) cache[held.GetType()] = held;
-                SceneLoader.FillGraph(c, cache, transform, made);
+                SceneLoader.FillGraph(c, cache, transform, made, false);
             }
             finally
             {

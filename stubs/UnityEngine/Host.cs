@@ -64,6 +64,9 @@ namespace StandIn
             get { return Loop.Roots.FindAll(r => !r.destroyed).AsReadOnly(); }
         }
 
+        // The component of that type the object holds, if any; unlike GetComponent, it never adds one to a placeholder.
+        public static Component FindComponent(GameObject gameObject, Type type) { return gameObject.FindComponent(type); }
+
         // Called by Reset, for other stand-ins that keep static state tied to the scene.
         public static event Action Resetting;
 

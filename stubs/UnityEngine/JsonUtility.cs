@@ -2,7 +2,8 @@
 // fields only (public, or non-public with [SerializeField]; not static, readonly or [NonSerialized]), base class
 // fields first, enums as numbers, arrays and List<T>, nested [Serializable] classes and structs (a null one is written
 // as a default instance), UnityEngine.Object references as {"instanceID":n}; dictionaries, properties and other
-// types are left out. Nesting stops at 10 levels, as in Unity.
+// types are left out. Nesting stops at 10 levels, as in Unity. FillNullFields gives Resources what Unity guarantees
+// of a loaded asset: no serialized string, array, list or nested [Serializable] object is null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +47,58 @@ namespace UnityEngine
                 if (doc.RootElement.ValueKind != JsonValueKind.Object)
                     throw new ArgumentException("JSON must represent an object type.");
                 return (T)ReadObject(doc.RootElement, type, null, 0);
+            }
+        }
+
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            if (objectToOverwrite == null) throw new ArgumentNullException("objectToOverwrite");
+            if (string.IsNullOrEmpty(json)) return;
+            JsonDocument doc;
+            try { doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true }); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
+            using (doc)
+            {
+                if (doc.RootElement.ValueKind != JsonValueKind.Object)
+                    throw new ArgumentException("JSON must represent an object type.");
+                ReadObject(doc.RootElement, objectToOverwrite.GetType(), objectToOverwrite, 0);
+            }
+        }
+
+        internal static void FillNullFields(object obj) { FillNullFields(obj, obj.GetType(), 0); }
+
+        static void FillNullFields(object obj, Type type, int depth)
+        {
+            foreach (FieldInfo f in Fields(type))
+            {
+                Type ft = f.FieldType;
+                if (typeof(Object).IsAssignableFrom(ft) || ft.IsPrimitive || ft.IsEnum) continue;
+                if (depth >= MaxDepth && ft != typeof(string)) continue;
+                object value = f.GetValue(obj);
+                if (value == null)
+                {
+                    if (ft == typeof(string)) value = "";
+                    else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else value = NewInstance(ft);
+                    f.SetValue(obj, value);
+                }
+                if (IsList(ft))
+                {
+                    Type et = ElementType(ft);
+                    if (IsSimple(et) || typeof(Object).IsAssignableFrom(et)) continue;
+                    var list = (IList)value;
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        object item = list[i] ?? NewInstance(et);
+                        FillNullFields(item, et, depth + 1);
+                        list[i] = item;
+                    }
+                }
+                else if (ft != typeof(string))
+                {
+                    FillNullFields(value, ft, depth + 1);
+                    if (ft.IsValueType) f.SetValue(obj, value);
+                }
             }
         }
 

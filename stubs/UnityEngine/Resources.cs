@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Resources (Unity engine): TextAssets from the data files copied beside the program
-// (Resources/<path>.<any extension>); any other asset, or a path with no file, is a blank placeholder of the asked
-// type. A placeholder prefab (GameObject) is not in the scene and holds whatever component is asked of it.
+// (Resources/<path>.<any extension>); a ScriptableObject asset from its data file Resources/<path>.json, filled by
+// JsonUtility's rules as Unity deserializes the asset; any other asset, or a path with no file, is a blank placeholder
+// of the asked type. A placeholder prefab (GameObject) is not in the scene and holds whatever component is asked of it.
+// FindObjectsOfTypeAll answers the scene's objects, active or not, and the loaded assets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +26,8 @@ namespace UnityEngine
             string file = FindFile(path);
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
                 return file == null ? null : Cached(path, typeof(TextAsset), () => new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && file != null && string.Equals(Path.GetExtension(file), ".json", StringComparison.OrdinalIgnoreCase))
+                return Cached(path, type, () => Asset(type, Path.GetFileNameWithoutExtension(file), File.ReadAllText(file)));
             if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(path);
             if (typeof(Component).IsAssignableFrom(type)) return Prefab(path).GetComponent(type);
             return Cached(path, type, () => Placeholder(type, LastName(path)));
@@ -44,6 +48,28 @@ namespace UnityEngine
                     }
             }
             return found.ToArray();   // no art is shipped: a sheet of sprites holds none
+        }
+
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject root in Loop.Roots.ToArray()) Collect(root, found);
+            foreach (Object o in new List<Object>(loaded.Values))
+            {
+                if (o == null) continue;
+                if (o is GameObject) Collect((GameObject)o, found);
+                else if (o is T && !found.Contains((T)o)) found.Add((T)o);
+            }
+            return found.ToArray();
+        }
+
+        static void Collect<T>(GameObject go, List<T> found) where T : Object
+        {
+            if (go.destroyed) return;
+            if (go is T) found.Add((T)(Object)go);
+            foreach (Component c in go.components.ToArray())
+                if (!c.destroyed && c is T && !found.Contains((T)(Object)c)) found.Add((T)(Object)c);
+            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, found);
         }
 
         public static T GetBuiltinResource<T>(string path) where T : Object
@@ -67,6 +93,27 @@ namespace UnityEngine
             Object o;
             if (!loaded.TryGetValue(key, out o) || o == null) loaded[key] = o = make();
             return o;
+        }
+
+        // A ScriptableObject asset: made without messages, filled from its JSON with JsonUtility's rules and with Unity's
+        // rule for a loaded asset (no serialized string, array, list or nested object is null), then sent Awake and OnEnable.
+        static Object Asset(Type type, string name, string json)
+        {
+            ScriptableObject so;
+            Loop.Suspended++;
+            try
+            {
+                so = ScriptableObject.Create(type);
+            }
+            finally
+            {
+                Loop.Suspended--;
+            }
+            so.name = name;
+            JsonUtility.FromJsonOverwrite(json, so);
+            JsonUtility.FillNullFields(so);
+            if (Loop.Suspended == 0) ScriptableObject.Awaken(so);
+            return so;
         }
 
         static GameObject Prefab(string path)

@@ -32,7 +32,7 @@ public struct Price
     public int Cash
     {
         get { return cash; }
-        private set { cash = value; }
+        set { cash = value; }
     }
 
     [DefaultValue(0)]
@@ -40,7 +40,7 @@ public struct Price
     public int PremiumCurrency
     {
         get { return premiumCurrency; }
-        private set { premiumCurrency = value; }
+        set { premiumCurrency = value; }
     }
 
     [DefaultValue(0)]
@@ -48,7 +48,7 @@ public struct Price
     public int VersusCurrency
     {
         get { return versusCurrency; }
-        private set { versusCurrency = value; }
+        set { versusCurrency = value; }
     }
 
 	public int GetCurrency(CurrencyType currency)
@@ -155,7 +155,7 @@ public struct Reward
     public int Cash
     {
         get { return cash; }
-        private set { cash = value; }
+        set { cash = value; }
     }
 
     [DefaultValue(0)]
@@ -163,7 +163,7 @@ public struct Reward
     public int PremiumCurrency
     {
         get { return premiumCurrency; }
-        private set { premiumCurrency = value; }
+        set { premiumCurrency = value; }
     }
 
     [DefaultValue(0)]
@@ -171,7 +171,7 @@ public struct Reward
     public int VersusCurrency
     {
         get { return versusCurrency; }
-        private set { versusCurrency = value; }
+        set { versusCurrency = value; }
     }
 
     [DefaultValue(0)]
@@ -179,7 +179,7 @@ public struct Reward
     public int Xp
     {
         get { return xp; }
-        private set { xp = value; }
+        set { xp = value; }
     }
 
 	public int GetCurrency(CurrencyType currency)

@@ -21,7 +21,8 @@ public class FallbackAudioListener : MonoBehaviour
 	
 	private void RefreshListener()
 	{
-		fallbackListener.enabled = listeners.Count == 0;
+		if (fallbackListener)
+			fallbackListener.enabled = listeners.Count == 0;
 	}
 	
 	public static void ListenerStateChanged(SceneAudioListener listener, bool isEnabled)

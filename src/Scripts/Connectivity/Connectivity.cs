@@ -24,7 +24,7 @@ public class Connectivity : ConnectivityBase
             return;
         }
 
-        instance = CreationHelper.SpawnScriptInstance<Connectivity>();
+        instance = CreationHelper.SpawnScriptInstance<Connectivity>(null);
     }
 
     void Awake()

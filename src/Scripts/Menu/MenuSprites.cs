@@ -424,7 +424,7 @@ public class MenuSprites : MonoBehaviour
 
     public string GetCurrencyTextTag(CurrencyType currency, int variant)
     {
-        int num = this.currencyTextTags.FindIndex(t => t.currency == currency && t.variant == variant);
+        int num = Array.FindIndex(this.currencyTextTags, t => t.currency == currency && t.variant == variant);
         if (num == -1)
         {
             return string.Empty;

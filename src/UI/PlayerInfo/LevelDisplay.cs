@@ -1,4 +1,3 @@
-using Filthy.Wheels;
 
 namespace Menu.PlayerInfo
 {

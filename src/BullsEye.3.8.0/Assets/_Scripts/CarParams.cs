@@ -151,8 +151,8 @@ public class CarParams {
 
 	private int GetRevPower() {
 		int revPower = this.Stats.power;
-		if (GameData.instance.revPowerCompressionEnabled) {
-			PowerCompressionVals compression = GameData.instance.revPowerCompression;
+		if (GameVars.revPowerCompressionEnabled) {
+			PowerCompressionVals compression = GameVars.revPowerCompression;
 			revPower = compression.GetCompressedValue(revPower);
 		}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameServices = PlatformHook.PlatformHook;
 
 public class GameServicesAuthChecker : MonoBehaviour
 {

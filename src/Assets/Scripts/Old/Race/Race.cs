@@ -120,7 +120,7 @@ public class Race
 			return new Reward();
 		}
 		
-		CurrencyType currencyType = raceData.Variant == RaceVariant.Versus ? CurrencyType.Versus : CurrencyType.Money;
+		CurrencyType currencyType = raceData.Variant == RaceVariant.Versus ? CurrencyType.Versus : CurrencyType.Cash;
 		
 		return Reward.WithCurrency(currencyType, playerResult.perfectShifts * raceData.idealShiftCashBonus);
 	}
@@ -132,7 +132,7 @@ public class Race
 			return new Reward();
 		}
 		
-		CurrencyType currencyType = raceData.Variant == RaceVariant.Versus ? CurrencyType.Versus : CurrencyType.Money;
+		CurrencyType currencyType = raceData.Variant == RaceVariant.Versus ? CurrencyType.Versus : CurrencyType.Cash;
 		
 		return Reward.WithCurrency(currencyType, playerResult.perfectStart ? raceData.idealStartCashBonus : 0);
 	}

@@ -117,7 +117,7 @@ public class GameSimulator
 			simRace.Tick();
 		}
 
-		return simRace.totalTime >= raceTimeLimit ? 30000 : simRace.GetFinishTime();
+		return simRace.totalTime >= raceTimeLimit ? 30000 : simRace.GetFinishTime(0);
 	}
 
 	public UpgradeValGroup[] FindUpgrades(int targetTime, int maxDelta, int iterationLimit = -1)

@@ -11,7 +11,12 @@ namespace MIVEFEN.Notifications.Internal
     public abstract class NotificationsBase<T> : MonoBehaviour where T : NotificationsBase<T>
     {
         static string logTag = "[NotificationsBase] ";
-        INotificationSetter notifSetter = new NotificationSetterAndroid();
+        INotificationSetter notifSetter =
+#if UNITY_IOS
+            new NotificationSetterIos();
+#else
+            Application.platform == RuntimePlatform.Android ? (INotificationSetter)new NotificationSetterAndroid() : new NotificationSetterNull();
+#endif
 
         protected List<NotificationChannel> channels = new List<NotificationChannel>();
 

@@ -1,0 +1,14 @@
+public enum PaneType
+{
+    Map,
+    Garage,
+    CarShop,
+    Upgrades,
+    Customize,
+    Mechanic,
+    Daily,
+    DailyRewards,
+    DailyTasks,
+    Shop,
+    Versus
+}

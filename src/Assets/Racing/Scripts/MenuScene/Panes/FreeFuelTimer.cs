@@ -1,0 +1,133 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Refills one fuel every GameData.fuelRefillSeconds while the tank is below PlayerData.MaxFuel.
+/// The time of the next refill is kept in the save, so the refills go on while the game is closed.
+/// </summary>
+public class FreeFuelTimer : MonoSingleton<FreeFuelTimer>
+{
+	private const string PrefsKey = "FFT";
+
+	// When the next fuel comes; none while the tank is full.
+	private DateTime? nextRefill;
+
+	// The clock: the date when it was last set (at the first reading and on each resume), moved on by the game's own
+	// running time since then.
+	private DateTime anchorDate;
+	private float anchorRealtime;
+	private bool anchored;
+
+	private DateTime Now
+	{
+		get
+		{
+			if (!anchored)
+				SetClock();
+			return anchorDate.AddSeconds(Time.realtimeSinceStartup - anchorRealtime);
+		}
+	}
+
+	/// <summary>
+	/// Seconds until the next fuel comes, or -1 when the tank is full.
+	/// </summary>
+	public int NextRefillSeconds
+	{
+		get
+		{
+			Refresh();
+			if (!nextRefill.HasValue)
+				return -1;
+			return Mathf.Max(0, (int)Math.Ceiling((nextRefill.Value - Now).TotalSeconds));
+		}
+	}
+
+	/// <summary>
+	/// Seconds it takes to refill one fuel.
+	/// </summary>
+	public int GetRefillTime()
+	{
+		return GameData.instance.fuelRefillSeconds;
+	}
+
+	protected override void Init()
+	{
+		base.Init();
+		SetParent(PersistentAnchor.Get());
+		Load();
+	}
+
+	private void Start()
+	{
+		// The clock is read from the first frame on, once DateTimeStore has loaded the last time it saw.
+		InvokeRepeating("Refresh", 0f, 1f);
+	}
+
+	private void SetClock()
+	{
+		anchorDate = DateTimeStore.Now;
+		anchorRealtime = Time.realtimeSinceStartup;
+		anchored = true;
+	}
+
+	private void Load()
+	{
+		string saved = SaveManager.Instance.GetString(PrefsKey);
+		long ticks;
+		nextRefill = long.TryParse(saved, out ticks) ? new DateTime(ticks) : (DateTime?)null;
+	}
+
+	private void Save()
+	{
+		SaveManager.Instance.SetString(PrefsKey, nextRefill.HasValue ? nextRefill.Value.Ticks.ToString() : string.Empty);
+	}
+
+	private void Refresh()
+	{
+		if (PlayerData.IsFuelFull())
+		{
+			if (nextRefill.HasValue)
+			{
+				nextRefill = null;
+				Save();
+			}
+			return;
+		}
+
+		DateTime now = Now;
+		TimeSpan interval = TimeSpan.FromSeconds(GetRefillTime());
+
+		if (!nextRefill.HasValue || nextRefill.Value > now + interval)
+		{
+			nextRefill = now + interval;
+			Save();
+			return;
+		}
+
+		int refills = 0;
+		int missing = PlayerData.MaxFuel - PlayerData.Fuel;
+		while (nextRefill.Value <= now && refills < missing)
+		{
+			refills++;
+			nextRefill = nextRefill.Value + interval;
+		}
+
+		if (refills > 0)
+		{
+			if (refills >= missing)
+				nextRefill = null;
+			Save();
+			PlayerData.AddFuel(refills);
+		}
+	}
+
+	private void OnApplicationPause(bool paused)
+	{
+		if (!paused)
+		{
+			// The time spent in the background counts.
+			SetClock();
+			Refresh();
+		}
+	}
+}

@@ -1,0 +1,151 @@
+using System;
+
+/// <summary>
+/// The first-session tutorial: which step the player is at (read by the map, the menu pointers and the managers that
+/// wait for the tutorial), and the mechanic tutorial that follows it. The step follows the player's progress in the
+/// first tier and never goes back; it is kept in the save.
+/// </summary>
+public class TutorialManager : MonoSingleton<TutorialManager>
+{
+	private const string PrefsKey = "Tut";
+	private const char SaveSeparator = '.';
+	private const int FirstTier = 1;
+
+	public static event Action StepChangedEvent;
+
+	public TutorialStep Step { get; private set; }
+	public MechanicTutorialStep MechanicStep { get; private set; }
+	public UpgradeTutorialStep UpgradeStep { get; private set; }
+
+	protected override void Init()
+	{
+		base.Init();
+		SetParent(PersistentAnchor.Get());
+		Load();
+		RefreshTut();
+	}
+
+	public void Load()
+	{
+		Step = TutorialStep.NotStarted;
+		MechanicStep = MechanicTutorialStep.Nothing;
+		UpgradeStep = UpgradeTutorialStep.Nothing;
+
+		string saved = SaveManager.Instance.GetString(PrefsKey);
+		if (!string.IsNullOrEmpty(saved))
+		{
+			string[] parts = saved.Split(SaveSeparator);
+			TutorialStep step;
+			MechanicTutorialStep mechanicStep;
+			UpgradeTutorialStep upgradeStep;
+			if (Enum.TryParse(parts[0], out step))
+				Step = step;
+			if (parts.Length > 1 && Enum.TryParse(parts[1], out mechanicStep))
+				MechanicStep = mechanicStep;
+			if (parts.Length > 2 && Enum.TryParse(parts[2], out upgradeStep))
+				UpgradeStep = upgradeStep;
+		}
+	}
+
+	private void Save()
+	{
+		SaveManager.Instance.SetString(PrefsKey, Step.ToString() + SaveSeparator + MechanicStep + SaveSeparator + UpgradeStep);
+	}
+
+	/// <summary>
+	/// Brings the tutorial up to the player's progress and tells the listeners.
+	/// </summary>
+	public void RefreshTut()
+	{
+		TutorialStep reached = GetStepFromProgress();
+		bool changed = !HasSave();
+		if (reached > Step)
+		{
+			Step = reached;
+			changed = true;
+		}
+
+		// Once the race tutorial is over, the first mechanic boost is offered for free.
+		if (IsDone() && MechanicStep == MechanicTutorialStep.Nothing)
+		{
+			MechanicStep = MechanicTutorialStep.Started;
+			changed = true;
+		}
+
+		if (changed)
+			Save();
+
+		FireStepChanged();
+	}
+
+	private bool HasSave()
+	{
+		return !string.IsNullOrEmpty(SaveManager.Instance.GetString(PrefsKey));
+	}
+
+	private TutorialStep GetStepFromProgress()
+	{
+		if (RaceManager.Instance.UnlockedTier > FirstTier)
+			return TutorialStep.TutorialFinished;
+
+		RaceTier tier = RaceManager.Instance.GetTierData(FirstTier);
+		if (tier == null)
+			return TutorialStep.TutorialFinished;
+
+		// The first boss beaten ends the tutorial (RaceTier reports "tutorial_finished" then).
+		if (tier.bossRaceGroup.CurrentTotalStep > 0)
+			return TutorialStep.TutorialFinished;
+		if (tier.influenceRaceGroup.IsCompleted())
+			return TutorialStep.BossRace;
+		if (tier.influenceRaceGroup.CurrentStep > 0)
+			return TutorialStep.InfluenceRace;
+		if (CarManager.Instance.PlayerHasAnyCars())
+			return TutorialStep.ZoneRace;
+		return TutorialStep.BuyCar;
+	}
+
+	public bool IsDone()
+	{
+		return Step == TutorialStep.TutorialFinished;
+	}
+
+	public bool StepIsDone(TutorialStep step)
+	{
+		return Step > step;
+	}
+
+	/// <summary>
+	/// A button that names an action (MenuButton.actionName) leads out of the tutorial's path: it is held back until the
+	/// tutorial is done.
+	/// </summary>
+	public bool IsActionRestricted(string actionName)
+	{
+		return !string.IsNullOrEmpty(actionName) && !IsDone();
+	}
+
+	public void TutorialEventCompleted(TutorialEvent tutorialEvent)
+	{
+		switch (tutorialEvent)
+		{
+			case TutorialEvent.FreeMechanicUsed:
+				if (MechanicStep < MechanicTutorialStep.TapAccept)
+				{
+					MechanicStep = MechanicTutorialStep.TapAccept;
+					Save();
+					FireStepChanged();
+				}
+				break;
+
+			case TutorialEvent.CustomizeLeft:
+				// Back from the first car's customisation: the tutorial follows where the player is now.
+				RefreshTut();
+				break;
+		}
+	}
+
+	private void FireStepChanged()
+	{
+		if (StepChangedEvent != null)
+			StepChangedEvent();
+	}
+}

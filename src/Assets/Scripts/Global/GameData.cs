@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using UnityEngine;
+
+// The game's data: cars, race tiers, levels and the other balance values, loaded from Resources/GameData.xml,
+// the file SaveToXML writes.
+[Serializable]
+[XmlRoot("gameData")]
+public class GameData
+{
+    private const string ResourcePath = "GameData";
+
+    public static GameData instance;
+
+    [XmlArrayItem("car")]
+    public CarData[] cars = new CarData[0];
+    [XmlArrayItem("color")]
+    public CarColorPreset[] colors = new CarColorPreset[0];
+    [XmlArrayItem("decalColor")]
+    public Color[] decalColors = new Color[0];
+    [XmlArrayItem("tier")]
+    public RaceTier[] tiers = new RaceTier[0];
+    [XmlArrayItem("level")]
+    public PlayerLevelData[] levels = new PlayerLevelData[0];
+    public Price startingCurrency;
+    public int maxFuel = 10;
+    public int fuelTankExtension = 5;
+    public int fuelRefillSeconds = 600;
+    public int freeFuelReward = 1;
+    public MechanicData mechanic = new MechanicData();
+    [XmlArrayItem("offer")]
+    public OneTimeOfferData[] oneTimeOffers = new OneTimeOfferData[0];
+    [XmlArrayItem("iap")]
+    public IAPData[] iaps = new IAPData[0];
+    [XmlArrayItem("name")]
+    public string[] opponentNames = new string[0];
+
+    private static XmlSerializer Serializer
+    {
+        get { return new XmlSerializer(typeof(GameData)); }
+    }
+
+    public static void Init()
+    {
+        if (instance == null) {
+            TextAsset file = Resources.Load<TextAsset>(ResourcePath);
+            using (var reader = new StringReader(file.text)) {
+                instance = (GameData)Serializer.Deserialize(reader);
+            }
+        }
+    }
+
+    public static void SaveToXML(bool indent)
+    {
+        string path = Path.Combine(Application.dataPath, "Resources", ResourcePath + ".xml");
+        var settings = new System.Xml.XmlWriterSettings { Indent = indent };
+        using (var writer = System.Xml.XmlWriter.Create(path, settings)) {
+            Serializer.Serialize(writer, instance);
+        }
+    }
+}

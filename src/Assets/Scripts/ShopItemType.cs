@@ -1,0 +1,8 @@
+// What an in-app purchase gives.
+public enum ShopItemType
+{
+    Currency,
+    Fuel,
+    Pack,
+    Car
+}

@@ -1,0 +1,7 @@
+public enum DailyState
+{
+    Locked,
+    Active,
+    ActiveFailed,
+    Completed
+}

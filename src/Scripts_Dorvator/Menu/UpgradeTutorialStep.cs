@@ -1,0 +1,8 @@
+/// <summary>
+/// The upgrade tutorial's steps.
+/// </summary>
+public enum UpgradeTutorialStep
+{
+	Nothing,
+	Explained
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// A UI element kept at its distance from a side of the screen, whatever the screen's shape.
+public class UIFloatingElement : MonoBehaviour
+{
+    public float cameraSize = 384f;
+    public float distanceFromSide;
+    public bool fromRightSide;
+
+    public void AdjustPosition()
+    {
+        float side = Device.UIRange * cameraSize;
+        transform.SetLocalPositionX(fromRightSide ? side - distanceFromSide : -side + distanceFromSide);
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace MIVEFEN.Notifications.Internal
+{
+    /// <summary>
+    /// One platform's local notifications, as NotificationsBase drives them.
+    /// </summary>
+    public interface INotificationSetter
+    {
+        void Init(bool logsEnabled);
+        int GetCurrentStartNotifId();
+        string GetCurrentStartNotifIdString();
+        void InitChannels(List<NotificationChannel> channels);
+        void Remove(int[] id);
+        void RemoveAll(bool clearExisting = true);
+        void SetTileNotificationWP8(string id, DateTime dateTime);
+        void SetNotification(Notification notification);
+    }
+}

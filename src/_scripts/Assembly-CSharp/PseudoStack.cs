@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// A stack that also lets an item be taken out from anywhere in it (a popup closed while others cover it).
+/// Enumerates from the top down.
+/// </summary>
+public class PseudoStack<T> : IEnumerable<T>
+{
+	private readonly List<T> items = new List<T>();
+
+	public int Count
+	{
+		get { return items.Count; }
+	}
+
+	public void Push(T item)
+	{
+		items.Add(item);
+	}
+
+	public T Peek()
+	{
+		return items[items.Count - 1];
+	}
+
+	public T Pop()
+	{
+		T top = Peek();
+		items.RemoveAt(items.Count - 1);
+		return top;
+	}
+
+	public bool Contains(T item)
+	{
+		return items.Contains(item);
+	}
+
+	/// <summary>
+	/// Removes the topmost occurrence of the item, wherever it is in the stack.
+	/// </summary>
+	public void PopFirst(T item)
+	{
+		int index = items.LastIndexOf(item);
+		if (index >= 0)
+			items.RemoveAt(index);
+	}
+
+	public void Clear()
+	{
+		items.Clear();
+	}
+
+	public IEnumerator<T> GetEnumerator()
+	{
+		for (int i = items.Count - 1; i >= 0; i--)
+			yield return items[i];
+	}
+
+	IEnumerator IEnumerable.GetEnumerator()
+	{
+		return GetEnumerator();
+	}
+}

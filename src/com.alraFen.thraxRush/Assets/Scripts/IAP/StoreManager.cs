@@ -1,0 +1,81 @@
+using System;
+using UnityEngine.Purchasing;
+
+// The in-app store: initialises Unity IAP with the game's products, shows their prices, buys them and hands out
+// what a completed purchase gives.
+public class StoreManager : MonoSingleton<StoreManager>
+{
+    public const string FuelTankId = "ext_fuel";
+    public const string UnlimitedFuelId = "unlimited_fuel";
+
+    public static event Action Initd;
+    public static event Action<string, int> ItemPurchasedEvent;
+
+    private readonly StoreListener listener = new StoreListener { defaultPurchaseResult = PurchaseProcessingResult.Complete };
+    private IStoreController controller;
+    private IExtensionProvider extensions;
+
+    protected override void Init()
+    {
+        base.Init();
+        SetParent(PersistentAnchor.Get());
+        listener.InitSuccessEvent += StoreInitialized;
+        listener.PurchaseSuccessEvent += PurchaseCompleted;
+
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        foreach (IAPData iap in GameData.instance.iaps)
+            builder.AddProduct(iap.id, iap.consumable ? ProductType.Consumable : ProductType.NonConsumable);
+        UnityPurchasing.Initialize(listener, builder);
+    }
+
+    public static void Load()
+    {
+        Create();
+    }
+
+    public bool IsInitialized()
+    {
+        return controller != null;
+    }
+
+    public string GetPriceStringFor(string productId)
+    {
+        Product product = IsInitialized() ? controller.products.WithID(productId) : null;
+        return product != null ? product.metadata.localizedPriceString : string.Empty;
+    }
+
+    public void PurchaseItem(string productId)
+    {
+        if (IsInitialized())
+            controller.InitiatePurchase(productId);
+    }
+
+    public void RestorePurchases()
+    {
+        if (IsInitialized())
+            extensions.GetExtension<IAppleExtensions>().RestoreTransactions(result => { });
+    }
+
+    private void StoreInitialized(IStoreController controller, IExtensionProvider extensions)
+    {
+        this.controller = controller;
+        this.extensions = extensions;
+        if (Initd != null)
+            Initd();
+    }
+
+    private void PurchaseCompleted(PurchaseEventArgs args)
+    {
+        string id = args.purchasedProduct.definition.id;
+        switch (id) {
+            case FuelTankId:
+                PlayerData.ExtendFuelTank();
+                break;
+            case UnlimitedFuelId:
+                PlayerData.SetUnlimitedFuel();
+                break;
+        }
+        if (ItemPurchasedEvent != null)
+            ItemPurchasedEvent(id, 1);
+    }
+}

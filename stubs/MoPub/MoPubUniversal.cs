@@ -1,0 +1,64 @@
+// Stand-in for the MoPub ads plugin (MoPubUniversal and MoPubAdPos, global namespace): a phone-sized screen, a banner that
+// shows and goes, and interstitial / video interstitial ads that are always ready. A request reports the ad received, and
+// showing one reports it closed (a video first reports it finished, watched to the end), all on the next frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum MoPubAdPos { TOP_LEFT, TOP_CENTER, TOP_RIGHT, CENTERED, BOTTOM_LEFT, BOTTOM_CENTER, BOTTOM_RIGHT }
+
+public static class MoPubUniversal
+{
+    public static event Action BannerReceiveFailedEvent;
+    public static event Action InterstitialReceivedEvent;
+    public static event Action InterstitialReceiveFailedEvent;
+    public static event Action InterstitialClosedEvent;
+    public static event Action VideoInterstitialReceivedEvent;
+    public static event Action VideoInterstitialClosedEvent;
+    public static event Action<string> VideoAdFinishedEvent;
+
+    static string bannerAdUnitId;   // the banner on screen, null when none
+    static MoPubAdPos bannerPosition;
+
+    public static void Init() { }
+
+    public static float GetScreenInchSize() { return 5f; }
+
+    public static bool CanFitTabletBanner() { return Screen.width >= 728 && Screen.height >= 90; }
+
+    public static void CreateStandardBanner(string adUnitId, MoPubAdPos position)
+    {
+        bannerAdUnitId = adUnitId;
+        bannerPosition = position;
+    }
+
+    public static void DestroyBanner() { bannerAdUnitId = null; }
+
+    public static void RequestInterstitial(string adUnitId) { Post(() => Raise(InterstitialReceivedEvent)); }
+
+    public static bool IsInterstitialReady(string adUnitId) { return true; }
+
+    public static void ShowInterstitial(string adUnitId) { Post(() => Raise(InterstitialClosedEvent)); }
+
+    public static void RequestVideoInterstitial(string adUnitId) { Post(() => Raise(VideoInterstitialReceivedEvent)); }
+
+    public static bool IsVideoInterstitialReady(string adUnitId) { return true; }
+
+    public static void ShowVideoInterstitial(string adUnitId)
+    {
+        Post(() =>
+        {
+            if (VideoAdFinishedEvent != null) VideoAdFinishedEvent("completed");
+            Raise(VideoInterstitialClosedEvent);
+        });
+    }
+
+    public static string GetVideoAdNetowrk() { return "MoPub"; }
+
+    public static string GetVideoAdsRewardAmount() { return "1"; }
+
+    static void Raise(Action e) { if (e != null) e(); }
+
+    static void Post(Action action) { StandIn.SdkCallbacks.Post(action); }
+}
+

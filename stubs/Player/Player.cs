@@ -1,0 +1,200 @@
+// Stand-in for the Unity player (the host program, not Unity API): registers the game's scenes, loads the first
+// one, runs frames at 60 per second of game time and reads commands from standard input, one a line:
+//   press <Component> <Method> [argument]   what a button wired in the scene does: calls that method on the
+//                                           active component of that type
+//   click <label>                           presses the OnGUI button with that label in the next OnGUI pass
+//   wait <seconds>                          runs frames
+//   show                                    prints the active panes, windows and popups with their labels' text
+//   quit                                    quits the game (it saves) and ends the program
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+
+public static class Player
+{
+    public const float FrameSeconds = 1f / 60f;
+    public const string MenuScene = "Menu";
+
+    public static void RegisterScenes()
+    {
+        Host.RegisterScene(MenuScene, typeof(MenuControl));
+        Host.RegisterScene("ProtoRace", typeof(ProtoRace));
+    }
+
+    public static int Main(string[] args)
+    {
+        RegisterScenes();
+        Host.LoadScene(args.Length > 0 ? args[0] : MenuScene);
+        Wait(1f);
+        ReportErrors(Console.Error);
+
+        string line;
+        while ((line = Console.ReadLine()) != null) {
+            if (!Run(line, Console.Out))
+                break;
+            ReportErrors(Console.Error);
+        }
+        return 0;
+    }
+
+    // Carries out one command line; false once the game has quit.
+    public static bool Run(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return true;
+
+        switch (words[0]) {
+            case "press":
+                if (words.Length < 3) {
+                    output.WriteLine("usage: press <Component> <Method> [argument]");
+                } else {
+                    Press(words[1], words[2], words.Length > 3 ? words[3] : null, output);
+                    Wait(FrameSeconds);
+                }
+                return true;
+            case "click":
+                Host.Click(line.Trim().Substring("click".Length).Trim());
+                Wait(FrameSeconds);
+                return true;
+            case "wait":
+                float seconds;
+                if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    output.WriteLine("usage: wait <seconds>");
+                else
+                    Wait(seconds);
+                return true;
+            case "show":
+                Show(output);
+                return true;
+            case "quit":
+                Host.Quit();
+                return false;
+            default:
+                output.WriteLine("unknown command: " + words[0]);
+                return true;
+        }
+    }
+
+    public static void Wait(float seconds)
+    {
+        Host.RunFrames(Math.Max(1, (int)Math.Round(seconds / FrameSeconds)), FrameSeconds);
+    }
+
+    private static void Press(string typeName, string methodName, string argument, TextWriter output)
+    {
+        Type type = FindType(typeName);
+        if (type == null) {
+            output.WriteLine("no component type " + typeName);
+            return;
+        }
+        MethodInfo find = typeof(UnityEngine.Object).GetMethod("FindObjectOfType", Type.EmptyTypes).MakeGenericMethod(type);
+        object target = find.Invoke(null, null);
+        if (target == null) {
+            output.WriteLine("no active " + typeName);
+            return;
+        }
+        MethodInfo method = FindMethod(type, methodName, argument == null ? 0 : 1);
+        if (method == null) {
+            output.WriteLine(typeName + " has no method " + methodName);
+            return;
+        }
+        object[] arguments = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+        try {
+            method.Invoke(target, arguments);
+        } catch (TargetInvocationException e) {
+            output.WriteLine("error: " + e.InnerException);
+        }
+    }
+
+    private static Type FindType(string name)
+    {
+        foreach (Assembly assembly in new[] { typeof(MenuControl).Assembly, typeof(GameObject).Assembly }) {
+            foreach (Type type in assembly.GetTypes()) {
+                if ((type.Name == name || type.FullName == name) && typeof(Component).IsAssignableFrom(type))
+                    return type;
+            }
+        }
+        return null;
+    }
+
+    private static MethodInfo FindMethod(Type type, string name, int parameterCount)
+    {
+        for (Type t = type; t != null; t = t.BaseType) {
+            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                if (m.Name == name && m.GetParameters().Length == parameterCount)
+                    return m;
+            }
+        }
+        return null;
+    }
+
+    private static object Convert(string text, Type type)
+    {
+        if (type.IsEnum)
+            return Enum.Parse(type, text, true);
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    // The panes, windows and popups (and the info bar) that are active, each with the texts shown inside it.
+    public static void Show(TextWriter output)
+    {
+        output.WriteLine("scene " + Host.ActiveScene);
+        foreach (GameObject root in Host.Roots)
+            ShowTree(root.transform, output);
+    }
+
+    private static readonly string[] sectionTypes = { "Pane", "Window", "Popup", "InfoBar" };
+
+    private static void ShowTree(Transform transform, TextWriter output)
+    {
+        if (!transform.gameObject.activeInHierarchy)
+            return;
+        string section = SectionName(transform.gameObject);
+        if (section != null) {
+            var texts = new List<string>();
+            CollectTexts(transform, "", texts, true);
+            output.WriteLine(section + ": " + string.Join(" | ", texts));
+        }
+        for (int i = 0; i < transform.childCount; i++)
+            ShowTree(transform.GetChild(i), output);
+    }
+
+    private static string SectionName(GameObject go)
+    {
+        foreach (string name in sectionTypes) {
+            Type type = FindType(name);
+            Component c = type == null ? null : Host.FindComponent(go, type);
+            if (c)
+                return name + " " + (c.GetType().Name == name ? go.name : c.GetType().Name);
+        }
+        return null;
+    }
+
+    private static void CollectTexts(Transform transform, string path, List<string> texts, bool top)
+    {
+        if (!transform.gameObject.activeInHierarchy || (!top && SectionName(transform.gameObject) != null))
+            return;
+        var mesh = (TextMesh)Host.FindComponent(transform.gameObject, typeof(TextMesh));
+        if (mesh && !string.IsNullOrEmpty(mesh.text))
+            texts.Add(path + "=" + mesh.text);
+        var tmp = (TMPro.TMP_Text)Host.FindComponent(transform.gameObject, typeof(TMPro.TMP_Text));
+        if (tmp && !string.IsNullOrEmpty(tmp.text))
+            texts.Add(path + "=" + tmp.text);
+        for (int i = 0; i < transform.childCount; i++) {
+            Transform child = transform.GetChild(i);
+            CollectTexts(child, top ? child.name : path + "/" + child.name, texts, false);
+        }
+    }
+
+    private static void ReportErrors(TextWriter output)
+    {
+        foreach (Exception e in Host.Errors)
+            output.WriteLine("error: " + e.Message);
+        Host.ClearErrors();
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the Tapjoy SDK (TapjoyUnity): Connect always succeeds, reporting OnConnectSuccess on the next frame (the game
+// subscribes right after calling Connect).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TapjoyUnity
+{
+    public static class Tapjoy
+    {
+        public delegate void OnConnectSuccessHandler();
+
+        public static event OnConnectSuccessHandler OnConnectSuccess;
+
+        static Tapjoy() { StandIn.Host.Resetting += () => IsConnected = false; }
+
+        public static bool IsConnected { get; private set; }
+
+        public static void Connect()
+        {
+            StandIn.SdkCallbacks.Post(() =>
+            {
+                if (IsConnected) return;
+                IsConnected = true;
+                if (OnConnectSuccess != null) OnConnectSuccess();
+            });
+        }
+    }
+}
+

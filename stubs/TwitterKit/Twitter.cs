@@ -1,0 +1,51 @@
+// Stand-in for Twitter Kit for Unity (TwitterKit.Unity): one local player. LogIn gives a local session, Compose posts at once
+// (its success callback gets a tweet id), both answering on the next frame; LogOut drops the session.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TwitterKit.Unity
+{
+    public class TwitterSession
+    {
+        public long id;
+        public string userName;
+    }
+
+    public class ApiError
+    {
+        public int code;
+        public string message;
+    }
+
+    public static class Twitter
+    {
+        static TwitterSession current;
+        static long lastTweetId = 300000000000000;
+
+        static Twitter() { StandIn.Host.Resetting += () => current = null; }
+
+        public static TwitterSession Session { get { return current; } }
+
+        public static void Init() { }
+
+        public static void LogIn(Action<TwitterSession> successCallback, Action<ApiError> failureCallback)
+        {
+            StandIn.SdkCallbacks.Post(() =>
+            {
+                if (current == null) current = new TwitterSession { id = 100000000000001, userName = "Player" };
+                if (successCallback != null) successCallback(current);
+            });
+        }
+
+        public static void LogOut() { current = null; }
+
+        public static void Compose(TwitterSession session, string imageUri, string text, string[] hashtags,
+            Action<string> successCallback, Action<ApiError> failureCallback, Action cancelCallback)
+        {
+            string tweetId = (++lastTweetId).ToString();
+            StandIn.SdkCallbacks.Post(() => { if (successCallback != null) successCallback(tweetId); });
+        }
+    }
+}
+

@@ -1,0 +1,39 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the builder that collects the game's products, and the standard module.
+using System.Collections.Generic;
+using UnityEngine.Purchasing.Extension;
+
+namespace UnityEngine.Purchasing
+{
+    public class ConfigurationBuilder
+    {
+        readonly List<ProductDefinition> added = new List<ProductDefinition>();
+
+        ConfigurationBuilder() { }
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public HashSet<ProductDefinition> products { get { return new HashSet<ProductDefinition>(added); } }
+
+        // Products in the order they were added; adding an id again replaces it.
+        internal List<ProductDefinition> Definitions { get { return added; } }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            added.RemoveAll(d => d.id == id);
+            added.Add(new ProductDefinition(id, id, type));
+            return this;
+        }
+    }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
+
+        StandardPurchasingModule() { }
+
+        public static StandardPurchasingModule Instance() { return instance; }
+    }
+}

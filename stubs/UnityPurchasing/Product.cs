@@ -1,0 +1,73 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): products as the store knows them, and the purchase event's arguments.
+using System;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+
+    public class ProductDefinition
+    {
+        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        {
+            this.id = id;
+            this.storeSpecificId = storeSpecificId;
+            this.type = type;
+        }
+
+        public string id { get; private set; }
+        public string storeSpecificId { get; private set; }
+        public ProductType type { get; private set; }
+    }
+
+    public class ProductMetadata
+    {
+        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        {
+            localizedPriceString = priceString;
+            localizedTitle = title;
+            localizedDescription = description;
+            isoCurrencyCode = currencyCode;
+            this.localizedPrice = localizedPrice;
+        }
+
+        public string localizedPriceString { get; private set; }
+        public string localizedTitle { get; private set; }
+        public string localizedDescription { get; private set; }
+        public string isoCurrencyCode { get; private set; }
+        public decimal localizedPrice { get; private set; }
+    }
+
+    public class Product
+    {
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
+        {
+            this.definition = definition;
+            this.metadata = metadata;
+        }
+
+        public ProductDefinition definition { get; private set; }
+        public ProductMetadata metadata { get; private set; }
+        public bool availableToPurchase { get { return true; } }
+        public string receipt { get; internal set; }
+        public string transactionID { get; internal set; }
+        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
+    }
+
+    public class ProductCollection
+    {
+        readonly Product[] products;
+
+        internal ProductCollection(Product[] products) { this.products = products; }
+
+        public Product[] all { get { return products; } }
+
+        public Product WithID(string id) { return Array.Find(products, p => p.definition.id == id); }
+    }
+
+    public class PurchaseEventArgs
+    {
+        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
+
+        public Product purchasedProduct { get; private set; }
+    }
+}
