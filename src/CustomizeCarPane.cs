@@ -14,6 +14,7 @@ public class CustomizeCarPane : Pane
     public GameObject customizeBar;
     public GameObject decalsBar;
     public CustomizeDecalsWindow paintAndDecalsWindow;
+    public PlateWindow plateWindow;
 
     State currentState;
 
@@ -62,6 +63,8 @@ public class CustomizeCarPane : Pane
     void SetForState(State state)
     {
         currentState = state;
+        if (currentState != State.Plate)
+            plateWindow.Toggle(false);
         switch (currentState)
         {
             case State.Main:
@@ -76,6 +79,7 @@ public class CustomizeCarPane : Pane
                 break;
             case State.Plate:
                 decalsBar.SetActive(false);
+                plateWindow.OpenWithText(CarManager.Instance.CurrentPlayerCar.customPlateText);
                 break;
         }
     }

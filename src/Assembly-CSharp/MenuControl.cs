@@ -19,14 +19,30 @@ public class MenuControl : MonoBehaviour
 
     public InfoBar infoBar;
     public MenuAudio menuAudio;
-    public Pane mapPane;
+    public MapPane mapPane;
     public MechanicPane mechanicPane;
+    public CarShowcase mainShowcase;
+    public CarShowcase specialShowcase;
+    public CarPreviewGenerator previewGenerator;
+    public GaragePane garagePane;
+    public DealerPane dealerPane;
+    public UpgradePane upgradePane;
+    public CustomizeCarPane customizePane;
+    public BossCarPane bossCarPane;
+    public DeliveryWindow deliveryWindow;
+    public NotificationsPromptWindow notifPromptWindow;
+    public MenuTutorialItems tutorialItems;
     public RaterWindow raterWindow;
+    public RankingWindow rankingWindow;
+    public RankingWindow rankingWindowMultiplayer;
+    public QuickUpgradesWindow quickUpgradesWindow;
 
     private Pane currentPane;
     private Pane nextPane;
     private bool changingPane;
     private readonly List<PaneType> history = new List<PaneType>();
+    private readonly RaceRequirementResolver requirementResolver = new RaceRequirementResolver();
+    private RaceData raceToStart;
 
     private void Awake()
     {
@@ -39,7 +55,25 @@ public class MenuControl : MonoBehaviour
     {
         mapPane.gameObject.SetActive(false);
         mechanicPane.gameObject.SetActive(false);
+        mainShowcase.gameObject.SetActive(false);
+        previewGenerator.gameObject.SetActive(false);
+        garagePane.gameObject.SetActive(false);
+        dealerPane.gameObject.SetActive(false);
+        upgradePane.gameObject.SetActive(false);
+        customizePane.gameObject.SetActive(false);
+        bossCarPane.gameObject.SetActive(false);
+        specialShowcase.gameObject.SetActive(false);
+        deliveryWindow.Init();
+        deliveryWindow.Hide();
+        notifPromptWindow.Hide();
+        CarManager.PlayerCarDeliveredEvent += CarDelivered;
+        // Back from a race that quick upgrades or auto-adjusting lowered the car for: its upgrades come back.
+        CarManager.Instance.suppressAutomaticFitting = false;
+        CarManager.Instance.RestorePreRaceUpgrades();
         raterWindow.Hide();
+        rankingWindow.Hide();
+        rankingWindowMultiplayer.Hide();
+        quickUpgradesWindow.gameObject.SetActive(false);
         ShowPane(PaneType.Map);
     }
 
@@ -47,6 +81,7 @@ public class MenuControl : MonoBehaviour
     {
         if (instance == this)
             instance = null;
+        CarManager.PlayerCarDeliveredEvent -= CarDelivered;
     }
 
     private Pane GetPane(PaneType type)
@@ -54,6 +89,11 @@ public class MenuControl : MonoBehaviour
         switch (type) {
             case PaneType.Map: return mapPane;
             case PaneType.Mechanic: return mechanicPane;
+            case PaneType.Garage: return garagePane;
+            case PaneType.CarShop: return dealerPane;
+            case PaneType.Upgrades: return upgradePane;
+            case PaneType.Customize: return customizePane;
+            case PaneType.BossCar: return bossCarPane;
             default: return null;
         }
     }
@@ -104,19 +144,77 @@ public class MenuControl : MonoBehaviour
         ShowShop();
     }
 
+    public void ShowUpgrades(string carId, UpgradeType upgradeType, int level)
+    {
+        upgradePane.SetForcedCar(carId);
+        upgradePane.SetUpgrade(upgradeType);
+        ShowPane(PaneType.Upgrades, true);
+    }
+
+    // A car the player bought has arrived: the delivery window tells so, and offers to show it.
+    private void CarDelivered(PlayerCar car)
+    {
+        deliveryWindow.SetForCar(car.Data);
+        deliveryWindow.SetDeliveredCar(car.carId);
+        deliveryWindow.Show();
+    }
+
     public void ShowMechanic(MechanicPane.Mode mode)
     {
         mechanicPane.SetMode(mode);
         ShowPane(PaneType.Mechanic, true);
     }
 
+    public void ShowVersus(int tier)
+    {
+        ShowPane(PaneType.Versus, true);
+    }
+
+    // Races the current car, once it meets the race's requirements and there is fuel for the race.
     public void GoRace(RaceData raceData)
     {
-        GoRace(raceData, CarManager.Instance.CurrentPlayerCar.GetParams());
+        raceToStart = raceData;
+        bool ownCar = raceData.Variant != RaceVariant.Daily && raceData.Variant != RaceVariant.Tutorial;
+        PlayerCar car = CarManager.Instance.CurrentPlayerCar;
+        if (!ownCar) {
+            GoRace(raceData, raceData.GetOpponent().carParams.Clone());
+        } else if (car == null) {
+            PopupManager.CreateInfoPopup(() => ShowPane(PaneType.CarShop, true), null, "popup_car_invalid_label", "popup_car_invalid_buy");
+        } else if (!raceData.IsCarValid(car.GetParams())) {
+            requirementResolver.ResolveRequirements(raceData, car.GetParams(), car.Data);
+        } else {
+            GoRace(raceData, car.GetParams());
+        }
+    }
+
+    // Races the race being started, now that the car has been adjusted for it.
+    public void GoRace()
+    {
+        GoRace(raceToStart);
+    }
+
+    public void ShowQuickUpgrades(int maxRating, int targetTime, int tier)
+    {
+        quickUpgradesWindow.SetReqRating(maxRating);
+        quickUpgradesWindow.SetTargetTime(targetTime, tier);
+        quickUpgradesWindow.Show();
+    }
+
+    public void AutoAdjustAndGoRace(int maxRating)
+    {
+        CarManager.Instance.RecordPreRaceUpgrades();
+        CarManager.Instance.LowerUpgradesToRating(CarManager.Instance.CurrentPlayerCar, maxRating);
+        GoRace();
     }
 
     public void GoRace(RaceData raceData, CarParams carParams)
     {
+        if (!PlayerData.HasFuelFor(raceData.fuelCost)) {
+            PopupManager.CreateNoFuelPopup(() => ShowMechanic(MechanicPane.Mode.Fuel));
+            return;
+        }
+        PlayerData.UseFuel(raceData.fuelCost);
+        ProfileData.FuelUsed(raceData.fuelCost);
         Race.SetNew(raceData, carParams);
         SceneManager.LoadScene(RaceScene);
     }
@@ -126,13 +224,15 @@ public class MenuControl : MonoBehaviour
         if (!pane || pane == currentPane)
             return;
 
-        if (currentPane && !currentPane.CanHide())
+        // A pane that cannot hide yet (a sub-screen open, a confirmation to ask) prepares for it instead.
+        if (currentPane && !currentPane.CanHide()) {
+            currentPane.PrepareToHide();
             return;
+        }
 
         nextPane = pane;
         changingPane = true;
         if (currentPane) {
-            currentPane.PrepareToHide();
             currentPane.Hide();
         } else {
             ShowNext();

@@ -10,5 +10,6 @@ public enum PaneType
     DailyRewards,
     DailyTasks,
     Shop,
-    Versus
+    Versus,
+    BossCar
 }

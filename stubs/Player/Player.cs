@@ -22,6 +22,45 @@ public static class Player
     public static void RegisterScenes()
     {
         Host.RegisterScene(MenuScene, typeof(MenuControl));
+        // The map holds a page (and a tier dot) for each of the 2 tiers of the shipped data.
+        Host.SceneHolds(typeof(MapPane), "tiers", 2);
+        Host.SceneHolds(typeof(MapTierList), "tiers", 2);
+        Host.SceneHolds(typeof(MapTierDisplay), "tierIndicators", 2, typeof(SpriteRenderer));
+        // A boss ladder has at most 3 races per boss; a street race shows up to 3 stars; the ranking shows 5 rows.
+        Host.SceneHolds(typeof(CheckboxGroup), "checkboxes", 3);
+        Host.SceneHolds(typeof(CheckboxGroup), "checkmarks", 3);
+        Host.SceneHolds(typeof(StreetRaceMapItem), "stars", 3);
+        Host.SceneHolds(typeof(RankingWindow), "items", 5);
+        // The menu's sprite sheet has a sprite for each of the 4 race difficulties.
+        Host.SceneHolds(typeof(MenuSprites), "difficultySprites", 4);
+        // Each map item prefab is of its own kind.
+        Host.PrefabHolds("Prefabs/MapItems/BossRaceMapItem", typeof(BossRaceMapItem), "type", MapItem.Type.RaceBoss);
+        Host.PrefabHolds("Prefabs/MapItems/StreetRaceMapItem", typeof(StreetRaceMapItem), "type", MapItem.Type.RaceZone);
+        Host.PrefabHolds("Prefabs/MapItems/RankingRaceMapItem", typeof(RankingRaceMapItem), "type", MapItem.Type.RaceInfluence);
+        Host.PrefabHolds("Prefabs/MapItems/MechanicItem", typeof(MechanicMapItem), "type", MapItem.Type.Mechanic);
+        Host.PrefabHolds("Prefabs/MapItems/VersusMapItem", typeof(VersusMapItem), "type", MapItem.Type.Versus);
+        Host.RegisterScene("Race", typeof(RaceControl));
+        // The race scene holds the player's car and the opponent's, the countdown's four steps (3, 2, 1, go) and the
+        // shift button's sprites for each of its four states.
+        Host.SceneHolds(typeof(RaceControl), "cars", 2);
+        Host.SceneHolds(typeof(RaceCountdown), "countGroups", 4);
+        Host.SceneHolds(typeof(ShiftButton), "pressedSprites", 4);
+        Host.SceneHolds(typeof(ShiftButton), "releasedSprites", 4);
+        Host.SceneHolds(typeof(ShiftButton), "glowSprites", 4);
+        // The menu's sprites hold a currency sprite for each of the 3 currencies (the race results show them).
+        Host.SceneHolds(typeof(MenuSprites), "currencySprites", 3);
+        // The menu's sprites hold a tier icon for each of the 5 tiers the stat bounds know; the upgrade pane has 3
+        // sub-part socket displays; a colour picker lays its swatches out in one row; the sub-part picker spawns its
+        // items from a prefab.
+        Host.SceneHolds(typeof(MenuSprites), "tierIcons", 5);
+        Host.SceneHolds(typeof(UpgradePane), "socketDisplays", 3);
+        Host.SceneHolds(typeof(QuickUpgradesWindow), "slots", 7);
+        Host.SceneHolds(typeof(QuickUpgradesWindow), "dots", 7);
+        Host.SceneHolds(typeof(HorizontalScrollList), "slots", 1);
+        Host.SceneRefersToPrefab(typeof(SubPartPicker), "subPartDisplayPrefab", "Prefabs/SubPartDisplay");
+        // A price group's buttons each show the price in their own currency.
+        Host.SceneSets(typeof(PriceButtonGroup), "premiumButton", "currency", CurrencyType.Premium);
+        Host.SceneSets(typeof(PriceButtonGroup), "versusButton", "currency", CurrencyType.Versus);
         Host.RegisterScene("ProtoRace", typeof(ProtoRace));
     }
 

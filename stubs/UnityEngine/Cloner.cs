@@ -63,6 +63,7 @@ namespace StandIn
             go.layer = src.layer;
             go.tag = src.tag;
             go.placeholder = src.placeholder;
+            go.prefabPath = src.prefabPath;
             go.hideFlags = src.hideFlags;
             map[src] = go;
             Transform from = src.transform;

@@ -13,6 +13,7 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         internal bool asset;        // a root that is an asset (placeholder prefab), not in the scene
         internal bool placeholder;  // answers GetComponent<T>() by adding a T, as the real prefab would hold it
+        internal string prefabPath; // a placeholder's Resources path (kept by its copies), for what the host says it holds
 
         public GameObject(string name) : this(name, false) { }
 
@@ -116,12 +117,15 @@ namespace UnityEngine
         internal Component FindOrHold(Type type)
         {
             Component c = FindComponent(type);
-            if (c != null || !placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters) return c;
+            if (c != null || !placeholder || !typeof(Component).IsAssignableFrom(type)) return c;
+            Type holdType = Resources.HeldType(prefabPath, type);
+            if (holdType.IsAbstract || holdType.ContainsGenericParameters) return c;
             var made = new List<Object>();
             Loop.Suspended++;
             try
             {
-                c = AddComponent(type);
+                c = AddComponent(holdType);
+                Resources.SetHeldValues(prefabPath, c);
                 var cache = new Dictionary<Type, Object>();
                 foreach (Component held in GetComponentsInChildren<Component>(true))
                     if (!(held is Transform) && !cache.ContainsKey(held.GetType())) cache[held.GetType()] = held;

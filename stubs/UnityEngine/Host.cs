@@ -25,6 +25,46 @@ namespace StandIn
             SceneLoader.Registered[name] = rootComponent;
         }
 
+        // Scene content that a blank cannot guess: the objects of that component type hold that many parts in that
+        // array field (e.g. a map pane's tiers), each a blank of the element type (or, for an array of a plain
+        // [Serializable] class such as a countdown's steps, a new element with its fields at their defaults).
+        public static void SceneHolds(Type componentType, string arrayField, int length)
+        {
+            SceneLoader.ArrayLengths[componentType.Name + "." + arrayField] = length;
+        }
+
+        // As above, each part's object also holding a component of the partComponent type (e.g. tier dots that are sprites).
+        public static void SceneHolds(Type componentType, string arrayField, int length, Type partComponent)
+        {
+            SceneHolds(componentType, arrayField, length);
+            SceneLoader.ArrayPartComponents[componentType.Name + "." + arrayField] = partComponent;
+        }
+
+        // Prefab content that a blank cannot guess: the placeholder prefab at that Resources path holds a component of
+        // that type (a caller asking it for a base type gets that one), with that serialized field at that value (e.g.
+        // a map item prefab's kind).
+        public static void PrefabHolds(string path, Type componentType, string field, object value)
+        {
+            Resources.DeclareHeld(path, componentType, field, value);
+        }
+
+        // A scene reference that is a prefab, not a part: the objects of that component type refer in that GameObject
+        // field to the placeholder prefab at that Resources path (e.g. the prefab a list spawns its items from).
+        public static void SceneRefersToPrefab(Type componentType, string field, string path)
+        {
+            SceneLoader.PrefabFields[componentType.Name + "." + field] = path;
+        }
+
+        // Scene content that a blank cannot guess: in the objects of that component type, the part in partField has
+        // that serialized field at that value (e.g. which currency a price group's premium button shows).
+        public static void SceneSets(Type componentType, string partField, string field, object value)
+        {
+            List<KeyValuePair<string, object>> values;
+            string key = componentType.Name + "." + partField;
+            if (!SceneLoader.PartValues.TryGetValue(key, out values)) SceneLoader.PartValues[key] = values = new List<KeyValuePair<string, object>>();
+            values.Add(new KeyValuePair<string, object>(field, value));
+        }
+
         // Loads a registered scene as SceneManager.LoadScene does (at once outside a frame).
         public static void LoadScene(string name) { SceneManager.LoadScene(name); }
 

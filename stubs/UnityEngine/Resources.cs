@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources (Unity engine): TextAssets from the data files copied beside the program
 // (Resources/<path>.<any extension>); a ScriptableObject asset from its data file Resources/<path>.json, filled by
 // JsonUtility's rules as Unity deserializes the asset; any other asset, or a path with no file, is a blank placeholder
-// of the asked type. A placeholder prefab (GameObject) is not in the scene and holds whatever component is asked of it.
+// of the asked type. A placeholder prefab (GameObject) is not in the scene and holds whatever component is asked of it
+// (the component type and values the host declared for its path, if any: Host.PrefabHolds).
 // FindObjectsOfTypeAll answers the scene's objects, active or not, and the loaded assets.
 using System;
 using System.Collections.Generic;
@@ -118,7 +119,41 @@ namespace UnityEngine
 
         static GameObject Prefab(string path)
         {
-            return (GameObject)Cached(path, typeof(GameObject), () => new GameObject(LastName(path), true) { placeholder = true });
+            return (GameObject)Cached(path, typeof(GameObject), () => new GameObject(LastName(path), true) { placeholder = true, prefabPath = path });
+        }
+
+        // What the host says placeholder prefabs hold (Host.PrefabHolds), by path: a component type and a field value.
+        sealed class HeldValue { internal Type type; internal string field; internal object value; }
+        static readonly Dictionary<string, List<HeldValue>> held = new Dictionary<string, List<HeldValue>>(StringComparer.OrdinalIgnoreCase);
+
+        internal static void DeclareHeld(string path, Type type, string field, object value)
+        {
+            List<HeldValue> values;
+            if (!held.TryGetValue(path, out values)) held[path] = values = new List<HeldValue>();
+            values.Add(new HeldValue { type = type, field = field, value = value });
+        }
+
+        // The component type the prefab at that path holds for a caller asking for the given type.
+        internal static Type HeldType(string path, Type asked)
+        {
+            List<HeldValue> values;
+            if (path != null && held.TryGetValue(path, out values))
+                foreach (HeldValue v in values)
+                    if (asked.IsAssignableFrom(v.type)) return v.type;
+            return asked;
+        }
+
+        internal static void SetHeldValues(string path, Component component)
+        {
+            List<HeldValue> values;
+            if (path == null || !held.TryGetValue(path, out values)) return;
+            foreach (HeldValue v in values)
+                if (v.type.IsInstanceOfType(component))
+                    for (Type t = component.GetType(); t != null; t = t.BaseType)
+                    {
+                        FieldInfo f = t.GetField(v.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                        if (f != null) { f.SetValue(component, v.value); break; }
+                    }
         }
 
         internal static Object Placeholder(Type type, string name)

@@ -15,7 +15,7 @@ public class GameStartTests
             "quit");
         string second = PlayerSession.Run(save, "show", "quit");
 
-        Assert.Contains("Pane mapPane", first);
+        Assert.Contains("Pane MapPane", first);
         Assert.Contains("cashDisplay/display=3 000 | fundsDisplay/premiumDisplay/display=20 |", first);
         Assert.Contains("levelDisplay/display/display=1 | fuelDisplay/countDisplay=10", first);
         Assert.Contains("cashDisplay/display=3 000 | fundsDisplay/premiumDisplay/display=15 |", second);

@@ -206,7 +206,7 @@ public class RaceInfoBar : MonoBehaviour
             rankChooser.SetActive(true);
             PlayerCar playerCar = CarManager.Instance.CurrentPlayerCar;
 
-            if (playerCar.Data.tier < raceGroup.Tier)
+            if (playerCar == null || playerCar.Data.tier < raceGroup.Tier)
             {
                 rankChooser.SetMaxRank(ZoneRaceData.Rank.Rookie);
             }

@@ -23,7 +23,7 @@ public class StreetRaceMapItem : RaceMapItem
     {
         base.Refresh();
         var playerCar = CarManager.Instance.CurrentPlayerCar;
-        if (playerCar.Data.tier < raceGroup.Tier)
+        if (playerCar == null || playerCar.Data.tier < raceGroup.Tier)
         {
             SetStars(1);
         }

@@ -73,6 +73,13 @@ public class MenuSprites : MonoBehaviour
     [SerializeField]
     private Color currencyVersusColor;
 
+    public Color lockedSocketColor = new Color(0.3f, 0.3f, 0.3f);
+
+    // By SubPartRarity: none, common, uncommon, rare, epic.
+    public Color[] rarityColors = { new Color(0.5f, 0.5f, 0.5f), Color.white, Color.green, new Color(0.2f, 0.5f, 1f), new Color(0.7f, 0.3f, 1f) };
+
+    public Color[] dropRarityColors = { Color.white, Color.white, Color.green, new Color(0.2f, 0.5f, 1f), new Color(0.7f, 0.3f, 1f) };
+
     private MenuSprites.CurrencyTextTag[] currencyTextTags = new MenuSprites.CurrencyTextTag[]
     {
         new MenuSprites.CurrencyTextTag("[vers]", CurrencyType.Versus, 0),
@@ -144,6 +151,31 @@ public class MenuSprites : MonoBehaviour
     public Sprite GetUpgradeIcon(UpgradeType upgradeType)
     {
         return this.upgradeIcons[(int)upgradeType];
+    }
+
+    public Sprite GetCarSprite(string carId)
+    {
+        return GetSprite("Sprites/Cars/" + CarManager.Instance.GetCar(carId).iconId);
+    }
+
+    public Sprite GetSubPartIcon(SubPartType type)
+    {
+        return GetSprite("Sprites/SubParts/subpart_" + type.ToString().ToLowerInvariant());
+    }
+
+    public Sprite GetSubPartBackground(SubPartRarity rarity)
+    {
+        return GetSprite("Sprites/SubParts/subpart_bg_" + (int)rarity);
+    }
+
+    public Color GetRarityColor(SubPartRarity rarity)
+    {
+        return rarityColors[(int)rarity];
+    }
+
+    public Color GetDropRarityColor(SubPartRarity rarity)
+    {
+        return dropRarityColors[(int)rarity];
     }
 
     public static Sprite GetManufacturerSprite(string id)

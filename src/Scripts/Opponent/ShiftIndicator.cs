@@ -18,11 +18,9 @@ public class ShiftIndicator : MonoBehaviour
     {
         switch (shiftType)
         {
-            case Car.ShiftType.Early3:
+            case Car.ShiftType.VeryEarly:
                 break;
-            case Car.ShiftType.Early2:
-                break;
-            case Car.ShiftType.Early1:
+            case Car.ShiftType.Early:
                 break;
             case Car.ShiftType.Good:
                 sprite.color = Color.magenta;

@@ -18,4 +18,10 @@ public class SubPartTemplate
     }
 
     public SocketGroup[] socketGroups = new SocketGroup[0];
+
+    public Socket[] GetSockets(UpgradeType upgradeType)
+    {
+        SocketGroup group = Array.Find(socketGroups, g => g.upgradeType == upgradeType);
+        return group != null ? group.sockets : new Socket[0];
+    }
 }

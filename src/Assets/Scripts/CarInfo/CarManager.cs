@@ -15,18 +15,37 @@ public class CarManager : MonoSingleton<CarManager>
 
     public string firstBoughtCar = string.Empty;
 
+    // While set (the quick upgrades window is open), an upgrade that arrives is not fitted at once.
+    public bool suppressAutomaticFitting;
+
+    // The sub-parts of the game's data, each with its inventory id.
+    public List<SubPart> subParts = new List<SubPart>();
+
+    public static event Action PlayerCarUpgradePurchasedEvent;
+    public static event Action PlayerCarCustomizedEvent;
+    public static event Action<PlayerCar> PlayerCarDeliveredEvent;
+
+    private readonly List<PlayerCar.DeliveryGroup> pendingUpgrades = new List<PlayerCar.DeliveryGroup>();
+    private string preRaceCarId;
+    private UpgradeVals preRaceUpgrades;
+
     protected override void Init()
     {
         base.Init();
         SetParent(PersistentAnchor.Get());
         foreach (CarData car in GameData.instance.cars)
             car.Init();
+        foreach (SubPart part in GameData.instance.subParts) {
+            part.invId = SubPart.GenerateInvId(part);
+            subParts.Add(part);
+        }
         Load();
     }
 
     public void Load()
     {
         playerCars.Clear();
+        pendingUpgrades.Clear();
         string saved = SaveManager.Instance.GetString(PrefsKey);
         if (string.IsNullOrEmpty(saved))
             return;
@@ -36,6 +55,10 @@ public class CarManager : MonoSingleton<CarManager>
         firstBoughtCar = parts[1];
         foreach (string id in parts[2].Split(new[] { IdSeparator }, StringSplitOptions.RemoveEmptyEntries))
             playerCars.Add(PlayerCar.Load(id));
+        foreach (PlayerCar car in playerCars) {
+            car.deliveryWasActive = car.IsBeingDelivered;
+            car.AddPendingDeliveriesTo(pendingUpgrades);
+        }
     }
 
     private void Save()
@@ -114,6 +137,149 @@ public class CarManager : MonoSingleton<CarManager>
     public bool PlayerHasAnyCars()
     {
         return playerCars.Count > 0;
+    }
+
+    public PlayerCar[] GetPlayerCarsByTier(int tier)
+    {
+        return playerCars.FindAll(c => c.Data.tier == tier).ToArray();
+    }
+
+    public int GetPlayerCarCountForTiers(int[] tiers)
+    {
+        return playerCars.FindAll(c => Array.IndexOf(tiers, c.Data.tier) >= 0).Count;
+    }
+
+    // The id of the best rated car of those tiers that is not being delivered; null if there is none.
+    public string GetBestPlayerCarForTiers(int[] tiers)
+    {
+        PlayerCar best = null;
+        foreach (PlayerCar car in playerCars) {
+            if (Array.IndexOf(tiers, car.Data.tier) >= 0 && !car.IsBeingDelivered && (best == null || car.GetRating() > best.GetRating()))
+                best = car;
+        }
+        return best != null ? best.carId : null;
+    }
+
+    public void SelectBestPlayerCarForTiers(int[] tiers)
+    {
+        string id = GetBestPlayerCarForTiers(tiers);
+        if (!string.IsNullOrEmpty(id))
+            CurrentPlayerCarId = id;
+    }
+
+    public SubPart GetSubPart(string invId)
+    {
+        return subParts.Find(p => p.invId == invId);
+    }
+
+    // Adds the car to the player's cars (the caller has taken the price). Unless it comes at once, it arrives after
+    // the car's delivery time. The first car bought, or one that comes at once, becomes the current car.
+    public PlayerCar BuyCar(string id, bool skipDelivery = false)
+    {
+        PlayerCar car = PlayerCar.Load(id);
+        if (!skipDelivery && car.Data.deliveryTime > 0)
+            car.StartDelivery();
+        car.Save(true);
+        playerCars.Add(car);
+        if (string.IsNullOrEmpty(firstBoughtCar))
+            firstBoughtCar = id;
+        PlayerData.AddXP(car.Data.xpForBuying);
+        if (CurrentPlayerCar == null || !car.IsBeingDelivered)
+            CurrentPlayerCarId = id;
+        else
+            Save();
+        return car;
+    }
+
+    // Buys the next level of the car's upgrade (the caller has taken the price): fitted at once, or once delivered.
+    public void BuyUpgrade(PlayerCar car, UpgradeType type)
+    {
+        int level = car.GetMaxOwnedStage(type) + 1;
+        car.SetOwnedUpgradeStage(type, level);
+        if (car.IsUpgradeBeingDelivered(type, level))
+            pendingUpgrades.Add(new PlayerCar.DeliveryGroup(car.carId, type, car.UpgradeDeliverySeconds(type, level)));
+        PlayerData.AddXP(car.Data.GetUpgrade(type, level).xp);
+        if (PlayerCarUpgradePurchasedEvent != null)
+            PlayerCarUpgradePurchasedEvent();
+    }
+
+    public void PlayerCarCustomized()
+    {
+        if (PlayerCarCustomizedEvent != null)
+            PlayerCarCustomizedEvent();
+    }
+
+    // The current car's fitted upgrade levels before a race lowers them; restored when the race is over.
+    public void RecordPreRaceUpgrades()
+    {
+        PlayerCar car = CurrentPlayerCar;
+        preRaceCarId = car != null ? car.carId : null;
+        if (car != null)
+            preRaceUpgrades = car.GetUsedUpgrades();
+    }
+
+    public void RestorePreRaceUpgrades()
+    {
+        PlayerCar car = GetPlayerCar(preRaceCarId);
+        if (car != null)
+            car.SetAllUpgrades(preRaceUpgrades);
+        preRaceCarId = null;
+    }
+
+    // Lowers the car's fitted upgrades a level at a time, each time the one that costs the least rating, until its
+    // rating is no more than maxRating (or nothing is left fitted).
+    public void LowerUpgradesToRating(PlayerCar car, int maxRating)
+    {
+        CarData data = car.Data;
+        UpgradeVals levels = car.GetUsedUpgrades();
+        while (data.GetUpgradedRating(levels) > maxRating) {
+            UpgradeType? cheapest = null;
+            int cheapestLoss = int.MaxValue;
+            foreach (UpgradeType type in Enum.GetValues(typeof(UpgradeType))) {
+                if (levels[type] == 0)
+                    continue;
+                int loss = data.GetUpgradeRating(type, levels[type]) - data.GetUpgradeRating(type, levels[type] - 1);
+                if (loss < cheapestLoss) {
+                    cheapest = type;
+                    cheapestLoss = loss;
+                }
+            }
+            if (cheapest == null)
+                break;
+            levels[cheapest.Value]--;
+        }
+        car.SetAllUpgrades(levels);
+    }
+
+    // Cars and upgrades arrive when their delivery time is over; an arrived upgrade is fitted unless that is suppressed.
+    private void Update()
+    {
+        foreach (PlayerCar car in playerCars.ToArray()) {
+            if (car.deliveryWasActive && !car.IsBeingDelivered) {
+                car.deliveryWasActive = false;
+                car.isNew = true;
+                if (PlayerCarDeliveredEvent != null)
+                    PlayerCarDeliveredEvent(car);
+            }
+        }
+        for (int i = pendingUpgrades.Count - 1; i >= 0; i--) {
+            PlayerCar car = GetPlayerCar(pendingUpgrades[i].id);
+            CarUpgradeStatus status = car.upgradeStatuses[pendingUpgrades[i].type];
+            if (!status.IsBeingDelivered) {
+                status.isNew = true;
+                pendingUpgrades.RemoveAt(i);
+            }
+        }
+        if (suppressAutomaticFitting)
+            return;
+        foreach (PlayerCar car in playerCars) {
+            foreach (var pair in car.upgradeStatuses) {
+                if (pair.Value.isNew) {
+                    pair.Value.isNew = false;
+                    car.SetUsedUpgradeStageToOwned(pair.Key);
+                }
+            }
+        }
     }
 
     // Development races: gives the player the first car of the data and makes it the current one.

@@ -30,6 +30,9 @@ using UnityEngine;
 		public List<string> ownedDecals = new List<string>();
 		public List<string> ownedPartGroups = new List<string>();
 
+		// The rarity of the sub-part fitted in each socket of each upgrade (None: empty).
+		public SubPartGroup fittedSubParts = new SubPartGroup();
+
 		public int decalPromptCounter = 1;
 
 		private CarData data;
@@ -48,7 +51,7 @@ using UnityEngine;
 		{
 			get
 			{
-				float clamppedSeconds = Mathf.Clamp((float)(deliveryDate - DateTime.Now).TotalSeconds, 0, int.MaxValue);
+				float clamppedSeconds = Mathf.Clamp((float)(deliveryDate - DateTimeStore.Now).TotalSeconds, 0, int.MaxValue);
 				return Mathf.FloorToInt(clamppedSeconds);
 			}
 			set 
@@ -107,7 +110,7 @@ using UnityEngine;
 		public int GetRating()
 		{
 			CarData cd = Data;
-			int rating = cd.ratingBase;
+			int rating = cd.ratingBase + GetSubPartRating();
 			foreach (var pair in upgradeStatuses) {
 				rating += cd.GetUpgradeRating(pair.Key, pair.Value.UsedLevel);
 			}
@@ -118,7 +121,7 @@ using UnityEngine;
 		public int GetRating(UpgradeType overrideUpgradeType, int overrideLevel)
 		{
 			CarData cd = Data;
-			int rating = cd.ratingBase;
+			int rating = cd.ratingBase + GetSubPartRating();
 			foreach (var pair in upgradeStatuses) {
 				if (pair.Key == overrideUpgradeType) {
 					rating += cd.GetUpgradeRating(pair.Key, overrideLevel);
@@ -297,13 +300,69 @@ using UnityEngine;
 		public StatGroup GetCurrentStats()
 		{
 			CarData cd = Data;
-			StatGroup stats = cd.stats;
+			StatGroup stats = cd.stats + GetSubPartStats();
 			foreach (var pair in upgradeStatuses) {
 				for (int tempLevel = 0; tempLevel <= pair.Value.UsedLevel; tempLevel++) {
 					stats += cd.upgradeGroups [pair.Key].upgrades [tempLevel].statChange;
 				}
 			}
 			return stats;
+		}
+
+		public SubPartTemplate.Socket[] GetSubPartSockets(UpgradeType upgradeType)
+		{
+			return GameData.instance.subPartTemplate.GetSockets(upgradeType);
+		}
+
+		public bool IsSubPartSocketLocked(UpgradeType upgradeType, int socket)
+		{
+			return GetMaxOwnedStage(upgradeType) < GetSubPartSockets(upgradeType)[socket].requiredLevel;
+		}
+
+		// The sub-part in that socket: one of the car's tier, of the socket's type and the fitted rarity; null if empty.
+		public SubPart GetFittedSubPart(UpgradeType upgradeType, int socket)
+		{
+			SubPartRarity rarity = fittedSubParts.GetPartRarity(upgradeType, socket);
+			if (rarity == SubPartRarity.None) return null;
+			SubPartType type = GetSubPartSockets(upgradeType)[socket].type;
+			return CarManager.Instance.subParts.Find(p => p.tier == Data.tier && p.type == type && p.rarity == rarity);
+		}
+
+		public void FitSubPart(UpgradeType upgradeType, int socket, SubPart subPart)
+		{
+			fittedSubParts.SetPartRarity(upgradeType, socket, subPart.rarity);
+			ResetSimdQuarterTime();
+			Save(true);
+		}
+
+		private StatGroup GetSubPartStats()
+		{
+			StatGroup stats = new StatGroup();
+			foreach (SubPart part in GetFittedSubParts()) {
+				stats += part.GetStats();
+			}
+			return stats;
+		}
+
+		private int GetSubPartRating()
+		{
+			int rating = 0;
+			foreach (SubPart part in GetFittedSubParts()) {
+				rating += part.rating;
+			}
+			return rating;
+		}
+
+		private List<SubPart> GetFittedSubParts()
+		{
+			List<SubPart> parts = new List<SubPart>();
+			foreach (UpgradeType type in upgradeStatuses.Keys) {
+				for (int socket = 0; socket < GetSubPartSockets(type).Length; socket++) {
+					SubPart part = GetFittedSubPart(type, socket);
+					if (part != null) parts.Add(part);
+				}
+			}
+			return parts;
 		}
 
 		public int[][] GetCurrentGearThresholds()
@@ -466,7 +525,7 @@ using UnityEngine;
 		public void SetCustomPlateText(string text)
 		{
 			customPlateText = text;
-			Save();
+			Save(true);
 		}
 
 		public bool NeedsCustomization()
@@ -542,7 +601,7 @@ using UnityEngine;
 		{
 			if (!string.IsNullOrEmpty(savedCarData))
 			{
-				string[] data = savedCarData.Split(SaveSeparator);
+				string[] data = savedCarData.Split(new[] { SaveSeparator }, 14);
 				carId = data[1];
 				owned = data[2] == "1";
 				currentColorId = int.Parse(data[3]);
@@ -565,6 +624,11 @@ using UnityEngine;
 				
 				if (!string.IsNullOrEmpty(data[11]))
 				    bestTime = new BestTimePair(data[11]);
+
+				if (data.Length > 13) {
+					LoadSubParts(data[12]);
+					customPlateText = data[13];
+				}
 			}
 			else if (!string.IsNullOrEmpty(id))
 			{
@@ -632,7 +696,10 @@ using UnityEngine;
 			sb.Append(SaveSeparator);
 			sb.Append(currentPartGroupId).Append(SaveSeparator);
 
-			sb.Append(bestTime.ToSaveString());
+			sb.Append(bestTime.ToSaveString()).Append(SaveSeparator);
+			// fitted sub-parts, then the plate text (last: it may hold any character)
+			AppendSubParts(sb);
+			sb.Append(SaveSeparator).Append(customPlateText);
 			return sb.ToString();
 		}
 
@@ -645,6 +712,29 @@ using UnityEngine;
 				builder.Append((int)pair.Key).Append(UpgradeSaveSeparator).AppendExtended(pair.Value).Append(UpgradeSaveSeparator);
 			}
 			builder.RemoveLast();
+		}
+
+		// One digit (the rarity) per socket, five sockets per upgrade, the upgrades in their enum order.
+		private void AppendSubParts(StringBuilder builder)
+		{
+			foreach (UpgradeType type in Enum.GetValues(typeof(UpgradeType))) {
+				for (int socket = 0; socket <= SubPart.MaxSlot; socket++) {
+					builder.Append((int)fittedSubParts.GetPartRarity(type, socket));
+				}
+				builder.Append(UpgradeSaveSeparator);
+			}
+			builder.RemoveLast();
+		}
+
+		private void LoadSubParts(string saveString)
+		{
+			string[] vals = saveString.Split(UpgradeSaveSeparator);
+			Array types = Enum.GetValues(typeof(UpgradeType));
+			for (int i = 0; i < vals.Length && i < types.Length; i++) {
+				for (int socket = 0; socket < vals[i].Length; socket++) {
+					fittedSubParts.SetPartRarity((UpgradeType)types.GetValue(i), socket, (SubPartRarity)(vals[i][socket] - '0'));
+				}
+			}
 		}
 
     public string GetNotifId()

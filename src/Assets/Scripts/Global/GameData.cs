@@ -29,12 +29,21 @@ public class GameData
     public int fuelRefillSeconds = 600;
     public int freeFuelReward = 1;
     public MechanicData mechanic = new MechanicData();
+    public int customPlateCost = 10;
+    public ShopData shopData = new ShopData();
+    [XmlArrayItem("subPart")]
+    public SubPart[] subParts = new SubPart[0];
+    // The sub-part sockets of each upgrade, the same on every car.
+    public SubPartTemplate subPartTemplate = new SubPartTemplate();
     [XmlArrayItem("offer")]
     public OneTimeOfferData[] oneTimeOffers = new OneTimeOfferData[0];
     [XmlArrayItem("iap")]
     public IAPData[] iaps = new IAPData[0];
     [XmlArrayItem("name")]
     public string[] opponentNames = new string[0];
+    // For each tier, the boss race (its index in the tier's boss races) to beat before versus races open there.
+    [XmlArrayItem("visibility")]
+    public VersusVisibilityData[] versusVisibility = new VersusVisibilityData[0];
 
     private static XmlSerializer Serializer
     {

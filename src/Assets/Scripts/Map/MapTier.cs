@@ -208,6 +208,6 @@ public class MapTier : MonoBehaviour
         popup.SetBody("to_unlock_this_mode_vs");
         popup.SetPic(bossRace.picIdOverride);
         popup.SetBossNamePic(MenuSprites.GetCharacterNameSprite(bossRace.picIdOverride));
-        popup.SetButtons(new PopupButtonParams(PopupButton.Variant.Green, null));
+        popup.SetButtons(new PopupButtonParams(PopupButton.Variant.Green, null, true, "popup_ok"));
     }
 }

@@ -30,6 +30,7 @@ public static class PlayerData
     public static event Action ChangedEvent;
     public static event Action FuelTankExtendedEvent;
     public static event Action UnlimitedFuelBoughtEvent;
+    public static event Action<int> FuelUsedEvent;
 
     public static string Name { get { return data.name; } }
     public static string PlayfabCustomId { get { return data.playfabCustomId; } }
@@ -139,10 +140,41 @@ public static class PlayerData
         return true;
     }
 
+    // XP adds up; reaching the current level's xpToNextLevel raises the level, the rest carrying over, and refills
+    // the tank when that level's data says so.
+    public static void AddXP(int amount)
+    {
+        PlayerLevelData[] levels = GameData.instance.levels;
+        data.xp += amount;
+        while (data.level <= levels.Length && data.xp >= levels[data.level - 1].xpToNextLevel) {
+            PlayerLevelData levelData = levels[data.level - 1];
+            data.xp -= levelData.xpToNextLevel;
+            data.level++;
+            if (levelData.refillFuel && data.fuel < MaxFuel)
+                data.fuel = MaxFuel;
+        }
+        Changed();
+    }
+
     public static void AddFuel(int amount)
     {
         data.fuel += amount;
         Changed();
+    }
+
+    public static bool HasFuelFor(int fuelCost)
+    {
+        return data.unlimitedFuel || data.fuel >= fuelCost;
+    }
+
+    public static void UseFuel(int fuelCost)
+    {
+        if (data.unlimitedFuel)
+            return;
+        data.fuel -= fuelCost;
+        Changed();
+        if (FuelUsedEvent != null)
+            FuelUsedEvent(fuelCost);
     }
 
     public static void RefillFuel()
@@ -186,5 +218,16 @@ public static class PlayerData
         data.items.TryGetValue(id, out owned);
         data.items[id] = owned + quantity;
         Save();
+    }
+
+    // The items the player holds (at least one of each).
+    public static Game.Item[] GetItems()
+    {
+        var items = new List<Game.Item>();
+        foreach (var pair in data.items) {
+            if (pair.Value > 0)
+                items.Add(new Game.Item { id = pair.Key, quantity = pair.Value });
+        }
+        return items.ToArray();
     }
 }

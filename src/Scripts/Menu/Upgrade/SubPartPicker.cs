@@ -20,7 +20,7 @@ public class SubPartPicker : MonoBehaviour
     {
         foreach (var display in displays)
         {
-            Destroy(display);
+            Destroy(display.gameObject);
         }
         displays.Clear();
     }
@@ -114,7 +114,7 @@ public class SubPartPicker : MonoBehaviour
 
     private SubPartDisplay SpawnItem()
     {
-        var go = CreationHelper.SpawnLocal<SubPartDisplay>(subPartDisplayPrefab);
+        var go = CreationHelper.Spawn<SubPartDisplay>(subPartDisplayPrefab);
         go.Setup(this);
         displays.Add(go);
         go.transform.SetParent(itemParent, false);

@@ -2,15 +2,24 @@ using System;
 using System.Collections.Generic;
 
 // The race tiers of the game's data with the player's progress in them: the highest unlocked tier and
-// each tier's race groups, saved together under one key.
+// each tier's race groups, saved together under one key; and the last tier whose arrival the map has shown.
 public class RaceManager : MonoSingleton<RaceManager>
 {
     private const string PrefsKey = "RM";
+    private const string DemoPrefsKey = "RMD";
     private const char SaveSeparator = '|';
+    // Reaching these tiers opens the limited and the modified races (the map tells of them then).
+    private const int LimitedUnlockTier = 2;
+    private const int ModifiedUnlockTier = 3;
 
     private int unlockedTier = 1;
 
+    // The first tier is where the player starts: the map has nothing to show of its arrival.
+    private int shownDemoTier = 1;
+
     public bool debugUnlockRaces;
+
+    public static event Action<RaceData, bool> RaceCompletedEvent;
 
     public int UnlockedTier
     {
@@ -33,6 +42,9 @@ public class RaceManager : MonoSingleton<RaceManager>
 
     public void Load()
     {
+        string shownDemo = SaveManager.Instance.GetString(DemoPrefsKey);
+        shownDemoTier = string.IsNullOrEmpty(shownDemo) ? 1 : int.Parse(shownDemo);
+
         string saved = SaveManager.Instance.GetString(PrefsKey);
         if (string.IsNullOrEmpty(saved))
             return;
@@ -62,12 +74,61 @@ public class RaceManager : MonoSingleton<RaceManager>
         return Array.Find(GameData.instance.tiers, t => t.Tier == tier);
     }
 
+    public BossRaceGroup GetBossGroup(int tier)
+    {
+        return GetTierData(tier).bossRaceGroup;
+    }
+
+    public bool IsLimitedUnlocked()
+    {
+        return unlockedTier >= LimitedUnlockTier;
+    }
+
+    public bool IsModifiedUnlocked()
+    {
+        return unlockedTier >= ModifiedUnlockTier;
+    }
+
+    // The lowest tier reached (and on the map) whose arrival the map has not shown yet, if any.
+    public int? GetLowestPendingDemoTier()
+    {
+        int tier = shownDemoTier + 1;
+        return tier <= ClampedUnlockedTier ? tier : (int?)null;
+    }
+
+    public void ShownDemoForTier(int tier)
+    {
+        if (tier > shownDemoTier) {
+            shownDemoTier = tier;
+            SaveManager.Instance.SetString(DemoPrefsKey, shownDemoTier.ToString());
+        }
+    }
+
     public void UnlockTier(int tier)
     {
         if (tier > unlockedTier) {
             unlockedTier = tier;
             Save();
         }
+    }
+
+    // A race is over: its tier's race group moves on (the races no tier keeps, tutorial, debug, brand and versus,
+    // leave the tiers as they are), the progress is saved and the listeners hear of it.
+    public void RaceCompleted(RaceData raceData, bool hasWon)
+    {
+        switch (raceData.Variant) {
+            case RaceVariant.Debug:
+            case RaceVariant.Tutorial:
+            case RaceVariant.Brand:
+            case RaceVariant.Versus:
+                break;
+            default:
+                GetTierData(raceData.Tier).RaceFinished(raceData.Variant, hasWon);
+                break;
+        }
+        Save();
+        if (RaceCompletedEvent != null)
+            RaceCompletedEvent(raceData, hasWon);
     }
 
     public string GetBossAnalyticsId(int tier, int boss, int step)

@@ -131,7 +131,7 @@ public class BossCarPane : Pane
 
     private void StoreInitialized()
     {
-        this.Refresh();
+        this.RefreshIAPPrices();
         StoreManager.Initd -= new Action(this.StoreInitialized);
     }
 

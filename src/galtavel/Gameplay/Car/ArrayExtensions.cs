@@ -23,6 +23,16 @@ public static class ArrayExtensions
         return array == null || array.Length == 0;
     }
 
+    // Each element turned into another by the selector, in the same order.
+    public static R[] GetFilteredArray<T, R>(this T[] array, Func<T, R> selector)
+    {
+        R[] result = new R[array.Length];
+        for (int i = 0; i < array.Length; i++) {
+            result[i] = selector(array[i]);
+        }
+        return result;
+    }
+
     public static T GetRandom<T>(this IList<T> list)
     {
         return list[UnityEngine.Random.Range(0, list.Count)];

@@ -74,6 +74,11 @@ public class StoreManager : MonoSingleton<StoreManager>
             case UnlimitedFuelId:
                 PlayerData.SetUnlimitedFuel();
                 break;
+            default:
+                ShopData.BossCarShopItem bossCar = Array.Find(GameData.instance.shopData.bossCars, b => b.id == id);
+                if (bossCar != null)
+                    CarManager.Instance.BuyCar(bossCar.carId, true);
+                break;
         }
         if (ItemPurchasedEvent != null)
             ItemPurchasedEvent(id, 1);

@@ -38,7 +38,7 @@ public class StarterPackCarGroup : MonoBehaviour {
         loadingSpinner.SetActive(true);
         carPreviewRenderer.gameObject.SetActive(false);
         generatingPreview = true;
-        MenuControl.instance.promoPackPreviewGenerator.Generate(descriptor, PreviewGenerated, 512, 512);
+        MenuControl.instance.promoPackPreviewGenerator.Generate(descriptor, PreviewGenerated);
     }
 
     private void CancelPreviewGeneration() {

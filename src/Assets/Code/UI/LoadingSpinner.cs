@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// A spinning wheel shown while a picture is being fetched.
+public class LoadingSpinner : MonoBehaviour
+{
+    // Degrees a second.
+    private const float Speed = 360f;
+
+    void Update()
+    {
+        transform.Rotate(0f, 0f, -Speed * Time.deltaTime);
+    }
+}

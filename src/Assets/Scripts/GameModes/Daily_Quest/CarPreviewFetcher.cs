@@ -1,0 +1,34 @@
+using UnityEngine;
+
+// A car's picture on a renderer: asks the menu's preview generator for a render of the car and shows it when done.
+public class CarPreviewFetcher : MonoBehaviour
+{
+    public MeshRenderer carPreviewRenderer;
+
+    private CarDescriptor pending;
+
+    public void GenerateCarPreview(string carId)
+    {
+        CancelPending();
+        pending = new CarDescriptor { id = carId };
+        MenuControl.instance.previewGenerator.Generate(pending, PreviewGenerated);
+    }
+
+    private void PreviewGenerated(RenderTexture renderTexture)
+    {
+        pending = null;
+        carPreviewRenderer.material.mainTexture = renderTexture;
+    }
+
+    private void CancelPending()
+    {
+        if (pending != null && MenuControl.instance)
+            MenuControl.instance.previewGenerator.CancelGenerating(pending);
+        pending = null;
+    }
+
+    private void OnDestroy()
+    {
+        CancelPending();
+    }
+}
