@@ -4,9 +4,10 @@ using UnityEngine;
 // becomes the current item.
 public class ButtonListItem : MonoBehaviour
 {
-    // The kinds of list items (the lists in the build name none yet).
+    // The kinds of list items.
     public enum Type
     {
+        Daily
     }
 
     public Type type;

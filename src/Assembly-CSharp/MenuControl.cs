@@ -21,6 +21,7 @@ public class MenuControl : MonoBehaviour
     public MenuAudio menuAudio;
     public MapPane mapPane;
     public MechanicPane mechanicPane;
+    public DailyPane dailyPane;
     public CarShowcase mainShowcase;
     public CarShowcase specialShowcase;
     public CarPreviewGenerator previewGenerator;
@@ -36,6 +37,17 @@ public class MenuControl : MonoBehaviour
     public RankingWindow rankingWindow;
     public RankingWindow rankingWindowMultiplayer;
     public QuickUpgradesWindow quickUpgradesWindow;
+    public VersusPane versusPane;
+    public ShopPane shopPane;
+    public DailyRewardsPane dailyRewardsPane;
+    public DailyTasksPane dailyTasksPane;
+    public LootboxUnpackWindow lootboxUnpackWindow;
+    public CarPreviewGenerator promoPackPreviewGenerator;
+    public OptionsPane optionsPane;
+    public ProfilePane profilePane;
+    public CreditsWindow creditsWindow;
+    public AgentWindow agentWindow;
+    public PopupLevel levelPopup;
 
     private Pane currentPane;
     private Pane nextPane;
@@ -49,12 +61,15 @@ public class MenuControl : MonoBehaviour
         instance = this;
         Global.Init();
         Global.LateInit();
+        // The daily tasks count the player's races and other actions from the start.
+        DailyTasksManager.Create();
     }
 
     private void Start()
     {
         mapPane.gameObject.SetActive(false);
         mechanicPane.gameObject.SetActive(false);
+        dailyPane.gameObject.SetActive(false);
         mainShowcase.gameObject.SetActive(false);
         previewGenerator.gameObject.SetActive(false);
         garagePane.gameObject.SetActive(false);
@@ -74,7 +89,19 @@ public class MenuControl : MonoBehaviour
         rankingWindow.Hide();
         rankingWindowMultiplayer.Hide();
         quickUpgradesWindow.gameObject.SetActive(false);
+        versusPane.gameObject.SetActive(false);
+        shopPane.gameObject.SetActive(false);
+        dailyRewardsPane.gameObject.SetActive(false);
+        dailyTasksPane.gameObject.SetActive(false);
+        lootboxUnpackWindow.SetActive(false);
+        optionsPane.gameObject.SetActive(false);
+        profilePane.gameObject.SetActive(false);
+        creditsWindow.Hide();
+        agentWindow.Init();
+        levelPopup.SetActive(false);
+        PlayerData.ChangedEvent += AnnounceLevelUp;
         ShowPane(PaneType.Map);
+        AnnounceLevelUp();
     }
 
     private void OnDestroy()
@@ -82,6 +109,7 @@ public class MenuControl : MonoBehaviour
         if (instance == this)
             instance = null;
         CarManager.PlayerCarDeliveredEvent -= CarDelivered;
+        PlayerData.ChangedEvent -= AnnounceLevelUp;
     }
 
     private Pane GetPane(PaneType type)
@@ -89,11 +117,18 @@ public class MenuControl : MonoBehaviour
         switch (type) {
             case PaneType.Map: return mapPane;
             case PaneType.Mechanic: return mechanicPane;
+            case PaneType.Daily: return dailyPane;
             case PaneType.Garage: return garagePane;
             case PaneType.CarShop: return dealerPane;
             case PaneType.Upgrades: return upgradePane;
             case PaneType.Customize: return customizePane;
             case PaneType.BossCar: return bossCarPane;
+            case PaneType.Versus: return versusPane;
+            case PaneType.Shop: return shopPane;
+            case PaneType.DailyRewards: return dailyRewardsPane;
+            case PaneType.DailyTasks: return dailyTasksPane;
+            case PaneType.Options: return optionsPane;
+            case PaneType.Profile: return profilePane;
             default: return null;
         }
     }
@@ -141,7 +176,19 @@ public class MenuControl : MonoBehaviour
 
     public void ShowShop(CurrencyType currency)
     {
+        shopPane.ForceWindow(currency);
         ShowShop();
+    }
+
+    // The map's buttons to the daily login rewards and the daily tasks.
+    public void ShowDailyRewards()
+    {
+        ShowPane(PaneType.DailyRewards, true);
+    }
+
+    public void ShowDailyTasks()
+    {
+        ShowPane(PaneType.DailyTasks, true);
     }
 
     public void ShowUpgrades(string carId, UpgradeType upgradeType, int level)
@@ -159,6 +206,27 @@ public class MenuControl : MonoBehaviour
         deliveryWindow.Show();
     }
 
+    public void ShowOptions()
+    {
+        ShowPane(PaneType.Options, true);
+    }
+
+    public void ShowProfile()
+    {
+        ShowPane(PaneType.Profile, true);
+    }
+
+    // A level the player reached and has not been shown yet: the level popup shows it, one at a time, and pays its
+    // reward when collected.
+    private void AnnounceLevelUp()
+    {
+        int level = PlayerData.UnannouncedLevel;
+        if (level == 0 || levelPopup.gameObject.activeSelf)
+            return;
+        PlayerData.LevelAnnounced(level);
+        levelPopup.Show(level, GameData.instance.levels[level - 2], AnnounceLevelUp);
+    }
+
     public void ShowMechanic(MechanicPane.Mode mode)
     {
         mechanicPane.SetMode(mode);
@@ -167,6 +235,7 @@ public class MenuControl : MonoBehaviour
 
     public void ShowVersus(int tier)
     {
+        versusPane.tier = tier;
         ShowPane(PaneType.Versus, true);
     }
 
@@ -211,6 +280,12 @@ public class MenuControl : MonoBehaviour
     {
         if (!PlayerData.HasFuelFor(raceData.fuelCost)) {
             PopupManager.CreateNoFuelPopup(() => ShowMechanic(MechanicPane.Mode.Fuel));
+            return;
+        }
+        // A versus race takes the player's bet, which the player must have.
+        VersusRaceData versusRace = raceData as VersusRaceData;
+        if (versusRace != null && !PlayerData.TrySpendingCurrency(CurrencyType.Versus, versusRace.betValue)) {
+            PopupManager.CreateInsufficientFundsPopup(CurrencyType.Versus);
             return;
         }
         PlayerData.UseFuel(raceData.fuelCost);

@@ -11,5 +11,7 @@ public enum PaneType
     DailyTasks,
     Shop,
     Versus,
-    BossCar
+    BossCar,
+    Options,
+    Profile
 }

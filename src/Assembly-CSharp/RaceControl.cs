@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 // The race scene's controller. It races the player's car (car 0) against the opponent of Race.current (car 1,
-// driven by the AI) on the race simulation, ticked at its fixed timestep from the frame loop: the player revs with
-// the gas pedal during the countdown, then shifts and fires the nitro. Once both cars have crossed the line it keeps
-// the results, pays the reward, reports the race and shows the results until the player goes on to the menu.
+// driven by the AI, or by its recorded replay in a versus race) on the race simulation, ticked at its fixed timestep
+// from the frame loop: the player revs with the gas pedal during the countdown, then shifts and fires the nitro. Once
+// both cars have crossed the line it keeps the results, pays the reward, reports the race and shows the results until
+// the player goes on to the menu.
 public class RaceControl : MonoBehaviour
 {
     public const string MenuScene = "Menu";
@@ -51,6 +53,9 @@ public class RaceControl : MonoBehaviour
         if (HasOpponent) {
             simRace.SetupCars(new CarEngineParams[] { race.playerCarParams.GetEngineParams(), race.opponent.GetEngineParams() });
             simRace.cars[1].SetupForAI();
+            // A versus opponent drives as the replay it was recorded in.
+            if (race.opponent.useReplay)
+                simRace.cars[1].SetReplayMode(new List<CarInputFrame>(race.opponent.replayInputFrames));
         } else {
             simRace.SetupCars(new CarEngineParams[] { race.playerCarParams.GetEngineParams() });
         }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Filthy.Sharing;
 using System;
 using UnityEngine;
 

@@ -10,6 +10,7 @@ namespace MIVEFEN.GoogleDriveAccess {
 public class TSVFileList : IEnumerable<KeyValuePair<string, TSVFile>> {
 	public string editorTSVStorageOverride;
 	public string externalTSVStorageOverride;
+	public string exportUrlOverride;
 
 
 	public string spreadsheetId;

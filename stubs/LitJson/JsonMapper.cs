@@ -42,6 +42,17 @@ namespace MIVEFEN.LitJson
 
         private class AttributeResolver : DefaultContractResolver
         {
+            // Like LitJson, only arrays, lists and dictionaries are JSON arrays and maps; any other type, an enumerable
+            // one too (a file list enumerating its entries), is an object of its members.
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                bool collection = objectType.IsArray || typeof(System.Collections.IList).IsAssignableFrom(objectType)
+                    || typeof(System.Collections.IDictionary).IsAssignableFrom(objectType) || objectType == typeof(string);
+                if (!collection && !objectType.IsPrimitive && typeof(System.Collections.IEnumerable).IsAssignableFrom(objectType))
+                    return CreateObjectContract(objectType);
+                return base.CreateContract(objectType);
+            }
+
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
                 var members = new List<MemberInfo>();

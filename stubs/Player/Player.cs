@@ -1,9 +1,13 @@
 // Stand-in for the Unity player (the host program, not Unity API): registers the game's scenes, loads the first
 // one, runs frames at 60 per second of game time and reads commands from standard input, one a line:
 //   press <Component> <Method> [argument]   what a button wired in the scene does: calls that method on the
-//                                           active component of that type
+//                                           active component of that type (<Component>@<object name>: the one on
+//                                           the object of that name, e.g. one of a list's items)
+//                                           (<Component>#<n>: the n-th active one, from 0)
 //   click <label>                           presses the OnGUI button with that label in the next OnGUI pass
 //   wait <seconds>                          runs frames
+//   type <text>                             types the text on the open on-screen keyboard and presses done
+//   net off|on                              takes the device off the network, or back on
 //   show                                    prints the active panes, windows and popups with their labels' text
 //   quit                                    quits the game (it saves) and ends the program
 using System;
@@ -61,6 +65,40 @@ public static class Player
         // A price group's buttons each show the price in their own currency.
         Host.SceneSets(typeof(PriceButtonGroup), "premiumButton", "currency", CurrencyType.Premium);
         Host.SceneSets(typeof(PriceButtonGroup), "versusButton", "currency", CurrencyType.Versus);
+        // The shop's currency pages each hold 2 item slots (and the info bar's back button is a menu button, whose action
+        // the shop names); a page list spawns its dots from a prefab. The lootbox page
+        // spawns its items (and the lootbox window its cards and drops, the daily panes their items) from prefabs; a
+        // lootbox item's button has a colour for each of the 3 currencies. Labels that show a number hold its text's id
+        // and a place for it.
+        Host.SceneHoldsChildren(typeof(ShopPage), typeof(ShopItem), 2);
+        Host.ScenePartHolds(typeof(Menu.PlayerInfo.InfoBar), "backButton", typeof(MenuButton));
+        Host.SceneRefersToPrefab(typeof(CompactList), "itemPrefab", "Prefabs/CompactListItem");
+        Host.SceneRefersToPrefab(typeof(LootboxShopPage), "shopItemPrefab", "Prefabs/Shop/LootboxShopItem");
+        Host.SceneRefersToPrefab(typeof(LootboxShopPage), "specialOfferShopItemPrefab", "Prefabs/Shop/SpecialOfferLootboxShopItem");
+        Host.SceneHolds(typeof(LootboxShopItem), "buttonColorSprites", 3);
+        Host.SceneSets(typeof(LootboxShopItem), "guaranteedRaresLabel", "localizationParams", new[] { "" });
+        Host.SceneSets(typeof(LootboxShopItem), "bonusChanceLabel", "localizationParams", new[] { "" });
+        Host.SceneSets(typeof(SpecialOfferLootboxShopItem), "timerDisplay", "localizationId", "lootbox_offer_ends");
+        Host.SceneRefersToPrefab(typeof(LootboxUnpackWindow), "hiddenCardPrefab", "Prefabs/Lootbox/HiddenCard");
+        Host.SceneRefersToPrefab(typeof(LootboxUnpackWindow), "displayPrefab", "Prefabs/Lootbox/LootboxDropDisplay");
+        foreach (string card in new[] { "common", "uncommon", "rare", "epic", "blueprint" })
+            Host.SceneRefersToPrefab(typeof(LootboxUnpackWindow), card + "CardPrefab", "Prefabs/Lootbox/" + card + "Card");
+        Host.SceneSets(typeof(LootboxUnpackWindow), "improveLabel", "localizationId", "lootbox_improve");
+        Host.SceneSets(typeof(LootboxUnpackWindow), "improveLabel", "localizationParams", new[] { "" });
+        Host.SceneRefersToPrefab(typeof(DailyRewardsPane), "rewardItemPrefab", "Prefabs/Daily/DailyRewardItem");
+        Host.SceneRefersToPrefab(typeof(DailyRewardsPane), "rewardSpecialItemPrefab", "Prefabs/Daily/DailyRewardSpecialItem");
+        Host.SceneRefersToPrefab(typeof(DailyRewardsPane), "itemDropPrefab", "Prefabs/Lootbox/LootboxDropDisplay");
+        Host.SceneRefersToPrefab(typeof(DailyTasksPane), "taskDisplayPrefab", "Prefabs/Daily/DailyTaskDisplay");
+        Host.SceneHolds(typeof(VerticalScrollList), "slots", 1);
+        // The versus pane spawns its replay cards, its streak's reward cells and its leaderboard's rows from prefabs; the
+        // leaderboard has a tab for each of its three timeframes.
+        Host.SceneRefersToPrefab(typeof(VersusPane), "replayItemPrefab", "Prefabs/VersusReplayItem");
+        Host.SceneRefersToPrefab(typeof(VersusStreakDisplay), "rewardItemPrefab", "Prefabs/VersusRewardItem");
+        Host.SceneRefersToPrefab(typeof(VersusLeaderboardWindow), "leaderboardItemPrefab", "Prefabs/VersusLeaderboardItem");
+        // Its loading window is shown only while the player logs in.
+        Host.SceneStartsInactive(typeof(VersusPane), "loadingWindow");
+        Host.SceneHoldsElements(typeof(VersusLeaderboardWindow), "timeframeButtons", "timeframe",
+            VersusLeaderboardWindow.Timeframe.Global, VersusLeaderboardWindow.Timeframe.CurrentWeek, VersusLeaderboardWindow.Timeframe.LastWeek);
         Host.RegisterScene("ProtoRace", typeof(ProtoRace));
     }
 
@@ -107,6 +145,17 @@ public static class Player
                 else
                     Wait(seconds);
                 return true;
+            case "type":
+                if (!Host.Type(line.Trim().Substring("type".Length).Trim()))
+                    output.WriteLine("no on-screen keyboard is open");
+                Wait(FrameSeconds);
+                return true;
+            case "net":
+                if (words.Length < 2 || (words[1] != "on" && words[1] != "off"))
+                    output.WriteLine("usage: net off|on");
+                else
+                    Host.Reachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                return true;
             case "show":
                 Show(output);
                 return true;
@@ -126,13 +175,25 @@ public static class Player
 
     private static void Press(string typeName, string methodName, string argument, TextWriter output)
     {
+        string objectName = null;
+        int at = typeName.IndexOf('@');
+        if (at >= 0) {
+            objectName = typeName.Substring(at + 1);
+            typeName = typeName.Substring(0, at);
+        }
+        int index = -1;
+        int hash = typeName.IndexOf('#');
+        if (hash >= 0) {
+            index = int.Parse(typeName.Substring(hash + 1), CultureInfo.InvariantCulture);
+            typeName = typeName.Substring(0, hash);
+        }
         Type type = FindType(typeName);
         if (type == null) {
             output.WriteLine("no component type " + typeName);
             return;
         }
         MethodInfo find = typeof(UnityEngine.Object).GetMethod("FindObjectOfType", Type.EmptyTypes).MakeGenericMethod(type);
-        object target = find.Invoke(null, null);
+        object target = index >= 0 ? FindNth(type, index) : objectName == null ? find.Invoke(null, null) : FindNamed(type, objectName);
         if (target == null) {
             output.WriteLine("no active " + typeName);
             return;
@@ -144,7 +205,7 @@ public static class Player
         }
         object[] arguments = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
         try {
-            method.Invoke(target, arguments);
+            Host.Press(() => method.Invoke(target, arguments));
         } catch (TargetInvocationException e) {
             output.WriteLine("error: " + e.InnerException);
         }
@@ -159,6 +220,47 @@ public static class Player
             }
         }
         return null;
+    }
+
+    // The active component of that type on an active object of that name.
+    private static Component FindNamed(Type type, string objectName)
+    {
+        foreach (GameObject root in Host.Roots) {
+            Component found = FindNamed(root.transform, type, objectName);
+            if (found)
+                return found;
+        }
+        return null;
+    }
+
+    private static Component FindNamed(Transform transform, Type type, string objectName)
+    {
+        if (!transform.gameObject.activeInHierarchy)
+            return null;
+        Component found = transform.gameObject.name == objectName ? Host.FindComponent(transform.gameObject, type) : null;
+        for (int i = 0; !found && i < transform.childCount; i++)
+            found = FindNamed(transform.GetChild(i), type, objectName);
+        return found;
+    }
+
+    // The n-th (from 0) active component of that type, in the order show lists the objects.
+    private static Component FindNth(Type type, int index)
+    {
+        var found = new List<Component>();
+        foreach (GameObject root in Host.Roots)
+            CollectActive(root.transform, type, found);
+        return index < found.Count ? found[index] : null;
+    }
+
+    private static void CollectActive(Transform transform, Type type, List<Component> found)
+    {
+        if (!transform.gameObject.activeInHierarchy)
+            return;
+        Component component = Host.FindComponent(transform.gameObject, type);
+        if (component)
+            found.Add(component);
+        for (int i = 0; i < transform.childCount; i++)
+            CollectActive(transform.GetChild(i), type, found);
     }
 
     private static MethodInfo FindMethod(Type type, string name, int parameterCount)
@@ -187,7 +289,7 @@ public static class Player
             ShowTree(root.transform, output);
     }
 
-    private static readonly string[] sectionTypes = { "Pane", "Window", "Popup", "InfoBar" };
+    private static readonly string[] sectionTypes = { "Pane", "Window", "Popup", "PopupLevel", "InfoBar" };
 
     private static void ShowTree(Transform transform, TextWriter output)
     {

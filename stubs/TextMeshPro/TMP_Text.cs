@@ -23,6 +23,13 @@ namespace TMPro
             set { label = value; }
         }
 
+        // The colour's alpha.
+        public float alpha
+        {
+            get { return color.a; }
+            set { Color c = color; c.a = value; color = c; }
+        }
+
         // The box around the laid out characters, in local units; zero for no text.
         public Bounds bounds
         {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application (Unity engine): a player on an Android device. persistentDataPath is the
 // folder named by UNITY_PERSISTENT_DATA_PATH (default: drag-racing-player under the temp folder); OpenURL prints the URL.
+// The device's language is English, or the one named by UNITY_SYSTEM_LANGUAGE (e.g. German).
 using System;
 using System.IO;
 using StandIn;
@@ -10,7 +11,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum SystemLanguage { English = 10 }
+    public enum SystemLanguage { English = 10, French = 14, German = 15 }
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
@@ -33,7 +34,15 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get { return Host.Reachability; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                SystemLanguage language;
+                string name = Environment.GetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE");
+                return Enum.TryParse(name, out language) ? language : SystemLanguage.English;
+            }
+        }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
         public static void OpenURL(string url)

@@ -40,6 +40,21 @@ namespace StandIn
             SceneLoader.ArrayPartComponents[componentType.Name + "." + arrayField] = partComponent;
         }
 
+        // Scene content that a blank cannot guess: the objects of that component type hold in that array field of a plain
+        // [Serializable] class one element for each value given, with that field of the element at that value (e.g. a
+        // leaderboard window's timeframe tabs, one a timeframe); the element's own references are parts of the holder.
+        public static void SceneHoldsElements(Type componentType, string arrayField, string field, params object[] values)
+        {
+            SceneLoader.ElementValues[componentType.Name + "." + arrayField] = new KeyValuePair<string, object[]>(field, values);
+        }
+
+        // Scene content that a blank cannot guess: in the objects of that component type, the part in partField is saved
+        // inactive (e.g. a pane's loading window, shown only while the pane waits).
+        public static void SceneStartsInactive(Type componentType, string partField)
+        {
+            SceneLoader.InactiveParts.Add(componentType.Name + "." + partField);
+        }
+
         // Prefab content that a blank cannot guess: the placeholder prefab at that Resources path holds a component of
         // that type (a caller asking it for a base type gets that one), with that serialized field at that value (e.g.
         // a map item prefab's kind).
@@ -48,15 +63,30 @@ namespace StandIn
             Resources.DeclareHeld(path, componentType, field, value);
         }
 
+        // Scene content that a blank cannot guess: in the objects of that component type, the part in that GameObject
+        // field holds a component of the partComponent type (e.g. the info bar's back button, a menu button).
+        public static void ScenePartHolds(Type componentType, string partField, Type partComponent)
+        {
+            SceneLoader.ArrayPartComponents[componentType.Name + "." + partField] = partComponent;
+        }
+
+        // Scene content that a blank cannot guess: the objects of that component type hold that many children, each a
+        // blank with a component of the child type (e.g. a shop page's items, which it finds among its children).
+        public static void SceneHoldsChildren(Type componentType, Type childComponent, int count)
+        {
+            SceneLoader.ChildParts[componentType.Name] = new KeyValuePair<Type, int>(childComponent, count);
+        }
+
         // A scene reference that is a prefab, not a part: the objects of that component type refer in that GameObject
-        // field to the placeholder prefab at that Resources path (e.g. the prefab a list spawns its items from).
+        // (or Object) field to the placeholder prefab at that Resources path (e.g. the prefab a list spawns its items from).
         public static void SceneRefersToPrefab(Type componentType, string field, string path)
         {
             SceneLoader.PrefabFields[componentType.Name + "." + field] = path;
         }
 
         // Scene content that a blank cannot guess: in the objects of that component type, the part in partField has
-        // that serialized field at that value (e.g. which currency a price group's premium button shows).
+        // that serialized field at that value (e.g. which currency a price group's premium button shows; an array
+        // value, such as a label's parameters, is each part's own copy).
         public static void SceneSets(Type componentType, string partField, string field, object value)
         {
             List<KeyValuePair<string, object>> values;
@@ -76,6 +106,18 @@ namespace StandIn
         // The texts of the OnGUI buttons ("[label]") and boxes drawn in the last frame's OnGUI pass.
         public static IReadOnlyList<string> GuiTexts { get { return GUI.LastPass; } }
 
+        // What a button does: its handler runs as part of a frame, so a scene load it asks for waits for the frame's end.
+        public static void Press(Action handler)
+        {
+            bool inFrame = Loop.InFrame;
+            Loop.InFrame = true;
+            try { handler(); }
+            finally { Loop.InFrame = inFrame; }
+        }
+
+        // The player types text on the open on-screen keyboard and presses done; false when no keyboard is open.
+        public static bool Type(string text) { return TouchScreenKeyboard.Type(text); }
+
         public static void Pause(bool paused) { Loop.Broadcast("OnApplicationPause", paused); }
 
         public static void Focus(bool focused) { Loop.Broadcast("OnApplicationFocus", focused); }
@@ -89,6 +131,9 @@ namespace StandIn
 
         // What Application.internetReachability answers.
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // The static calls the game made to Android plugins, each as "class.method(arguments)", oldest first.
+        public static IReadOnlyList<string> AndroidCalls { get { return AndroidJavaObject.calls; } }
 
         // The URLs the game opened with Application.OpenURL.
         public static IReadOnlyList<string> OpenedUrls { get { return opened; } }
@@ -124,6 +169,8 @@ namespace StandIn
             Resources.Reset();
             PlayerPrefs.Reload();
             opened.Clear();
+            TouchScreenKeyboard.opened = null;
+            AndroidJavaObject.calls.Clear();
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }

@@ -342,6 +342,13 @@ namespace StandIn
             if (child != null && child.nested && child.parent == co) Stop(child);
         }
 
+        // Stops the owner's coroutines started by that method's name.
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (Coroutine co in coroutines.ToArray())
+                if (co.owner == owner && co.methodName == methodName && !co.nested) Stop(co);
+        }
+
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())

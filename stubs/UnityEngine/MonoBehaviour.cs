@@ -16,6 +16,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { Loop.StopCoroutine(this, routine); }
+        public void StopCoroutine(string methodName) { Loop.StopCoroutine(this, methodName); }
         public void StopAllCoroutines() { Loop.StopAllCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Loop.AddInvoke(this, methodName, time, -1f); }

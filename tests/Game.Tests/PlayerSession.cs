@@ -15,6 +15,12 @@ public static class PlayerSession
     // What the Player printed, its error lines included.
     public static string Run(string saveFolder, params string[] commands)
     {
+        return RunInLanguage(saveFolder, null, commands);
+    }
+
+    // As above, on a device whose language is the one named (e.g. German).
+    public static string RunInLanguage(string saveFolder, string systemLanguage, params string[] commands)
+    {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll")) {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -23,6 +29,8 @@ public static class PlayerSession
             WorkingDirectory = AppContext.BaseDirectory
         };
         start.Environment["UNITY_PERSISTENT_DATA_PATH"] = saveFolder;
+        if (systemLanguage != null)
+            start.Environment["UNITY_SYSTEM_LANGUAGE"] = systemLanguage;
         using (Process player = Process.Start(start)) {
             var errors = player.StandardError.ReadToEndAsync();
             foreach (string command in commands)

@@ -143,6 +143,13 @@ public class StarterPackData
 		public string picId;
 		public CurrencyType type;
 		public int amount;
+		public int betterOfferAmount;
+
+		// What the pack gives; a better offer gives more.
+		public int GetAmount(bool betterOffer)
+		{
+			return betterOffer ? betterOfferAmount : amount;
+		}
 
 		public Reward GetReward()
 		{

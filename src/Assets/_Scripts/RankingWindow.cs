@@ -193,7 +193,7 @@ public class RankingWindow : Window, IEscapeBackable
 
         playerItemIndex = itemsIndex;
         itemsIndex--;
-        for (int i = index; i <= maxIndex; ++i)
+        for (int i = pushBackToInitialState; i <= maxIndex; ++i)
         {
             Opponent opponent = group.races[i].GetOpponent();
             // if is multiplayer (and no error) overide names but leave igvatars

@@ -10,4 +10,10 @@ public static class StringExtensions
             return text;
         return text.Substring(0, System.Math.Max(maxLength - Ellipsis.Length, 0)) + Ellipsis;
     }
+
+    // The text of the id in the current language.
+    public static string Localize(this string textId)
+    {
+        return StringManager.Get(textId);
+    }
 }

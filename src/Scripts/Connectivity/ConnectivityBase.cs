@@ -6,7 +6,12 @@ namespace MIVEFEN.Connectivity.Internal
     public class ConnectivityBase : MonoBehaviour
     {
         static string logTag = "[ConnectivityBase] ";
-        IConnectivity connectivity = new ConnectivitySetterAndroid();
+        IConnectivity connectivity =
+#if UNITY_WSA
+            new ConnectivitySetterWSA();
+#else
+            Application.platform == RuntimePlatform.Android ? (IConnectivity)new ConnectivitySetterAndroid() : new ConnectivitySetterIos();
+#endif
 
         protected void InitInternal()
         {

@@ -126,8 +126,7 @@ public class DailyRewardsManager : MonoSingleton<DailyRewardsManager> {
 
         if (!rewardSets.IsNullOrEmpty()) {
             DateTime now = Now;
-            int yearDiff = Mathf.Max(now.Year - StartYear, 0);
-            int monthDiff = yearDiff + Mathf.Max(now.Month - StartMonth, 0);
+            int monthDiff = Mathf.Max((now.Year - StartYear) * 12 + now.Month - StartMonth, 0);
             int monthIndex = monthDiff % rewardSets.Length;
             return rewardSets[monthIndex].id;
         } else {
@@ -139,7 +138,8 @@ public class DailyRewardsManager : MonoSingleton<DailyRewardsManager> {
         if (IsMonthlyResetPending()) {
             PerformMonthlyReset();
         }
-        this.Reinvoke(Refresh, SecondsUntilNextClaim + 1);
+        int seconds = SecondsUntilNextClaim;
+        this.Reinvoke(Refresh, (seconds >= 0 ? seconds : DateTimeUtils.GetSecondsBetweenDates(Now, GetNextMonthlyResetDate())) + 1);
     }
 
     private void ResetState() {

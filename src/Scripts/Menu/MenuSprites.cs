@@ -80,6 +80,15 @@ public class MenuSprites : MonoBehaviour
 
     public Color[] dropRarityColors = { Color.white, Color.white, Color.green, new Color(0.2f, 0.5f, 1f), new Color(0.7f, 0.3f, 1f) };
 
+    public Sprite blueprintIcon;
+
+    // The quad a live car preview is rendered on (the daily reward of a car).
+    public GameObject carPreviewQuad;
+
+    // A car's name in a pack: a car unlocked with blueprints stands out.
+    public Color normalCarTextColor = Color.white;
+    public Color specialCarTextColor = new Color(1f, 0.8f, 0.2f);
+
     private MenuSprites.CurrencyTextTag[] currencyTextTags = new MenuSprites.CurrencyTextTag[]
     {
         new MenuSprites.CurrencyTextTag("[vers]", CurrencyType.Versus, 0),
@@ -445,6 +454,22 @@ public class MenuSprites : MonoBehaviour
         return GetGameObject("Sprites/Shop/Prefabs/" + id2);
     }
 
+    // A lootbox's model (LootboxData.spriteId), and the one that opens in the lootbox window.
+    public GameObject GetLootboxObject(int spriteId)
+    {
+        return GetGameObject("Sprites/Lootboxes/Prefabs/lootbox_" + spriteId);
+    }
+
+    public GameObject GetLootboxAnimObject(int spriteId)
+    {
+        return GetGameObject("Sprites/Lootboxes/Prefabs/lootbox_open_" + spriteId);
+    }
+
+    public GameObject GetBigCurrencyPrefab(CurrencyType type)
+    {
+        return GetGameObject("Sprites/Shop/Prefabs/currency_big_" + type.ToString().ToLowerInvariant());
+    }
+
     public Sprite GetTierLoaderSprite(int tier)
     {
         if (tier > this.tierLoaderBackgrounds.Length)
@@ -452,6 +477,11 @@ public class MenuSprites : MonoBehaviour
             return this.errorSprite;
         }
         return this.tierLoaderBackgrounds[tier - 1];
+    }
+
+    public string GetCurrencyTextTag(CurrencyType currency)
+    {
+        return GetCurrencyTextTag(currency, 0);
     }
 
     public string GetCurrencyTextTag(CurrencyType currency, int variant)

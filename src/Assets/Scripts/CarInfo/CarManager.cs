@@ -24,6 +24,7 @@ public class CarManager : MonoSingleton<CarManager>
     public static event Action PlayerCarUpgradePurchasedEvent;
     public static event Action PlayerCarCustomizedEvent;
     public static event Action<PlayerCar> PlayerCarDeliveredEvent;
+    public static event Action BlueprintReceivedEvent;
 
     private readonly List<PlayerCar.DeliveryGroup> pendingUpgrades = new List<PlayerCar.DeliveryGroup>();
     private string preRaceCarId;
@@ -170,6 +171,57 @@ public class CarManager : MonoSingleton<CarManager>
     public SubPart GetSubPart(string invId)
     {
         return subParts.Find(p => p.invId == invId);
+    }
+
+    public BlueprintData GetBlueprintData(int id)
+    {
+        return Array.Find(GameData.instance.blueprints, b => b.id == id);
+    }
+
+    public BlueprintData GetBlueprintData(Func<BlueprintData, bool> match)
+    {
+        return Array.Find(GameData.instance.blueprints, b => match(b));
+    }
+
+    // The cars of the data that match; with excludeOwned, only those the player does not have yet.
+    public CarData[] GetCars(Func<CarData, bool> match, bool excludeOwned)
+    {
+        return Array.FindAll(GameData.instance.cars, c => match(c) && !(excludeOwned && IsCarOwned(c.id)));
+    }
+
+    // A blueprint the player received, kept with the player's items.
+    public void AddBlueprint(string invId)
+    {
+        PlayerData.AddItem(invId, 1);
+        if (BlueprintReceivedEvent != null)
+            BlueprintReceivedEvent();
+    }
+
+    // Blank blueprints (of no car) are traded for lootboxes.
+    public int GetBlankBlueprintCount()
+    {
+        int count = 0;
+        foreach (Game.Item item in Array.FindAll(PlayerData.GetItems(), i => IsBlankBlueprint(i.id)))
+            count += item.quantity;
+        return count;
+    }
+
+    public bool TrySpendingBlankBlueprints(int count)
+    {
+        if (GetBlankBlueprintCount() < count)
+            return false;
+        foreach (Game.Item item in Array.FindAll(PlayerData.GetItems(), i => IsBlankBlueprint(i.id))) {
+            int spent = Math.Min(item.quantity, count);
+            PlayerData.AddItem(item.id, -spent);
+            count -= spent;
+        }
+        return true;
+    }
+
+    private bool IsBlankBlueprint(string invId)
+    {
+        BlueprintData blueprint = GetBlueprintData(b => b.invId == invId);
+        return blueprint != null && string.IsNullOrEmpty(blueprint.carId);
     }
 
     // Adds the car to the player's cars (the caller has taken the price). Unless it comes at once, it arrives after

@@ -44,6 +44,46 @@ public class GameData
     // For each tier, the boss race (its index in the tier's boss races) to beat before versus races open there.
     [XmlArrayItem("visibility")]
     public VersusVisibilityData[] versusVisibility = new VersusVisibilityData[0];
+    // Versus: the bet ranges by the player's car rating, the race rewards and the daily win-streak rewards by tier,
+    // the leaderboards' layout by tier, how replays are searched for by car rating, and the premium currency the
+    // player gets for logging in with Facebook.
+    [XmlArrayItem("bet")]
+    public VersusBetData[] versusBets = new VersusBetData[0];
+    [XmlArrayItem("reward")]
+    public VersusRaceRewardData[] versusRaceRewards = new VersusRaceRewardData[0];
+    [XmlArrayItem("streak")]
+    public VersusStreakData[] versusStreaks = new VersusStreakData[0];
+    [XmlArrayItem("leaderboard")]
+    public VersusLeaderboardData[] versusLeaderboards = new VersusLeaderboardData[0];
+    [XmlArrayItem("search")]
+    public VersusSearchData[] versusSearches = new VersusSearchData[0];
+    public int facebookLoginReward;
+    // The lootboxes, and what their random drops roll on: currency amounts, sub-part rarities by tier and types by
+    // rarity, blueprints by tier.
+    [XmlArrayItem("lootbox")]
+    public LootboxData[] lootboxes = new LootboxData[0];
+    [XmlArrayItem("drop")]
+    public LootboxCurrencyDropData[] lootboxCurrencyDrops = new LootboxCurrencyDropData[0];
+    [XmlArrayItem("drop")]
+    public LootboxSubPartTierDropData[] lootboxSubPartDropsByTier = new LootboxSubPartTierDropData[0];
+    [XmlArrayItem("drop")]
+    public LootboxSubPartTypeDropData[] lootboxSubPartDropsByType = new LootboxSubPartTypeDropData[0];
+    [XmlArrayItem("drop")]
+    public LootboxBlueprintDropData[] lootboxBlueprintDrops = new LootboxBlueprintDropData[0];
+    // The cars' blueprints (one with no car is a blank blueprint, traded for lootboxes).
+    [XmlArrayItem("blueprint")]
+    public BlueprintData[] blueprints = new BlueprintData[0];
+    [XmlArrayItem("exchange")]
+    public BlankBlueprintLootboxData[] blankBlueprintLootboxes = new BlankBlueprintLootboxData[0];
+    [XmlArrayItem("offer")]
+    public SpecialLootboxOfferData[] specialLootboxOffers = new SpecialLootboxOfferData[0];
+    // The daily login rewards, a set a month, and the daily tasks.
+    [XmlArrayItem("set")]
+    public DailyRewardSet[] dailyRewardSets = new DailyRewardSet[0];
+    [XmlArrayItem("task")]
+    public DailyTaskData[] dailyTasks = new DailyTaskData[0];
+    // The credits window's text, one line a credit.
+    public string creditsJoined = string.Empty;
 
     private static XmlSerializer Serializer
     {

@@ -162,7 +162,7 @@ public class Notifications : NotificationsBase<Notifications>
 
     public void CreateNotification(string gameId, DateTime date, string title, string message)
     {
-        if (Allowed)
+        if (Allowed && Options.NotificationsEnabled)
         {
             int notificationId = 0;
             string iconString = "ic_notif";

@@ -16,6 +16,11 @@ public class DateTimeUtils
 		return Mathf.Abs(yearDif * 12 + monthDif);
 	}
 
+	public static int GetSecondsBetweenDates(DateTime date1, DateTime date2)
+	{
+		return (int) (date2 - date1).TotalSeconds;
+	}
+
 	public static int GetSecondsUntilMidnight(DateTime date)
 	{
 		DateTime nextDay = date.Subtract(date.TimeOfDay).AddDays(1);

@@ -4,6 +4,7 @@ using UnityEngine;
 [Serializable]
 public class DailyTaskData {
     [Serializable]
+    [System.Xml.Serialization.XmlType("taskReward")] // the game's Reward is another type
     public class Reward {
         public DailyTaskReward type;
         public int subtype;

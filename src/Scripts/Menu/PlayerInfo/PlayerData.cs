@@ -18,6 +18,7 @@ public static class PlayerData
         public int fuel;
         public int level = 1;
         public int xp;
+        public int announcedLevel = 1;
         public int mechanicRaces;
         public bool unlimitedFuel;
         public bool fuelTankExtension;
@@ -43,6 +44,18 @@ public static class PlayerData
     public static bool UnlimitedFuel { get { return data.unlimitedFuel; } }
     public static bool FuelTankExtension { get { return data.fuelTankExtension; } }
     public static bool ReceivedRewardForFacebook { get { return data.receivedRewardForFacebook; } }
+
+    // The next level reached that the level popup has not shown yet, or 0.
+    public static int UnannouncedLevel
+    {
+        get { return data.announcedLevel < data.level ? data.announcedLevel + 1 : 0; }
+    }
+
+    public static void LevelAnnounced(int level)
+    {
+        data.announcedLevel = level;
+        Save();
+    }
 
     public static int MaxFuel
     {

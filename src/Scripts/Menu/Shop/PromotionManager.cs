@@ -1,9 +1,10 @@
 using System;
+using System.Collections.Generic;
 using MIVEFEN.LitJson;
 
 /// <summary>
 /// The promotions offered to the player: the current (starter) pack and its end, whether the boss car offer was shown,
-/// and the one-time offers of the game's data. Kept in the save.
+/// the special lootbox offers the player has earned, and the one-time offers of the game's data. Kept in the save.
 /// </summary>
 public class PromotionManager : MonoSingleton<PromotionManager>
 {
@@ -13,6 +14,28 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 	{
 		public long currentPackEndTicks;
 		public bool bossCarShown;
+		public List<SpecialLootboxOffer> specialOffers = new List<SpecialLootboxOffer>();
+	}
+
+	/// <summary>
+	/// A special lootbox offer the player has earned: from when it runs, and whether it was bought.
+	/// </summary>
+	public class SpecialLootboxOffer
+	{
+		public string id;
+		public long startTicks;
+		public bool bought;
+
+		public SpecialLootboxOfferData GetData()
+		{
+			return Array.Find(GameData.instance.specialLootboxOffers, offer => offer.id == id);
+		}
+
+		public int GetSecondsUntilEnd()
+		{
+			double seconds = (new DateTime(startTicks).AddHours(GetData().durationHours) - DateTimeStore.Now).TotalSeconds;
+			return seconds > 0 ? (int)Math.Ceiling(seconds) : 0;
+		}
 	}
 
 	private SaveData data = new SaveData();
@@ -62,5 +85,53 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 	public OneTimeOfferData GetOneTimeOfferData(string id)
 	{
 		return Array.Find(GameData.instance.oneTimeOffers, offer => offer.id == id);
+	}
+
+	/// <summary>
+	/// The special lootbox offer on sale now (earned, not bought, not over), if any.
+	/// </summary>
+	public SpecialLootboxOffer GetActiveSpecialLootboxOffer()
+	{
+		StartEarnedSpecialOffers();
+		return data.specialOffers.Find(offer => !offer.bought && offer.GetData() != null && offer.GetSecondsUntilEnd() > 0);
+	}
+
+	public bool IsSpecialLootboxOfferActive()
+	{
+		return GetActiveSpecialLootboxOffer() != null;
+	}
+
+	public void MarkSpecialLootboxOfferBought(SpecialLootboxOffer offer)
+	{
+		offer.bought = true;
+		Save();
+	}
+
+	/// <summary>
+	/// An offer starts, once, when the player first meets its condition: its tier finished, or a car of its tier bought.
+	/// </summary>
+	private void StartEarnedSpecialOffers()
+	{
+		foreach (SpecialLootboxOfferData offer in GameData.instance.specialLootboxOffers)
+		{
+			if (!data.specialOffers.Exists(started => started.id == offer.id) && IsConditionMet(offer))
+			{
+				data.specialOffers.Add(new SpecialLootboxOffer { id = offer.id, startTicks = DateTimeStore.Now.Ticks });
+				Save();
+			}
+		}
+	}
+
+	private static bool IsConditionMet(SpecialLootboxOfferData offer)
+	{
+		switch (offer.conditionType)
+		{
+			case SpecialLootboxOfferData.Condition.TierFinished:
+				return RaceManager.Instance.UnlockedTier > offer.conditionValue;
+			case SpecialLootboxOfferData.Condition.CarBought:
+				return CarManager.Instance.GetPlayerCarsByTier(offer.conditionValue).Length > 0;
+			default:
+				return false;
+		}
 	}
 }

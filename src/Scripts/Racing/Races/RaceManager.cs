@@ -64,6 +64,13 @@ public class RaceManager : MonoSingleton<RaceManager>
         SaveManager.Instance.SetString(PrefsKey, string.Join(SaveSeparator.ToString(), parts));
     }
 
+    // The influence races' opponents are named in the language's own way (Korean and Japanese names of their own).
+    public void RefreshNamesForLang(string langId)
+    {
+        foreach (RaceTier tier in GameData.instance.tiers)
+            tier.influenceRaceGroup.RefreshNames(langId);
+    }
+
     public RaceTier[] GetTierDatas()
     {
         return GameData.instance.tiers;

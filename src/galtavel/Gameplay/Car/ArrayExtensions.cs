@@ -33,6 +33,32 @@ public static class ArrayExtensions
         return result;
     }
 
+    public static List<R> GetFilteredList<T, R>(this List<T> list, Func<T, R> selector)
+    {
+        return list.ConvertAll(item => selector(item));
+    }
+
+    public static T Find<T>(this T[] array, Predicate<T> match)
+    {
+        return Array.Find(array, match);
+    }
+
+    public static T[] FindAll<T>(this T[] array, Predicate<T> match)
+    {
+        return Array.FindAll(array, match);
+    }
+
+    // Puts the list in a random order (Fisher-Yates).
+    public static void Shuffle<T>(this IList<T> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--) {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            T item = list[i];
+            list[i] = list[j];
+            list[j] = item;
+        }
+    }
+
     public static T GetRandom<T>(this IList<T> list)
     {
         return list[UnityEngine.Random.Range(0, list.Count)];

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Prime31;
-using Store;
 using TapjoyUnity;
 using UnityEngine;
 
@@ -143,6 +142,8 @@ public class ShopPane : Pane
         }
 
         HandleVersusKillswitch();
+
+        lootboxPage.RefreshItems();
     }
 
     void HandleVersusKillswitch()
@@ -258,8 +259,60 @@ public class ShopPane : Pane
             PopupManager.CreateNoNetPopup(null);
         }
     }
+
+    // A lootbox bought (or a free one, once its time has come, claimed) opens at once in the lootbox window.
+    public void BuyLootbox(string lootboxId, bool isSpecialOffer)
+    {
+        LootboxManager manager = LootboxManager.Instance;
+        LootboxData lootbox = manager.GetLootboxData(lootboxId);
+        if (isSpecialOffer)
+        {
+            var offer = PromotionManager.Instance.GetActiveSpecialLootboxOffer();
+            if (offer == null || !TryPaying(CurrencyType.Premium, offer.GetData().priceHard))
+                return;
+            PromotionManager.Instance.MarkSpecialLootboxOfferBought(offer);
+        }
+        else
+        {
+            int cost = lootbox.GetCost(RaceManager.Instance.ClampedUnlockedTier);
+            switch (lootbox.reqCurrencyType)
+            {
+            case LootboxPurchaseCurrency.Time:
+                if (manager.GetSecondsUntilLootboxClaim(lootboxId) > 0)
+                    return;
+                manager.MarkLootboxClaimed(lootboxId);
+                break;
+            case LootboxPurchaseCurrency.CurrencySoft:
+                if (!TryPaying(CurrencyType.Cash, cost))
+                    return;
+                break;
+            case LootboxPurchaseCurrency.CurrencyPremium:
+                if (!TryPaying(CurrencyType.Premium, cost))
+                    return;
+                break;
+            case LootboxPurchaseCurrency.CurrencyVersus:
+                if (!TryPaying(CurrencyType.Versus, cost))
+                    return;
+                break;
+            default:
+                return;
+            }
+        }
+
+        manager.AwardLootboxAndPlayAnimation(lootbox);
+        lootboxPage.RefreshItems();
+    }
+
+    bool TryPaying(CurrencyType currency, int amount)
+    {
+        if (PlayerData.TrySpendingCurrency(currency, amount))
+            return true;
+        PopupManager.CreateInsufficientFundsPopup(currency);
+        return false;
+    }
     #endregion
     #region Extra functions
+    public LootboxShopPage lootboxPage;
     public ShopPage cashPage;
     public ShopPage premiumPage;
     public ShopPage versusPage;
@@ -280,6 +333,7 @@ public class ShopPane : Pane
         unlimitedFuelPriceDisplay.text = MonoSingleton<StoreManager>.Instance.GetPriceStringFor("unlimited_fuel");
         cashPage.RefreshIAPPrices();
         premiumPage.RefreshIAPPrices();
+        versusPage.RefreshIAPPrices();
     }
 
     void StoreInitialized()

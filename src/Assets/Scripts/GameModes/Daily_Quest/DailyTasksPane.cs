@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MIVEFEN.Localization;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngineExtensions;
 
 public class DailyTasksPane : Pane {
     private DailyTasksManager manager;

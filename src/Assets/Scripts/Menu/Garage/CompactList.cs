@@ -48,6 +48,12 @@ public class CompactList : MonoBehaviour
     }
   }
 
+  public void SetFirstItemActive()
+  {
+    if(items.Count > 0)
+      SetItemActive(items[0].itemId);
+  }
+
   public void SetItemPressedAction(Action<string> onItemPressed)
   {
     this.onItemPressed = onItemPressed;

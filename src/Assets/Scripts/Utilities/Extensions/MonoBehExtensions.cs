@@ -29,8 +29,26 @@ public static class MonoBehExtensions
         behaviour.InvokeRepeating(task.Method.Name, delay, rate);
     }
 
+    // Stops the task's coroutine if it runs, and starts it again.
+    public static Coroutine RestartCoroutine(this MonoBehaviour behaviour, CoroutineTask task)
+    {
+        behaviour.StopCoroutine(task.Method.Name);
+        return behaviour.StartCoroutine(task.Method.Name);
+    }
+
+    public static void InvokeRepeating(this MonoBehaviour behaviour, Task task, float delay, float rate)
+    {
+        behaviour.InvokeRepeating(task.Method.Name, delay, rate);
+    }
+
+    // Started by the task's name, so that StopCoroutine(task) can stop it.
     public static Coroutine StartCoroutine(this MonoBehaviour behaviour, CoroutineTask task)
     {
-        return behaviour.StartCoroutine(task());
+        return behaviour.StartCoroutine(task.Method.Name);
+    }
+
+    public static void StopCoroutine(this MonoBehaviour behaviour, CoroutineTask task)
+    {
+        behaviour.StopCoroutine(task.Method.Name);
     }
 }

@@ -262,7 +262,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                     {
                         Json.JsonObject jsonResult = (Json.JsonObject)obj.FunctionResult;
 
-                        if (jsonResult.Keys.Contains("ResultType") && jsonResult["ResultType"].GetType() == typeof(ulong))
+                        if (jsonResult != null && jsonResult.Keys.Contains("ResultType") && jsonResult["ResultType"].GetType() == typeof(ulong))
                         {
                             checked
                             {
@@ -781,7 +781,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
                 timeDiffernce = playerTime - serverTime;
 
-                TimeSpan dif = timeDiffernce.Value;
+                TimeSpan dif = timeDiffernce.Value.Duration();
 
                 if (dif.Minutes >= 45)
                 {
@@ -794,6 +794,11 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 else
                 {
                     fullHourTimeDiffernce = new TimeSpan(dif.Hours, 0, 0);
+                }
+
+                if (timeDiffernce.Value < TimeSpan.Zero)
+                {
+                    fullHourTimeDiffernce = fullHourTimeDiffernce.Value.Negate();
                 }
 
                 if (OnSuccess != null)

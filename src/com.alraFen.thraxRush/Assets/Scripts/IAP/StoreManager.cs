@@ -21,6 +21,7 @@ public class StoreManager : MonoSingleton<StoreManager>
         SetParent(PersistentAnchor.Get());
         listener.InitSuccessEvent += StoreInitialized;
         listener.PurchaseSuccessEvent += PurchaseCompleted;
+        listener.PurchaseFailureEvent += PurchaseFailed;
 
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         foreach (IAPData iap in GameData.instance.iaps)
@@ -78,9 +79,41 @@ public class StoreManager : MonoSingleton<StoreManager>
                 ShopData.BossCarShopItem bossCar = Array.Find(GameData.instance.shopData.bossCars, b => b.id == id);
                 if (bossCar != null)
                     CarManager.Instance.BuyCar(bossCar.carId, true);
+                ShopData.Item pack = GameData.instance.shopData.GetItem(id);
+                if (pack != null)
+                    GiveCurrencyPack(pack);
+                OneTimeOfferData offer = PromotionManager.Instance.GetOneTimeOfferData(id);
+                if (offer != null)
+                    GiveOneTimeOffer(offer);
                 break;
         }
         if (ItemPurchasedEvent != null)
             ItemPurchasedEvent(id, 1);
+    }
+
+    // A purchase that did not go through (declined, unavailable) is told to the player; one the player cancelled is not.
+    private void PurchaseFailed(Product product, PurchaseFailureReason reason)
+    {
+        if (reason != PurchaseFailureReason.UserCancelled)
+            PopupManager.CreateInfoPopup(null, null, "popup_purchase_failed_label", "popup_purchase_failed_body");
+    }
+
+    // A currency pack pays its amount and its free bonus, in its currency.
+    private static void GiveCurrencyPack(ShopData.Item pack)
+    {
+        int amount = pack.amount.GetCurrency(pack.type) + pack.freeAmount.GetCurrency(pack.type);
+        PlayerData.AddCurrency(pack.type, amount);
+        PopupManager.CreateIAPSuccessPopup(pack.type, amount);
+    }
+
+    // A one-time offer gives its lootbox (opened at once) and its other reward.
+    private static void GiveOneTimeOffer(OneTimeOfferData offer)
+    {
+        if (offer.HasOtherReward()) {
+            foreach (CurrencyType currency in offer.otherReward.GetCurrencyTypes())
+                PlayerData.AddCurrency(currency, offer.otherReward.GetCurrency(currency));
+        }
+        if (offer.HasLootbox())
+            LootboxManager.Instance.AwardLootboxAndPlayAnimation(offer.lootboxId);
     }
 }

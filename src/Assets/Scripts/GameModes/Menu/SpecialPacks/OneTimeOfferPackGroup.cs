@@ -17,7 +17,7 @@ public class OneTimeOfferPackGroup : MonoBehaviour {
 
     private void SetupFor(OneTimeOfferData offerData) {
         currentOffer = offerData;
-        if (offerData.conditionType == OfferConditionType.CompletedBlueprint) {
+        if (offerData.conditionType == OneTimeOfferData.Condition.BlueprintCarBuy) {
             // big title
             titleDisplay.Refresh("specialpack_blueprint_unlock_car_title");
             lootboxTitle.Refresh("specialpack_blueprint_unlock_car_desc_2");

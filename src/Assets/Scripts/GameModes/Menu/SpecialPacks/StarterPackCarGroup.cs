@@ -17,7 +17,7 @@ public class StarterPackCarGroup : MonoBehaviour {
         var car = CarManager.Instance.GetCar(id);
         if (car != null) {
             var desc = car.GetDescriptor();
-            if ((descriptor == null) || !descriptor.IsSameVisually(desc)) {
+            if ((descriptor == null) || !descriptor.IsSame(desc)) {
                 descriptor = desc;
                 if (generatingPreview) {
                     CancelPreviewGeneration();

@@ -835,7 +835,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin {
 			if (customDataArray != null && customDataArray.Length == 2) { 
 				int? value = (int?)customDataArray[0];
 				object[] customData2 = (object[])customDataArray[1];
-				if (phpResult.resultType == ResultType.Success) {
+				if (phpResult.resultType == PhpResultType.Success) {
 					ArchiveUrls archiveUrls = JsonUtility.FromJson<ArchiveUrls>(phpResult.data);
 					if (archiveUrls.urls.Length > 0) {
 						string previousLeaderboadJson = PlayerPrefs.GetString(PlayFabHelper.prefixPlayerPref + previousLeaderboardKey);
@@ -899,6 +899,8 @@ namespace MIVEFEN.PlayFabPhotonPlugin {
 							playerLeaderboardDataList.AddRange(GetPlayers(0, 10, value, archivePlayers.Value));
 						else {
 							int index = System.Array.BinarySearch(archivePlayers.Value.players, new ArchivePlayer { Value = value }, new ArchivePlayerComparer());
+							if (index < 0)
+								index = ~index;
 							if (archivePlayers.Value.players.Length - 3 > index)
 								index -= 3;
 							else
@@ -996,7 +998,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin {
 		/// <param name="value">GetPreviousLeaderboad call resulting value</param>
 		/// <param name="customData">Custom data sended to GetPreviousLeaderboad cloud script</param>
 		private static void GetPreviousLeaderboadSuccess(object value, object customData) {
-			Log("GetLeaderboadSuccess");
+			Log("GetPreviousLeaderboadSuccess");
 			object[] customDataArray = (object[])customData;
 			if (customDataArray != null && customDataArray.Length == 2) {
 				int iteration = (int)customDataArray[0];
@@ -1019,7 +1021,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin {
 		/// <param name="msg">Error message</param>
 		/// <param name="customData">Custom data sended to GetPreviousLeaderboad cloud script</param>
 		private static void GetPreviousLeaderboadFail(ErrorType errorType, string msg, object customData) {
-			Log("GetLeaderboadFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+			Log("GetPreviousLeaderboadFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
 			object[] customDataArray = (object[])customData;
 			if (customDataArray != null && customDataArray.Length == 2) {
 				object[] customDataArray2 = (object[])customDataArray[1];

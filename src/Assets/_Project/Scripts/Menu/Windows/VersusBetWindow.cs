@@ -176,7 +176,7 @@ public class VersusBetWindow : MonoBehaviour
             }
             else if (this.aiBetRange.ContainsValue(betValue))
             {
-                parent.BettingFinished(betValue);
+                AcceptBet();
             }
             else if (timesAiChangedBet >= this.maxAiBetChanges)
             {

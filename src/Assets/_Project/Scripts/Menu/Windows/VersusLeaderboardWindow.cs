@@ -135,7 +135,7 @@ public class VersusLeaderboardWindow : Window
     {
         int totalItems = players.Count;
 
-        for (int i = leaderboardItems.Count; i <= totalItems; i++)
+        for (int i = leaderboardItems.Count; i < totalItems; i++)
         {
             CreateLeaderboardItem();
         }

@@ -5,6 +5,7 @@ public class SpecialLootboxOfferData {
 
 	public string id; // Used for analytics etc
 
+	[System.Xml.Serialization.XmlType("SpecialLootboxOfferCondition")] // OneTimeOfferData has a Condition too
 	public enum Condition {
 		TierFinished,
 		CarBought

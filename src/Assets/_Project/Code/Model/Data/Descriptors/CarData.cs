@@ -156,6 +156,18 @@ public class CarData
         return partGroups.Length > 0;
     }
 
+    // The car as the dealer shows it: its first colour, no upgrades.
+    public CarDescriptor GetDescriptor()
+    {
+        return new CarDescriptor { id = id, upgrades = new UpgradeVals(), colorId = colorIds.Length > 0 ? colorIds[0] : 0 };
+    }
+
+    // A car that has blueprints is unlocked by collecting them.
+    public bool HasBlueprintPrice()
+    {
+        return Array.Exists(GameData.instance.blueprints, b => b.carId == id);
+    }
+
     public override string ToString()
     {
         return string.Format("[CarData: id={0}, stats={1}, displayName={2}, modelId={3}, iconId={4}, buyable={5}, tier={6}, price={7}, colorIds={8}, engineProfiles={9}]", id, stats, displayName, modelId, iconId, buyable, tier, price, colorIds.ToPrintableString(), engineProfiles.ToPrintableString());

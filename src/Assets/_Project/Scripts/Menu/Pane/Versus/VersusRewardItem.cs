@@ -31,6 +31,24 @@ public class VersusRewardItem : MonoBehaviour
 
 
 
+    // The step just won: its checkmark fades in.
+    public void AnimateShowCheckmark(float duration)
+    {
+        checkmark.gameObject.SetActive(true);
+        checkmark.SetSpriteAlpha(0);
+        Color shown = checkmark.color;
+        shown.a = 1f;
+        tweener = checkmark.DOColor(shown, duration);
+    }
+
+    // The next step opens: its padlock fades out.
+    public void AnimateHidePadlock(float duration)
+    {
+        Color hidden = padlock.color;
+        hidden.a = 0f;
+        tweener = padlock.DOColor(hidden, duration).OnComplete(() => padlock.gameObject.SetActive(false));
+    }
+
     public void SetActive(bool active)
     {
         this.gameObject.SetActive(active);

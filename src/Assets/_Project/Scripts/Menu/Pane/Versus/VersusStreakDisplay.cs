@@ -120,7 +120,8 @@ public class VersusStreakDisplay : MonoBehaviour
                         });
         }
 
-        seq.Play();
+        if (seq != null)
+            seq.Play();
     }
 
     void StopAnim()

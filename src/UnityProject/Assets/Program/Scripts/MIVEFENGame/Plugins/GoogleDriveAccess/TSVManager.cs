@@ -368,14 +368,15 @@ namespace MIVEFEN.GoogleDriveAccess
 
         private string GetUrlForTSV(string id, string gid)
         {
-            return "https://docs.google.com/spreadsheets/export?id=" + id + "&gid=" + gid + "&exportFormat=tsv";
+            string exportUrl = string.IsNullOrEmpty(files.exportUrlOverride) ? "https://docs.google.com/spreadsheets/export" : files.exportUrlOverride;
+            return exportUrl + "?id=" + id + "&gid=" + gid + "&exportFormat=tsv";
         }
 
         private void RefreshLogs()
         {
             AuthManager.Instance.logLevel = infoLogsEnabled
-                ? AuthManager.LogLevel.Info
-                : AuthManager.LogLevel.Errors;
+                ? AuthManager.LogLevel.All
+                : AuthManager.LogLevel.ErrorsOnly;
         }
 
         #endregion //Privates

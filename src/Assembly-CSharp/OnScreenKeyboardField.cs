@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// A text field typed on the device's on-screen keyboard: it shows what is typed as it is typed, and keeps it once
+/// the keyboard is done; a cancelled keyboard leaves the text as it was.
+/// </summary>
+public class OnScreenKeyboardField : MonoBehaviour
+{
+	public TextMesh display;
+	public string text = string.Empty;
+
+	private TouchScreenKeyboard keyboard;
+	private string textBeforeKeyboard;
+
+	private void Awake()
+	{
+		enabled = false;
+	}
+
+	public void SetText(string text)
+	{
+		this.text = text ?? string.Empty;
+		display.text = this.text;
+	}
+
+	public void ToggleKeyboard(bool open)
+	{
+		if (open)
+		{
+			textBeforeKeyboard = text;
+			keyboard = TouchScreenKeyboard.Open(text, TouchScreenKeyboardType.Default, false, false, false, false);
+			enabled = keyboard != null;
+		}
+		else
+		{
+			if (keyboard != null)
+				keyboard.active = false;
+			keyboard = null;
+			enabled = false;
+		}
+	}
+
+	private void Update()
+	{
+		if (keyboard == null)
+			return;
+
+		if (keyboard.wasCanceled)
+		{
+			SetText(textBeforeKeyboard);
+			ToggleKeyboard(false);
+			return;
+		}
+
+		SetText(keyboard.text);
+		if (keyboard.done || !keyboard.active)
+			ToggleKeyboard(false);
+	}
+}

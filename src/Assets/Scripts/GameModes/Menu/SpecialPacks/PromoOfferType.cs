@@ -1,0 +1,6 @@
+// The kinds of pack the promo pack window offers.
+public enum PromoOfferType
+{
+    StarterPack,
+    OneTimeOffer
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+namespace MIVEFEN.PlayFabPhotonPlugin
+{
+    // Leaderboard rows.
+    public delegate void PlayerLeaderboardDataListResult(List<PlayerLeaderboardData> players);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The shapes a house ad takes.
+/// </summary>
+public enum HauseAdType
+{
+	Interstitial
+}

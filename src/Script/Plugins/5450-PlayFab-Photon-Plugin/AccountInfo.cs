@@ -1,0 +1,8 @@
+namespace MIVEFEN.PlayFabPhotonPlugin
+{
+    // An account the player has linked, as GetAccountInfo lists it.
+    public interface AccountInfo
+    {
+        AccountType Type { get; }
+    }
+}

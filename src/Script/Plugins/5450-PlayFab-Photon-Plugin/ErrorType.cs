@@ -1,0 +1,45 @@
+namespace MIVEFEN.PlayFabPhotonPlugin
+{
+    // Why a request failed: the plugin's own checks, the PlayFab API, and the result codes of the maker's cloud scripts.
+    public enum ErrorType
+    {
+        None,
+        PlayFab,
+        InternetNotReachable,
+        PluginNotInitialized,
+        UserNotLoggedIn,
+        NoAccountSaved,
+        InvalidParams,
+        Other,
+        LogOut,
+        AccountAlreadyLinked,
+        NameNotAvailable,
+        RequestRateLimitExceeded,
+        WrongLeaderboardID,
+        ServerScript,
+        ValueNotHigher,
+        PreviousIterationDoesntExist,
+        UserNotInLeaderboard,
+        WrongSessionTicket,
+        TournamentConfiguration,
+        PlayerAlreadyInTournament,
+        TournamentNotOpened,
+        PlayerFinishTournament,
+        PlayerNotInTournament,
+        TournamentNotExist,
+        TournamentJoinClosed,
+        GuildNameOwned,
+        PlayerAlreadyInGuild,
+        InvalidGuildConfiguration,
+        GuildNotExist,
+        GuildMaxMemberCount,
+        PlayerNotInGuild,
+        PlayerNotLeader,
+        PlayerNotRequested,
+        LeaderCantLeave,
+        InvalidMultiplayerConfiguration,
+        WrongUserId,
+        IterationNotFound,
+        PhpScript
+    }
+}

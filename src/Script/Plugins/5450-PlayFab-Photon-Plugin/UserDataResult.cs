@@ -1,0 +1,5 @@
+namespace MIVEFEN.PlayFabPhotonPlugin
+{
+    // The logged-in account's name and linked accounts.
+    public delegate void UserDataResult(UserData userData);
+}

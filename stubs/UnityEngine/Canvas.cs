@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Canvas (Unity engine): holds its sorting order; nothing is drawn.
+namespace UnityEngine
+{
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+    }
+}

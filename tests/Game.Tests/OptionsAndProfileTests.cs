@@ -1,0 +1,99 @@
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class OptionsAndProfileTests
+{
+    [Fact]
+    public void MusicTurnedOff_StaysOffAfterARestart()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string first = PlayerSession.Run(save, "press MenuControl ShowOptions", "wait 1", "show",
+            "press OptionsPane MusicAction", "show", "quit");
+        string second = PlayerSession.Run(save, "press MenuControl ShowOptions", "wait 1", "show", "quit");
+
+        string[] shows = first.Split("scene Menu");
+        Assert.Contains("musicLabel=Music: on | soundLabel=Sound: on", shows[1]);
+        Assert.Contains("musicLabel=Music: off | soundLabel=Sound: on", shows[2]);
+        Assert.Contains("musicLabel=Music: off", second);
+        Assert.DoesNotContain("error", first + second);
+    }
+
+    [Fact]
+    public void LanguageButton_SwitchesFromTheDevicesLanguageToEnglish_AndReloadsTheMenu()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.RunInLanguage(save, "German",
+            "press MenuControl ShowOptions", "wait 1", "show",
+            "press OptionsPane LanguageAction", "wait 1", "show",
+            "press MenuControl ShowOptions", "wait 1", "show", "quit");
+
+        string[] shows = output.Split("scene Menu");
+        Assert.Contains("musicLabel=Musik: an | soundLabel=Ton: an | languageLabel=English", shows[1]);
+        Assert.Contains("Pane MapPane", shows[2]);
+        Assert.Contains("tierDisplay/label=Tier 1", shows[2]);
+        Assert.Contains("musicLabel=Music: on | soundLabel=Sound: on | languageLabel=German", shows[3]);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void NameTypedOnTheProfile_IsTheNameTheProfileShowsNextTime()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string first = PlayerSession.Run(save, "press MenuControl ShowProfile", "wait 1",
+            "press ProfilePane NameAction", "type Speedy Joe", "press MenuControl GoBack", "wait 1", "quit");
+        string second = PlayerSession.Run(save, "press MenuControl ShowProfile", "wait 1", "show", "quit");
+
+        Assert.Contains("Pane ProfilePane: playerNameField/display=Speedy Joe | carsOwnedDisplay=0", second);
+        Assert.Contains("\"name\":\"Speedy Joe\"", SaveFile.Entry(save, "PD"));
+        Assert.DoesNotContain("error", first + second);
+    }
+
+    [Fact]
+    public void RestoringPurchasesOffline_IsRefusedWithTheNoConnectionPopup()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, "press MenuControl ShowOptions", "wait 1", "net off",
+            "press OptionsPane RestoreAction", "wait 1", "show", "quit");
+
+        Assert.Contains("Popup NoNetPopup(Clone): labelDisplay=Connection error", output);
+        Assert.Contains("Pane OptionsPane", output);
+        Assert.DoesNotContain("error:", output);
+    }
+
+    [Fact]
+    public void ReachingALevel_ShowsTheLevelPopup_WhichPaysItsReward()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        PlayerSession.Run(save, "quit");
+        SetXp(save, 90);
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, "show",
+            "press PopupLevel CollectRewardAction", "wait 1", "show", "quit"));
+
+        string[] shows = output.Split("scene Menu");
+        Assert.Contains("PopupLevel levelPopup: oldLevelDisplay=1 | newLevelDisplay=2 | rewardDisplay=+5", shows[1]);
+        Assert.Contains("premiumDisplay/display=20 |", shows[1]);
+        Assert.DoesNotContain("PopupLevel", shows[2]);
+        Assert.Contains("premiumDisplay/display=25 |", shows[2]);
+        Assert.DoesNotContain("error", output);
+    }
+
+    // The player is that much XP into level 1, as an earlier session left them.
+    private static void SetXp(string saveFolder, int xp)
+    {
+        string path = Path.Combine(saveFolder, "playerprefs.json");
+        JsonNode prefs = JsonNode.Parse(File.ReadAllText(path));
+        JsonNode main = JsonNode.Parse(prefs["Main"]["string"].GetValue<string>());
+        JsonNode player = JsonNode.Parse(main["PD"].GetValue<string>());
+        player["xp"] = xp;
+        main["PD"] = player.ToJsonString();
+        prefs["Main"]["string"] = main.ToJsonString();
+        File.WriteAllText(path, prefs.ToJsonString());
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using StandIn;
+using Xunit;
+
+public class ShopTests
+{
+    private const string StreetBox = "press LootboxShopItem@LootboxShopItem|box_street PressedAction";
+    private const string FreeBox = "press LootboxShopItem@LootboxShopItem|box_free PressedAction";
+    private static readonly string[] OpenShop = { "press InfoBar ShopAction", "wait 1" };
+    private static readonly string[] SkipAndClose = {
+        "wait 1", "press LootboxUnpackWindow SkipAction", "wait 1", "show", "press LootboxUnpackWindow ExitAction", "wait 1" };
+
+    [Fact]
+    public void LootboxBoughtWithCash_OpensWithItsDrops_AndThePlayerKeepsThemAfterARestart()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string bought = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, StreetBox, SkipAndClose, "quit"));
+        string restart = PlayerSession.Run(save, "show", "quit");
+
+        // 1 500 paid; two random sub-parts and the box's fixed drops: 500 cash and a common power part.
+        Assert.Contains("Window LootboxUnpackWindow", bought);
+        Assert.Contains("nameDisplay=Cash | displayParent/LootboxDropDisplay(Clone)/bonusDisplay=500", bought);
+        Assert.Contains("cashDisplay/display=2 000", restart);
+        var items = JsonNode.Parse(SaveFile.Entry(save, "PD"))["items"].AsObject();
+        Assert.Equal(3, items.Sum(item => (int)item.Value));
+        Assert.True((int)items["sp_1_0_1"] >= 1);
+        Assert.DoesNotContain("error", bought + restart);
+    }
+
+    [Fact]
+    public void WatchingAVideo_ImprovesAnOpenedLootboxByItsExtraDrops()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, StreetBox, "wait 1",
+            "press LootboxUnpackWindow SkipAction", "wait 1", "press LootboxUnpackWindow ImproveAction", SkipAndClose, "quit"));
+
+        // The street box's 4 drops (one of them cash), then 2 more sub-parts for the video.
+        var items = JsonNode.Parse(SaveFile.Entry(save, "PD"))["items"].AsObject();
+        Assert.Equal(5, items.Sum(item => (int)item.Value));
+        Assert.Equal(6, output.Split("LootboxDropDisplay(Clone)/nameDisplay=").Length - 1);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void FreeLootbox_IsClaimedOnce_AndAgainOnceItsTimerHasRunOut()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string first = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, FreeBox, SkipAndClose, FreeBox, "wait 1", "show", "quit"));
+        MoveLootboxClaimBack(save, TimeSpan.FromHours(5));   // the free box comes back after 4 hours
+        string later = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, "show", FreeBox, "wait 1", "show", "quit"));
+        string[] firstShows = first.Split("scene ");
+
+        Assert.Contains("Window LootboxUnpackWindow", firstShows[1]);
+        Assert.Contains("LootboxShopItem|box_free/priceDisplay=03:59:", firstShows[2]);
+        Assert.DoesNotContain("Window LootboxUnpackWindow", firstShows[2]);
+        Assert.Contains("LootboxShopItem|box_free/priceDisplay=Claim", later);
+        Assert.Contains("Window LootboxUnpackWindow", later);
+        Assert.DoesNotContain("error", first + later);
+    }
+
+    [Fact]
+    public void LootboxWithoutEnoughGold_IsRefusedWithTheGamesPopup()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenShop,
+            "press LootboxShopItem@LootboxShopItem|box_gold PressedAction", "wait 1", "show", "quit"));
+
+        Assert.Contains("Popup Popup(Clone): labelDisplay=Not enough gold", output);
+        Assert.DoesNotContain("Window LootboxUnpackWindow", output);
+        Assert.Contains("\"premium\":20", SaveFile.Entry(save, "PD"));
+    }
+
+    [Fact]
+    public void RealMoneyPack_IsRefusedAsUnpaid()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, "show",
+            "press ShopItem@ShopItem0 ButtonAction", "wait 1", "show", "quit"));
+
+        Assert.Contains("cashPage/ShopItem0/labelDisplay=Pile of cash | cashPage/ShopItem0/rewardDisplay=5 000 | cashPage/ShopItem0/buttonLabel=$0.99", output);
+        Assert.Contains("Popup Popup(Clone): labelDisplay=Purchase failed", output);
+        Assert.Contains("\"cash\":3000", SaveFile.Entry(save, "PD"));
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void PaidPack_PaysItsAmountAndItsFreeBonus()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", PlayerSession.NewSaveFolder());
+        Host.Reset();
+        GameData.Init();
+        StoreManager store = StoreManager.Instance;
+        Host.RunFrames(2, Player.FrameSeconds);   // the store answers on the next frame
+        int cash = PlayerData.Cash;
+
+        StoreTestHook.CompleteNextPurchase();
+        store.PurchaseItem("cash_1");
+        Host.RunFrames(2, Player.FrameSeconds);
+
+        Assert.Equal(cash + 5000 + 500, PlayerData.Cash);
+        Host.Reset();
+    }
+
+    [Fact]
+    public void Unpacking_RollsTheBasicDropsBesideTheFixedOnes_AndImprovesOnlyOnce()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", PlayerSession.NewSaveFolder());
+        Host.Reset();
+        GameData.Init();
+        var unpacker = new LootboxUnpacker();
+        unpacker.Init();
+        LootboxData box = Array.Find(GameData.instance.lootboxes, l => l.id == "box_street");
+
+        UnpackedLootbox lootbox = unpacker.Unpack(box, 1);
+        unpacker.Improve(lootbox);
+        unpacker.Improve(lootbox);
+
+        Assert.Equal(2 + 2, lootbox.baseDrops.Count);
+        Assert.Contains(lootbox.baseDrops, d => d.type == LootboxDropType.CurrencyCash && d.quantity == 500 && d.source == LootboxDrop.Source.Fixed);
+        Assert.Equal(2, lootbox.improvedDrops.Count);
+        Assert.All(lootbox.improvedDrops, d => Assert.Equal(LootboxDrop.Source.Improved, d.source));
+        Assert.Equal(6, lootbox.allDrops.Count);
+        // Every sub-part the box's tier and type tables can roll is one of the data's sub-parts.
+        Assert.All(lootbox.allDrops.Where(d => d.type == LootboxDropType.SubPart), d => Assert.NotNull(CarManager.Instance.GetSubPart(d.id)));
+        Host.Reset();
+    }
+
+    // Moves the time the free lootbox was claimed back, as if that much time had passed since.
+    private static void MoveLootboxClaimBack(string save, TimeSpan time)
+    {
+        string file = Path.Combine(save, "playerprefs.json");
+        JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
+        JsonNode main = JsonNode.Parse((string)prefs["Main"]["string"]);
+        JsonNode lootboxes = JsonNode.Parse((string)main["LB"]);
+        foreach (JsonNode meta in lootboxes["metas"].AsArray())
+            meta["timeClaimed"] = ((DateTime)meta["timeClaimed"]).ToUniversalTime().Subtract(time).ToString("o");
+        main["LB"] = lootboxes.ToJsonString();
+        prefs["Main"]["string"] = main.ToJsonString();
+        File.WriteAllText(file, prefs.ToJsonString());
+    }
+}

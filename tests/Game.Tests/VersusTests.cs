@@ -1,0 +1,154 @@
+using System.IO;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using MIVEFEN.PlayFabPhotonPlugin;
+using StandIn;
+using Xunit;
+
+public class VersusTests
+{
+    private static readonly string[] BossRace = PlayerMoves.Join(
+        "press MapPane ForceSelect RaceBoss", "press MapPane RaceAction", PlayerMoves.DriveWell,
+        "press RaceControl ContinueAction", "wait 1");
+
+    // From the start: Street Fox with an upgrade wins the tier's first two boss races, which opens versus, and the
+    // player opens it. The game server has no other players: the game's dummy replays (Dave, Lena, Marco) are listed.
+    private static readonly string[] OpenVersus = PlayerMoves.Join(PlayerMoves.BuyStreetFox,
+        "press CarInfoDisplay PressedAction", "wait 1", "press GaragePane UpgradesAction", "wait 1",
+        "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction",
+        "press UpgradePane BuyWithCashAction", "press Popup ButtonAction 1", "wait 1",
+        "press MenuControl GoBack", "wait 1", "press MenuControl GoBack", "wait 1",
+        BossRace, BossRace, "press VersusMapItem ButtonAction", "wait 2");
+
+    // Chooses a replay card and waits for the opponent's opening bet.
+    private static string[] ChooseReplay(string item)
+    {
+        return new[] { "press " + item + " PressedAction", "wait 8" };
+    }
+
+    private static readonly string[] BackToVersus = {
+        "press RaceControl ContinueAction", "wait 1", "press VersusMapItem ButtonAction", "wait 2"
+    };
+
+    private static int Cash(string show)
+    {
+        return int.Parse(Regex.Match(show, "cashDisplay/display=([0-9 ]+) \\|").Groups[1].Value.Replace(" ", ""));
+    }
+
+    [Fact]
+    public void VersusRace_WonMovesTheStreakOn_LostEndsIt_AndThePointsAddUpAcrossARestart()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string first = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus, "show",
+            ChooseReplay("VersusReplayItem"), "show", "press VersusBetWindow AcceptBetAction", PlayerMoves.DriveWell, "show",
+            BackToVersus, "show", "quit"));
+        string won = SaveFile.Entry(save, "VS");
+        string second = PlayerSession.Run(save, PlayerMoves.Join("press VersusMapItem ButtonAction", "wait 2", "show",
+            ChooseReplay("VersusReplayItem"), "press VersusBetWindow AcceptBetAction", PlayerMoves.DriveBadly, "show",
+            BackToVersus, "show", "quit"));
+        string[] shows = (first + second).Split("scene ");
+
+        Assert.Contains("VersusReplayItem(Clone)/nameDisplay=Dave", shows[1]);
+        Assert.Contains("VersusReplayItem(Clone)/nameDisplay=Marco", shows[1]);
+        Assert.Contains("betChooseGroup/lastBetDisplay=<sprite name=\"vers\"> 0 | betChooseGroup/betDisplay=<sprite name=\"vers\"> 0", shows[2]);
+        Assert.Contains("opponentDisplay/timeDisplay=14.864 | opponentDisplay/resultDisplay=Loser", shows[3]);
+        Assert.Contains("totalVersusReward/rewardDisplay=43", shows[3]);
+        // The first step of the streak pays its 100 cash when the player sees it.
+        Assert.Equal(Cash(shows[2]) + 100, Cash(shows[4]));
+        Assert.Contains("versusDisplay/display=43 |", shows[4]);
+        Assert.Contains("streakDisplay/streakDisplay=1/5", shows[4]);
+        Assert.Contains("\"points\":{\"1\":43}", won);
+        Assert.Contains("streakDisplay/streakDisplay=1/5", shows[5]);
+        Assert.Contains("playerDisplay/resultDisplay=Loser", shows[6]);
+        Assert.Contains("streakDisplay/streakDisplay=0/5", shows[7]);
+        Assert.Contains("versusDisplay/display=53", shows[7]);
+        Assert.Contains("\"points\":{\"1\":53}", SaveFile.Entry(save, "VS"));
+        Assert.DoesNotContain("error", first + second);
+    }
+
+    [Fact]
+    public void VersusBet_AboveThePlayersVersusCoins_IsRefused()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        // Marco's car is better than the player's: his opening bet is 20, and the player has no versus coins.
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus,
+            ChooseReplay("VersusReplayItem#2"), "show", "press VersusBetWindow AcceptBetAction", "wait 1", "show", "quit"));
+        string[] shows = output.Split("scene ");
+
+        Assert.Contains("betChooseGroup/lastBetDisplay=<sprite name=\"vers\"> 20", shows[1]);
+        Assert.Contains("item/nameDisplay=Marco", shows[1]);
+        Assert.Contains("Popup Popup(Clone): labelDisplay=Not enough Versus coins", shows[2]);
+        Assert.Contains("versusDisplay/display=0 |", shows[2]);
+        Assert.StartsWith("Menu", shows[2]);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void LoggingInForVersus_LogsInToTheGameServer_WithTheCustomIdTheGameKeeps()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus, "press VersusPane LoginFBAction", "wait 7", "show", "quit"));
+        string customId = JsonDocument.Parse(SaveFile.Entry(save, "PD")).RootElement.GetProperty("playfabCustomId").GetString();
+
+        Assert.False(string.IsNullOrEmpty(customId));
+        using (JsonDocument prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(save, "playerprefs.json"))))
+            Assert.Equal(customId, prefs.RootElement.GetProperty("PF_CustomID").GetProperty("string").GetString());
+        // Facebook is logged in; the server runs no cloud script, so the player's Facebook data is not saved there.
+        Assert.DoesNotContain("Window fbWindow", output.Substring(output.LastIndexOf("scene ")));
+        Assert.Contains("Popup NoNetPopup(Clone): labelDisplay=Connection error", output);
+        Assert.DoesNotContain("error:", output);
+    }
+
+    [Fact]
+    public void Killswitch_DownloadedFromTheGamesUrl_TurnsVersusOffFromTheNextStart()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        string first;
+        using (LocalServer server = LocalServer.Start("http://127.0.0.1:47313/versus/", request => "{\"versus_enabled\": false}")) {
+            first = PlayerSession.Run(save, "wait 1", "quit");
+            Assert.Contains("/versus/killswitch.json", server.Requests);
+        }
+        string second = PlayerSession.Run(save, "show", "quit");
+
+        Assert.DoesNotContain("VersusMapItem", second);
+        Assert.Contains("StreetRaceMapItem(Clone)/nameDisplay=Street Race", second);
+        Assert.DoesNotContain("error", first + second);
+    }
+
+    [Fact]
+    public void RankingWindow_AfterARankingWin_ListsTheLadderWithThePlayerOnePlaceUp()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox,
+            "press MapPane ForceSelect RaceInfluence", "press MapPane RaceAction", PlayerMoves.DriveWell,
+            "press RaceControl ContinueAction", "wait 1",
+            "press MapPane ForceSelect RaceInfluence", "press RaceInfoBar ShowRankWindowAction", "wait 1", "show", "quit"));
+
+        Assert.Contains("Window RankingWindow: items0/positionDisplay=2nd", output);
+        Assert.Contains("items3/positionDisplay=5th | items3/carDisplay=Street Fox | items4/positionDisplay=6th", output);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void GameServerLogin_WithAKnownCustomId_IsRefusedWhileTheSessionTicketIsNotConfirmed()
+    {
+        Host.Reset();
+        PlayFabAuthentication.Init("4E37");
+        string customId = null;
+        PlayFabAuthentication.CreateAccount(id => customId = id, null);
+        Host.RunFrames(2, 1 / 60f);
+        Assert.True(PlayFabAuthentication.LoggedIn);
+
+        // The account exists, but the cloud script that records the session ticket runs no server logic.
+        ErrorType? failure = null;
+        PlayFabAuthentication.LoginWithCustomData(new CustomIDLoginData { customID = customId }, () => failure = ErrorType.None, (error, msg) => failure = error);
+        Host.RunFrames(3, 1 / 60f);
+
+        Assert.Equal(ErrorType.PlayFab, failure);
+        Assert.False(PlayFabAuthentication.LoggedIn);
+    }
+}
