@@ -48,6 +48,9 @@ public class MenuControl : MonoBehaviour
     public CreditsWindow creditsWindow;
     public AgentWindow agentWindow;
     public PopupLevel levelPopup;
+    public SocialRewardsPane socialRewardsPane;
+    public SocialPromotionWindow socialPromotionWindow;
+    public SocialPromotion socialPromotion;
 
     private Pane currentPane;
     private Pane nextPane;
@@ -99,6 +102,8 @@ public class MenuControl : MonoBehaviour
         creditsWindow.Hide();
         agentWindow.Init();
         levelPopup.SetActive(false);
+        socialRewardsPane.gameObject.SetActive(false);
+        socialPromotionWindow.Hide();
         PlayerData.ChangedEvent += AnnounceLevelUp;
         ShowPane(PaneType.Map);
         AnnounceLevelUp();
@@ -129,6 +134,7 @@ public class MenuControl : MonoBehaviour
             case PaneType.DailyTasks: return dailyTasksPane;
             case PaneType.Options: return optionsPane;
             case PaneType.Profile: return profilePane;
+            case PaneType.SocialRewards: return socialRewardsPane;
             default: return null;
         }
     }
@@ -214,6 +220,12 @@ public class MenuControl : MonoBehaviour
     public void ShowProfile()
     {
         ShowPane(PaneType.Profile, true);
+    }
+
+    // The Facebook gifts: send and ask friends for fuel and power boosts, use the ones received.
+    public void ShowSocialRewards()
+    {
+        ShowPane(PaneType.SocialRewards, true);
     }
 
     // A level the player reached and has not been shown yet: the level popup shows it, one at a time, and pays its

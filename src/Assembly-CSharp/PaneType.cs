@@ -13,5 +13,6 @@ public enum PaneType
     Versus,
     BossCar,
     Options,
-    Profile
+    Profile,
+    SocialRewards
 }

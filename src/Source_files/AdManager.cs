@@ -11,6 +11,12 @@ public class AdManager : MIVEFEN.Ads.AdManagerBase<AdManager>
 
 	private bool showingFuelVideo;
 
+	// The ad unit of the MoPub videos the instant video promo plays, from the game's parameters.
+	public static string videoAdUnitId
+	{
+		get { return MIVEFEN.ProjectPluginParameters.ParameterManager.Instance.Get("mopub_video_ad_unit_id"); }
+	}
+
 	public bool TryShowRewardedVideo()
 	{
 		showingFuelVideo = TryShowVideo();

@@ -1,14 +1,17 @@
 // Stand-in for the Unity player (the host program, not Unity API): registers the game's scenes, loads the first
-// one, runs frames at 60 per second of game time and reads commands from standard input, one a line:
+// one (the menu, or the scene named by the first argument), runs frames at 60 per second of game time and reads
+// commands from standard input, one a line:
 //   press <Component> <Method> [argument]   what a button wired in the scene does: calls that method on the
 //                                           active component of that type (<Component>@<object name>: the one on
 //                                           the object of that name, e.g. one of a list's items)
 //                                           (<Component>#<n>: the n-th active one, from 0)
 //   click <label>                           presses the OnGUI button with that label in the next OnGUI pass
+//                                           (\n in the label: its line break)
 //   wait <seconds>                          runs frames
 //   type <text>                             types the text on the open on-screen keyboard and presses done
 //   net off|on                              takes the device off the network, or back on
-//   show                                    prints the active panes, windows and popups with their labels' text
+//   show                                    prints the active panes, windows and popups with their labels' text,
+//                                           and what the last OnGUI pass drew
 //   quit                                    quits the game (it saves) and ends the program
 using System;
 using System.Collections.Generic;
@@ -99,7 +102,20 @@ public static class Player
         Host.SceneStartsInactive(typeof(VersusPane), "loadingWindow");
         Host.SceneHoldsElements(typeof(VersusLeaderboardWindow), "timeframeButtons", "timeframe",
             VersusLeaderboardWindow.Timeframe.Global, VersusLeaderboardWindow.Timeframe.CurrentWeek, VersusLeaderboardWindow.Timeframe.LastWeek);
+        // The social screen's return-favour and ask windows open on their buttons, its check marks and the daily task's
+        // done mark start off; so do a friend row's check marks and its "sent" marks.
+        foreach (string part in new[] { "returnFavorWindow", "returnAskRequestsWindow", "checkAllFuel", "checkAllPowerBoost",
+            "checkAllAskFuel", "checkAllAskPowerBoost", "dailyCompleted" })
+            Host.SceneStartsInactive(typeof(SocialRewardsPane), part);
+        foreach (string part in new[] { "sendFuelCheckbox", "sendPowerBoostCheckbox", "fuelSentTxt", "powerBoostSentTxt" })
+            Host.SceneStartsInactive(typeof(ReturnFavorPlayerBox), part);
         Host.RegisterScene("ProtoRace", typeof(ProtoRace));
+        // The race prototype's debug race asset races a stock second car (the player's) against a stock first car, each
+        // moving a mock of its own.
+        Host.SceneHolds(typeof(ProtoRace), "carMocks", 2);
+        Host.SceneSets(typeof(ProtoRace), "debugRaceAsset", "playerCarParams", new CarParams { id = "2" });
+        Host.SceneSets(typeof(ProtoRace), "debugRaceAsset", "opponent", new Opponent { carParams = new CarParams { id = "1" } });
+        Host.RegisterScene("GameSimulatorGUI", typeof(GameSimulatorGUI));
     }
 
     public static int Main(string[] args)
@@ -135,7 +151,7 @@ public static class Player
                 }
                 return true;
             case "click":
-                Host.Click(line.Trim().Substring("click".Length).Trim());
+                Host.Click(line.Trim().Substring("click".Length).Trim().Replace("\\n", "\n"));
                 Wait(FrameSeconds);
                 return true;
             case "wait":
@@ -287,6 +303,9 @@ public static class Player
         output.WriteLine("scene " + Host.ActiveScene);
         foreach (GameObject root in Host.Roots)
             ShowTree(root.transform, output);
+        // What the last OnGUI pass drew (the development scenes): "[label]" for a button; a line break shows as \n.
+        if (Host.GuiTexts.Count > 0)
+            output.WriteLine("GUI: " + string.Join(" | ", Host.GuiTexts).Replace("\n", "\\n"));
     }
 
     private static readonly string[] sectionTypes = { "Pane", "Window", "Popup", "PopupLevel", "InfoBar" };

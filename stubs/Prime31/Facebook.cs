@@ -1,7 +1,10 @@
 // Stand-in for Prime31's Facebook plugin (namespace Prime31): one local player with no friends. Login with read permissions
 // opens the session; graph requests answer on the next frame from what the game itself sent: "me" is the local player, a
 // POST stores its parameters under a new id and echoes the id, a GET of that id returns them, a DELETE removes it (an
-// unknown id is a 404), and any list (app requests, friends, invitable friends) is empty. Profile pictures are blank.
+// unknown id is a 404). The player's app requests ("me/apprequests") are the requests posted to the player's
+// apprequests and not deleted since, newest first, each with its id and (unless posted with one) its creation time;
+// any other list (friends, invitable friends) is empty. The request dialog sends a request to the ids its "to" option
+// names; with none named there is no friend to pick, and it closes with nothing sent. Profile pictures are blank.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,8 +22,10 @@ namespace Prime31
     {
         public static event Action sessionOpenedEvent;
         public static event Action<P31Error> shareDialogFailedEvent;
+        public static event Action<string> dialogCompletedWithUrlEvent;
 
         internal static void SessionOpened() { if (sessionOpenedEvent != null) sessionOpenedEvent(); }
+        internal static void DialogCompleted(string url) { if (dialogCompletedWithUrlEvent != null) dialogCompletedWithUrlEvent(url); }
     }
 
     public static class FacebookCombo
@@ -39,6 +44,24 @@ namespace Prime31
                 FacebookManager.SessionOpened();
             });
         }
+
+        // Answers with the url the native dialog ends on: "fbconnect://success", with the request's id and its recipients
+        // (to[0], to[1], ...) when a request was sent.
+        public static void showDialog(string dialogType, Dictionary<string, string> options)
+        {
+            string to = null;
+            if (options != null) options.TryGetValue("to", out to);
+            string url = "fbconnect://success";
+            if (dialogType == "apprequests" && loggedIn && !string.IsNullOrEmpty(to))
+            {
+                var request = new Dictionary<string, object>();
+                foreach (KeyValuePair<string, string> o in options) request[o.Key] = o.Value;
+                url += "?request=" + Facebook.instance.Store(request);
+                string[] recipients = to.Split(',');
+                for (int i = 0; i < recipients.Length; i++) url += "&to%5B" + i + "%5D=" + recipients[i].Trim();
+            }
+            StandIn.SdkCallbacks.Post(() => FacebookManager.DialogCompleted(url));
+        }
     }
 
     public class Facebook
@@ -48,9 +71,14 @@ namespace Prime31
 
         static readonly Facebook shared = new Facebook();
         readonly Dictionary<string, Dictionary<string, object>> objects = new Dictionary<string, Dictionary<string, object>>();
+        readonly List<string> requestsToPlayer = new List<string>();
         long lastId = 200000000000000;
 
-        Facebook() { StandIn.Host.Resetting += objects.Clear; }
+        Facebook()
+        {
+            StandIn.Host.Resetting += objects.Clear;
+            StandIn.Host.Resetting += requestsToPlayer.Clear;
+        }
 
         public static Facebook instance { get { return shared; } }
 
@@ -86,7 +114,13 @@ namespace Prime31
                 case HTTPVerb.GET:
                     if (path == "me") return new Dictionary<string, object> { { "id", LocalPlayerId }, { "name", LocalPlayerName } };
                     if (known) return new Dictionary<string, object>(stored);
-                    return new Dictionary<string, object> { { "data", new List<object>() } };
+                    var list = new List<object>();
+                    if (IsPlayersRequests(path))
+                    {
+                        requestsToPlayer.RemoveAll(r => !objects.ContainsKey(r));
+                        for (int i = requestsToPlayer.Count - 1; i >= 0; i--) list.Add(new Dictionary<string, object>(objects[requestsToPlayer[i]]));
+                    }
+                    return new Dictionary<string, object> { { "data", list } };
                 case HTTPVerb.DELETE:
                     if (objects.Remove(path)) return true;
                     break;
@@ -97,14 +131,24 @@ namespace Prime31
                         return true;
                     }
                     if (verb == HTTPVerb.PUT) break;
-                    string id = (++lastId).ToString();
-                    stored = parameters == null ? new Dictionary<string, object>() : new Dictionary<string, object>(parameters);
-                    stored["id"] = id;
-                    objects[id] = stored;
+                    string id = Store(parameters == null ? new Dictionary<string, object>() : new Dictionary<string, object>(parameters));
+                    if (IsPlayersRequests(path)) requestsToPlayer.Add(id);
                     return new Dictionary<string, object> { { "id", id } };
             }
             error = "HTTP/1.1 404 Not Found: (#803) Some of the aliases you requested do not exist: " + path;
             return null;
+        }
+
+        static bool IsPlayersRequests(string path) { return path == "me/apprequests" || path == LocalPlayerId + "/apprequests"; }
+
+        // Keeps an object (a request is stamped with its creation time, as the Graph API gives it) and gives its new id.
+        internal string Store(Dictionary<string, object> values)
+        {
+            string id = (++lastId).ToString();
+            values["id"] = id;
+            if (!values.ContainsKey("created_time")) values["created_time"] = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'");
+            objects[id] = values;
+            return id;
         }
     }
 }

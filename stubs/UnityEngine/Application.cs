@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Application (Unity engine): a player on an Android device. persistentDataPath is the
 // folder named by UNITY_PERSISTENT_DATA_PATH (default: drag-racing-player under the temp folder); OpenURL prints the URL.
-// The device's language is English, or the one named by UNITY_SYSTEM_LANGUAGE (e.g. German).
+// The device's language is English, or the one named by UNITY_SYSTEM_LANGUAGE (e.g. German). dataPath, the folder whose
+// Resources the game loads (and where the development tools save the game's data), is the program's own folder, or
+// the one named by UNITY_DATA_PATH.
 using System;
 using System.IO;
 using StandIn;
@@ -28,7 +30,14 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+        public static string dataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+                return (string.IsNullOrEmpty(path) ? AppContext.BaseDirectory : path).TrimEnd('/', '\\');
+            }
+        }
 
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }

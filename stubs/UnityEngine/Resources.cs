@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Resources (Unity engine): TextAssets from the data files copied beside the program
-// (Resources/<path>.<any extension>); a ScriptableObject asset from its data file Resources/<path>.json, filled by
-// JsonUtility's rules as Unity deserializes the asset; any other asset, or a path with no file, is a blank placeholder
-// of the asked type. A placeholder prefab (GameObject) is not in the scene and holds whatever component is asked of it
-// (the component type and values the host declared for its path, if any: Host.PrefabHolds).
+// (Resources/<path>.<any extension> under Application.dataPath); a ScriptableObject asset from its data file
+// Resources/<path>.json, filled by JsonUtility's rules as Unity deserializes the asset; any other asset, or a path with
+// no file, is a blank placeholder of the asked type. A placeholder prefab (GameObject) is not in the scene and holds
+// whatever component is asked of it (the component type and values the host declared for its path, if any:
+// Host.PrefabHolds).
 // FindObjectsOfTypeAll answers the scene's objects, active or not, and the loaded assets.
 using System;
 using System.Collections.Generic;
@@ -16,7 +17,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+        static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 

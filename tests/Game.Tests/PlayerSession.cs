@@ -21,7 +21,33 @@ public static class PlayerSession
     // As above, on a device whose language is the one named (e.g. German).
     public static string RunInLanguage(string saveFolder, string systemLanguage, params string[] commands)
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll")) {
+        return Start(saveFolder, systemLanguage, null, null, commands);
+    }
+
+    // A copy of the program's data folder (its Resources), for runs whose development tools save the game's data there.
+    public static string NewDataFolder()
+    {
+        string folder = NewSaveFolder();
+        string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
+        foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories)) {
+            string copy = Path.Combine(folder, "Resources", Path.GetRelativePath(resources, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        return folder;
+    }
+
+    // As Run, starting the scene named (e.g. the development scene ProtoRace; null: the menu) on the data folder given
+    // (null: the program's own).
+    public static string RunScene(string saveFolder, string scene, string dataFolder, params string[] commands)
+    {
+        return Start(saveFolder, null, scene, dataFolder, commands);
+    }
+
+    private static string Start(string saveFolder, string language, string scene, string dataFolder, string[] commands)
+    {
+        string program = Path.Combine(AppContext.BaseDirectory, "Player.dll");
+        var start = new ProcessStartInfo("dotnet", scene == null ? program : program + " " + scene) {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
@@ -29,8 +55,10 @@ public static class PlayerSession
             WorkingDirectory = AppContext.BaseDirectory
         };
         start.Environment["UNITY_PERSISTENT_DATA_PATH"] = saveFolder;
-        if (systemLanguage != null)
-            start.Environment["UNITY_SYSTEM_LANGUAGE"] = systemLanguage;
+        if (language != null)
+            start.Environment["UNITY_SYSTEM_LANGUAGE"] = language;
+        if (dataFolder != null)
+            start.Environment["UNITY_DATA_PATH"] = dataFolder;
         using (Process player = Process.Start(start)) {
             var errors = player.StandardError.ReadToEndAsync();
             foreach (string command in commands)

@@ -59,12 +59,14 @@ public class SocialMediaDeleter : MonoBehaviour
 						}
 					}
 
+					bool pbZeroed = false;
 					List<string> pbIds = SocialMedia.instance.powerBoostsRequestIds;
 					foreach (var pbId in pbIds)
 					{
 						if (pbId.Equals(requestID))
 						{
 							SocialMedia.instance.UpdatePowerBoostCount();
+							pbZeroed = true;
 							break;
 						}
 					}
@@ -73,7 +75,7 @@ public class SocialMediaDeleter : MonoBehaviour
 					{
 						DeleteFuel(false);
 					}
-					else
+					else if (pbZeroed)
 					{
 						DeletePowerBoost(false);
 					}

@@ -1,4 +1,3 @@
-using FTW.Common;
 using Prime31;
 using UnityEngine;
 
@@ -386,7 +385,7 @@ public class SocialRewardsPane : Pane
 
             if (allCheckboxesChecked)
             {
-                checkAllFuel.SetActive(true);
+                (returnAskRequestsWindow.activeSelf ? checkAllAskFuel : checkAllFuel).SetActive(true);
             }
         }
         else
@@ -402,7 +401,7 @@ public class SocialRewardsPane : Pane
 
             if (allCheckboxesChecked)
             {
-                checkAllPowerBoost.SetActive(true);
+                (returnAskRequestsWindow.activeSelf ? checkAllAskPowerBoost : checkAllPowerBoost).SetActive(true);
             }
         }
     }

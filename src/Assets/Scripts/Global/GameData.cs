@@ -7,7 +7,7 @@ using UnityEngine;
 // the file SaveToXML writes.
 [Serializable]
 [XmlRoot("gameData")]
-public class GameData
+public partial class GameData
 {
     private const string ResourcePath = "GameData";
 
@@ -58,6 +58,11 @@ public class GameData
     [XmlArrayItem("search")]
     public VersusSearchData[] versusSearches = new VersusSearchData[0];
     public int facebookLoginReward;
+    // Facebook gifts: the cash the first gift sent on a day pays, and the car the social promotion gives for the keys of
+    // that many friends.
+    public int socialDailyCash;
+    public string socialPromotionCarId = string.Empty;
+    public int socialPromotionKeys;
     // The lootboxes, and what their random drops roll on: currency amounts, sub-part rarities by tier and types by
     // rarity, blueprints by tier.
     [XmlArrayItem("lootbox")]

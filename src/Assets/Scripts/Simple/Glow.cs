@@ -4,7 +4,7 @@ public class Glow : MonoBehaviour {
 public float glowTime;
 
 	void Start(){
-		renderer.material.color = new Color(1f,1f,1f,0f);
+		GetComponent<Renderer>().material.color = new Color(1f,1f,1f,0f);
 		FadeIn();
 	}
 

@@ -31,12 +31,12 @@ public class ShineAdColony : MonoBehaviour {
         while (timePassed < shineTime)
         {
             val = 1.4f - (timePassed / shineTime) * 1.4f;
-            renderer.material.SetFloat("_Progress", val);
+            GetComponent<Renderer>().material.SetFloat("_Progress", val);
 
             timePassed += Time.deltaTime;
             yield return null;
         }
-        renderer.material.SetFloat("_Progress", -0.4f);
+        GetComponent<Renderer>().material.SetFloat("_Progress", -0.4f);
         if (!stop)
         {
             Invoke("StartShining", 3.0f);

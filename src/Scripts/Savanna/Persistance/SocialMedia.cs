@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MIVEFEN.ProjectPluginParameters;
 using Prime31;
 using TwitterKit.Unity;
@@ -6,7 +7,10 @@ using UnityEngine;
 
 /// <summary>
 /// The game's social side: one persistent instance, started with the game. Following the game on Twitter pays free fuel
-/// once; a tweet about the game pays free fuel at most every 12 hours.
+/// once; a tweet about the game pays free fuel at most every 12 hours. Facebook friends send each other gifts (fuel, a
+/// power boost) and ask each other for them through app requests, which SocialMediaRewardChecker sorts into the lists
+/// below; the first gift the player sends on a day pays the daily social cash. Friends' keys add up to the social
+/// promotion's car.
 /// </summary>
 public class SocialMedia : MonoBehaviour
 {
@@ -135,6 +139,15 @@ public class SocialMedia : MonoBehaviour
 
 		instance = CreationHelper.SpawnScriptInstance<SocialMedia>(PersistentAnchor.Get());
 		Twitter.Init();
+
+		instance.gameObject.AddComponent<FBEventListener>();
+		FacebookManager.dialogCompletedWithUrlEvent += instance.RequestDialogCompleted;
+		instance.LoadSavedKeyCodes();
+		// Deletions that failed (offline, or before logging in) are tried again once the player is logged in.
+		SocialMediaDeleter.Init();
+		FBEventListener.sessionOpened += SocialMediaDeleter.CheckRequestsToDelete;
+		SocialMediaRewardChecker.Init(instance.gameObject);
+		SocialMediaRewardChecker.instance.StartCheck();
 	}
 
 	// An event of the player's social activity (a visit to the shop), sent on to the game's analytics.
@@ -197,5 +210,331 @@ public class SocialMedia : MonoBehaviour
 			color.a = UsedIconAlpha;
 			icon.color = color;
 		}
+	}
+
+	// ---------- Facebook gifts ----------
+
+	public enum RequestType
+	{
+		Send,
+		AskFor
+	}
+
+	public enum RewardType
+	{
+		Fuel,
+		PowerBoost
+	}
+
+	private const string DailyStatePrefsKey = "DAILY_STATE";
+	private const string DailyDayPrefsKey = "DAILY_DAY";
+	private const string ReceivedKeysPrefsKey = "RECEIVED_KEYS";
+	private const string ExcludedSendIdsPrefsKey = "EXCLUDED_SEND_IDS";
+	private const string ExcludedSendKeyIdsPrefsKey = "EXCLUDED_SEND_KC_IDS";
+	private const string KeyCodeData = "SEND|KC";
+	private const string PlayerBoxPrefabPath = "Prefabs/ReturnFavorPlayerBox";
+
+	// A request the player sent: the url the request dialog answered with, which names the recipients.
+	public static event Action<string> itemWasSend;
+
+	// The player has seen the news of the social promotion (keys received, friends asking) and of the gift centre.
+	public static bool dailyFreeCarNotifOnce;
+	public static bool dailyNotifCenterNotifOnce;
+
+	public static int SecondsUntilDayEnd
+	{
+		get { return (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds; }
+	}
+
+	// Friends who sent the player a gift (to return the favour to) and who asked the player for one; the requests of the
+	// fuel and power boost gifts not used yet; who asks for fuel, for a power boost; who sent a key.
+	public List<string> fbDonorsIds = new List<string>();
+	public List<string> fbRequesterIds = new List<string>();
+	public List<string> fuelRequestIds = new List<string>();
+	public List<string> powerBoostsRequestIds = new List<string>();
+	public List<string> fuelAskIds = new List<string>();
+	public List<string> powerBoostsAskIds = new List<string>();
+	public List<string> receivedKeys = new List<string>();
+
+	// The gifts on the server at the last check and at the one before, and the friends to answer.
+	public int donorFuelCnt;
+	public int donorPbCnt;
+	public int prevFuelCnt;
+	public int prevPowerBoostCnt;
+	public int donorsCnt;
+	public int requestersCnt;
+
+	// The request dialog open (its data, e.g. "SEND|FUEL"), and friends' asks for a key not answered yet (request id to
+	// the friend), with those answered.
+	private string requestInDialog;
+	private Action<string> keySent;
+	private readonly Dictionary<string, string> keyAsks = new Dictionary<string, string>();
+	private readonly HashSet<string> keyAsksAnswered = new HashSet<string>();
+
+	// Sends friends (those of idList, or the ones the player picks) a gift or asks them for one.
+	public void CreateRequest(RequestType requestType, RewardType rewardType, bool appUsersOnly, string idList = null)
+	{
+		string request = requestType == RequestType.Send ? "SEND" : "ASK";
+		string reward = rewardType == RewardType.Fuel ? "FUEL" : "PB";
+		string messageId = "social_request_" + request.ToLowerInvariant() + "_" + reward.ToLowerInvariant();
+		ShowRequestDialog(request + "|" + reward, messageId, idList, appUsersOnly);
+	}
+
+	private void ShowRequestDialog(string data, string messageId, string idList, bool appUsersOnly)
+	{
+		if (!FacebookCombo.isSessionValid())
+		{
+			LoginToFb();
+			return;
+		}
+
+		var options = new Dictionary<string, string> { { "message", StringManager.Get(messageId) }, { "data", data } };
+		if (!string.IsNullOrEmpty(idList))
+			options["to"] = idList;
+		if (appUsersOnly)
+			options["filters"] = "app_users";
+		requestInDialog = data;
+		FacebookCombo.showDialog("apprequests", options);
+	}
+
+	// The dialog closed; a url naming a request means it was sent, and a gift sent is the item the rows wait for.
+	private void RequestDialogCompleted(string url)
+	{
+		string data = requestInDialog;
+		requestInDialog = null;
+		if (data == null || url == null || !url.Contains("request="))
+			return;
+
+		if (data == KeyCodeData)
+		{
+			if (keySent != null)
+				keySent(url);
+			return;
+		}
+		if (!data.StartsWith("SEND"))
+			return;
+		DailyGiftSent();
+		if (itemWasSend != null)
+			itemWasSend(url);
+	}
+
+	public static void RemoveFromPlayerList(string id, bool isRequester)
+	{
+		if (isRequester)
+		{
+			instance.fbRequesterIds.Remove(id);
+			instance.requestersCnt = instance.fbRequesterIds.Count;
+		}
+		else
+		{
+			instance.fbDonorsIds.Remove(id);
+			instance.donorsCnt = instance.fbDonorsIds.Count;
+		}
+	}
+
+	public int GetDonorsCount()
+	{
+		return donorsCnt;
+	}
+
+	public int GetRequestersCount()
+	{
+		return requestersCnt;
+	}
+
+	public int GetFuelCountInt()
+	{
+		return fuelRequestIds.Count;
+	}
+
+	public string GetFuelCount()
+	{
+		return GetFuelCountInt().ToString();
+	}
+
+	public int GetPowerBoostsCountInt()
+	{
+		return powerBoostsRequestIds.Count;
+	}
+
+	public string GetPowerBoostsCount()
+	{
+		return GetPowerBoostsCountInt().ToString();
+	}
+
+	// Uses a received gift: its request goes (from the server too, unless told otherwise), and the count with it.
+	public void UseFuel(bool delFromServ)
+	{
+		SocialMediaDeleter.DeleteFuel(delFromServ);
+		UpdateFuelCnt();
+		PlayerPrefs.SetString("FUEL_IDS", JoinIds(fuelRequestIds));
+		PlayerPrefs.Save();
+	}
+
+	public void UsePowerBoost(bool delFromServ)
+	{
+		SocialMediaDeleter.DeletePowerBoost(delFromServ);
+		UpdatePowerBoostCount();
+		PlayerPrefs.SetString("PB_IDS", JoinIds(powerBoostsRequestIds));
+		PlayerPrefs.Save();
+	}
+
+	// A fuel (power boost) gift is gone from the server: one fewer there than the last check counted.
+	public void UpdateFuelCnt()
+	{
+		donorFuelCnt = Mathf.Max(0, donorFuelCnt - 1);
+		PlayerPrefs.SetInt("FUEL_CNT", donorFuelCnt);
+	}
+
+	public void UpdatePowerBoostCount()
+	{
+		donorPbCnt = Mathf.Max(0, donorPbCnt - 1);
+		PlayerPrefs.SetInt("PB_CNT", donorPbCnt);
+	}
+
+	private static string JoinIds(List<string> ids)
+	{
+		string joined = string.Empty;
+		foreach (string id in ids)
+			joined = joined + id + "|";
+		return joined;
+	}
+
+	// The daily social task: the first gift the player sends on a day pays this much cash.
+	public int GetDailyCashAmount()
+	{
+		return GameData.instance.socialDailyCash;
+	}
+
+	private static string Today
+	{
+		get { return DateTime.Now.ToString("yyyy-MM-dd"); }
+	}
+
+	// A new day opens the daily task again.
+	public void InitDaily()
+	{
+		if (PlayerPrefs.GetInt(DailyStatePrefsKey, 0) == 1 && PlayerPrefs.GetString(DailyDayPrefsKey, string.Empty) != Today)
+		{
+			PlayerPrefs.SetInt(DailyStatePrefsKey, 0);
+			PlayerPrefs.Save();
+			if (SocialRewardsPane.instance)
+				SocialRewardsPane.instance.DailyReactivate();
+		}
+	}
+
+	private void DailyGiftSent()
+	{
+		InitDaily();
+		if (PlayerPrefs.GetInt(DailyStatePrefsKey, 0) == 1)
+			return;
+
+		PlayerPrefs.SetInt(DailyStatePrefsKey, 1);
+		PlayerPrefs.SetString(DailyDayPrefsKey, Today);
+		PlayerPrefs.Save();
+		PlayerData.AddCurrency(CurrencyType.Cash, GetDailyCashAmount());
+		if (SocialRewardsPane.instance)
+			SocialRewardsPane.instance.DailyCompleted();
+	}
+
+	// Fills the list of the friends to return the favour to (or, isAsk, of those asking for a gift): a row each, with the
+	// friend's name and picture as Facebook gives them.
+	public void InitReturnData(GameObject parent, PlayerBoxRoller roller, bool isAsk)
+	{
+		foreach (ReturnFavorPlayerBox old in parent.GetComponentsInChildren<ReturnFavorPlayerBox>(true))
+			Destroy(old.gameObject);
+
+		List<string> ids = isAsk ? fbRequesterIds : fbDonorsIds;
+		var rows = new Transform[ids.Count];
+		for (int i = 0; i < ids.Count; i++)
+		{
+			ReturnFavorPlayerBox box = CreationHelper.SpawnLocal<ReturnFavorPlayerBox>(PlayerBoxPrefabPath, parent.transform);
+			box.isRequester = isAsk;
+			box.playerId = ids[i];
+			box.Init();
+			rows[i] = box.transform;
+			FetchPlayer(box);
+		}
+		roller.SetRows(rows);
+	}
+
+	private static void FetchPlayer(ReturnFavorPlayerBox box)
+	{
+		Facebook.instance.graphRequest(box.playerId, HTTPVerb.GET, (error, result) =>
+		{
+			var player = result as Dictionary<string, object>;
+			object name;
+			if (box && string.IsNullOrEmpty(error) && player != null && player.TryGetValue("name", out name))
+				box.SetPlayerName((string)name);
+		});
+		Facebook.instance.fetchProfileImageForUserId(box.playerId, texture =>
+		{
+			if (box && texture)
+				box.SetPlayerPicture(texture);
+		}, 128, 128);
+	}
+
+	// Key codes: friends who want the social promotion's car ask the player for a key ("ASK|KC" requests); each ask is
+	// put to the player (CheckAskPopups) once.
+	public void CreatePopupAskForKeyCode(string requestId, string userId)
+	{
+		if (!keyAsksAnswered.Contains(requestId) && !keyAsks.ContainsKey(requestId))
+			keyAsks.Add(requestId, userId);
+	}
+
+	public void CheckAskPopups()
+	{
+		foreach (KeyValuePair<string, string> ask in keyAsks)
+		{
+			string requestId = ask.Key;
+			string userId = ask.Value;
+			Popup popup = PopupManager.GetCleanPopup();
+			popup.Init();
+			popup.SetLabel("social_key_ask_label");
+			popup.SetBody("social_key_ask");
+			popup.SetButtons(
+				new PopupButtonParams(PopupButton.Variant.Grey, () => KeyAskAnswered(requestId, false), true, "popup_no_thanks"),
+				new PopupButtonParams(PopupButton.Variant.Green, () => SendKey(requestId, userId), true, "social_key_send"));
+			return;
+		}
+	}
+
+	private void SendKey(string requestId, string userId)
+	{
+		keySent = url =>
+		{
+			keySent = null;
+			if (url.Contains(userId))
+				KeyAskAnswered(requestId, true);
+		};
+		ShowRequestDialog(KeyCodeData, "social_request_send_key", userId, false);
+	}
+
+	// The ask is done with (its request goes); a friend sent a key is not asked about, nor counted as a donor, again.
+	private void KeyAskAnswered(string requestId, bool keySentToFriend)
+	{
+		string userId = keyAsks[requestId];
+		keyAsks.Remove(requestId);
+		keyAsksAnswered.Add(requestId);
+		if (keySentToFriend)
+		{
+			PlayerPrefs.SetString(ExcludedSendKeyIdsPrefsKey, PlayerPrefs.GetString(ExcludedSendKeyIdsPrefsKey, string.Empty) + userId + "|");
+			PlayerPrefs.SetString(ExcludedSendIdsPrefsKey, PlayerPrefs.GetString(ExcludedSendIdsPrefsKey, string.Empty) + userId + "|");
+			PlayerPrefs.Save();
+		}
+		SocialMediaDeleter.DeleteRequest(requestId);
+		CheckAskPopups();
+	}
+
+	public void UpdateSavedKeyCodes()
+	{
+		PlayerPrefs.SetString(ReceivedKeysPrefsKey, JoinIds(receivedKeys));
+		PlayerPrefs.Save();
+	}
+
+	private void LoadSavedKeyCodes()
+	{
+		foreach (string id in PlayerPrefs.GetString(ReceivedKeysPrefsKey, string.Empty).Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+			receivedKeys.Add(id);
 	}
 }

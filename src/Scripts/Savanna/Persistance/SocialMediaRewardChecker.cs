@@ -313,7 +313,7 @@ public class SocialMediaRewardChecker : MonoBehaviour
 			string fuelIDs = PlayerPrefs.GetString("FUEL_IDS", string.Empty);
 			if (!string.IsNullOrEmpty(fuelIDs))
 			{
-				string[] fuelArr = fuelIDs.Split('|');
+				string[] fuelArr = fuelIDs.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
 				for (int i = 0; i < fuelArr.Length; i++)
 				{
@@ -327,7 +327,7 @@ public class SocialMediaRewardChecker : MonoBehaviour
 			string pbIDs = PlayerPrefs.GetString("PB_IDS", string.Empty);
 			if (!string.IsNullOrEmpty(pbIDs))
 			{
-				string[] pbArr = pbIDs.Split('|');
+				string[] pbArr = pbIDs.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
 				for (int i = 0; i < pbArr.Length; i++)
 				{
@@ -341,7 +341,7 @@ public class SocialMediaRewardChecker : MonoBehaviour
 			string fuelAskIDs = PlayerPrefs.GetString("FUEL_ASK_IDS", string.Empty);
 			if (!string.IsNullOrEmpty(fuelAskIDs))
 			{
-				string[] fuelArr = fuelAskIDs.Split('|');
+				string[] fuelArr = fuelAskIDs.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
 				for (int i = 0; i < fuelArr.Length; i++)
 				{
@@ -355,7 +355,7 @@ public class SocialMediaRewardChecker : MonoBehaviour
 			string pbAskIDs = PlayerPrefs.GetString("PB_ASK_IDS", string.Empty);
 			if (!string.IsNullOrEmpty(pbAskIDs))
 			{
-				string[] pbArr = pbAskIDs.Split('|');
+				string[] pbArr = pbAskIDs.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
 				for (int i = 0; i < pbArr.Length; i++)
 				{

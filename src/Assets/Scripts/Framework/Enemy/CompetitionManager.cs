@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Globalization;
 using System.Collections.Generic;
+using MiniJSON;
 
 namespace Revive {
 	public class CompetitionManager : MonoBehaviour {
@@ -46,7 +47,7 @@ namespace Revive {
 		}
 		#region [ PARAM ]
 
-		static string defaultJsonContent = "<ObraTiaContentOfCompetition>{\"ID\": 13" +
+		static string defaultJsonContent = "<html><ObraTiaContentOfCompetition>{\"ID\": 13," +
 			"\"main_competition_button\":\"maincompetitionbutton\"," +
 			"\"main_competition_button_off\":\"maincompetitionbuttonoff\"," +
 			"\"main_competition_button_noInternet\":\"maincompetitionbuttonnoInternet\"," +
@@ -57,10 +58,10 @@ namespace Revive {
 			"\"fc_face_btn_2\":\"\"," +
 			"\"fc_face_ppup_key_received_1\":\"\"," +
 			"\"fc_face_ppup_key_received_2\":\"\"," +
-			"\"competition_logo\":\"http://competition-content.example/images/logo.png\"," +
+			"\"competition_logo\":\"\"," +
 			"\"no_send_bottom\":\"\"," +
-			"\"no_send_bottom_txt\":\"\"," +
-			"}</ObraTiaContentOfCompetition>";
+			"\"no_send_bottom_txt\":\"\"" +
+			"}</ObraTiaContentOfCompetition></html>";
 		
 		static bool DeviceIsConnected {
 			get {
@@ -78,7 +79,7 @@ namespace Revive {
 
 		IEnumerator GetConfiguration(WWWForm messageToSend){
 			yield return null;
-			string serverAdress = "http://competition-ads.example/revive3/www/delivery/afr.php";
+			string serverAdress = MIVEFEN.ProjectPluginParameters.ParameterManager.Instance.Get("competition_url");
 			int bytesDownloaded = 0;
 			float waitTime = 5;
 			using (UnityEngine.WWW request = new UnityEngine.WWW(serverAdress, messageToSend)) {
@@ -107,7 +108,7 @@ namespace Revive {
 
 		IEnumerator GetContent(WWWForm messageToSend){
 			yield return null;
-			string serverAdress = "http://competition-ads.example/revive3/www/delivery/afr.php";
+			string serverAdress = MIVEFEN.ProjectPluginParameters.ParameterManager.Instance.Get("competition_url");
 			int bytesDownloaded = 0;
 			float waitTime = 5;
 			using (UnityEngine.WWW request = new UnityEngine.WWW(serverAdress, messageToSend)) {
@@ -208,7 +209,6 @@ namespace Revive {
 
 		IEnumerator GetContentFromJson(string content){
 			yield return null;
-			SaveContent(content);
 			if(content != string.Empty){
 				string[] temp = content.Split(new string[] {"<ObraTiaContentOfCompetition>", "</ObraTiaContentOfCompetition>"}, StringSplitOptions.RemoveEmptyEntries);
 				if(temp.Length == 3){
@@ -237,8 +237,10 @@ namespace Revive {
 						free_car_image = (string)((IDictionary)objectOfcontent)["free_car_image"];
 					}catch{
 						Error("Parse Exepction");
+						yield break;
 						}
 					#endregion
+					SaveContent(content);
 
 					#region [ IMAGES ]
 

@@ -42,6 +42,7 @@ public class GameSimulatorGUI : MonoBehaviour
 		if (GUIGrid.Button(0, 0, "SIM"))
 		{
 			gameSimulator.ForceRefreshStats();
+			gameSimulator.SimulateCompletionTime(engineMultPercent, aiOpts);
 
 			List<CarInputFrame> inputsWithPerfectStart = gameSimulator.SimCar.inputFrames;
 		}

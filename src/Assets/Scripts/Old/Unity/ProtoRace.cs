@@ -215,6 +215,10 @@ public class ProtoRace : MonoBehaviour
 		revDelta = simRace.revvingTime - simRace.totalTime;
 		GUIGrid.Box(0, 1, "Time to rev:\n" + (revDelta >= 0 ? revDelta.ToDouble().ToString("f3"): "0"));
 		GUIGrid.Box(1, 1, "Race time:\n" + simRace.totalTime.ToDouble().ToString("f3"));
+		for (int i = 0; i < simRace.cars.Length; i++)
+		{
+			GUIGrid.Box(2 + i, 1, "Car " + (i + 1) + " time:\n" + (simRace.IsRacerFinished(i) ? (simRace.GetFinishTime(i) / 1000.0).ToString("f3") : "-"));
+		}
 	}
 
 	string GetTag()

@@ -1,6 +1,4 @@
-using Carbon.Achievement;
 using UnityEngine;
-using Carbon.Globalization;
 using DG.Tweening;
 
 public class RacerInfoBadge : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Carbon.Utils;
 
 public class ResultsCarAnimCallback : MonoBehaviour
 {

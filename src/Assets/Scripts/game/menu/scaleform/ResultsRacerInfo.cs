@@ -1,4 +1,3 @@
-using Carbon.Globalization;
 using DG.Tweening;
 using UnityEngine;
 

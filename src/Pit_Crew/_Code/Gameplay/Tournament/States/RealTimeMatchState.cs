@@ -1,5 +1,4 @@
 using System;
-using NetBase.Structs;
 
 
 [System.Serializable]

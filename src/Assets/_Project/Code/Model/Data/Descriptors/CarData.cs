@@ -17,6 +17,8 @@ public class CarData
     public string modelId = "0";
     [XmlElement("icon")]
     public string iconId;
+    // The maker of the car (a brand race takes only its cars).
+    public string manufacturerId;
     public bool buyable;
     public bool upgradable = true;
     public int tier;
