@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class GarageTests
@@ -87,5 +88,23 @@ public class GarageTests
 
         Assert.Contains("labelDisplay=Not enough gold", output);
         Assert.Contains("premiumDisplay/display=20", output);
+    }
+
+    [Fact]
+    public void SubPart_FittedInAnOpenSocket_AddsItsBonus_AndIsUsedUp()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        string[] toUpgrades = { "press CarInfoDisplay PressedAction", "wait 1", "press GaragePane UpgradesAction", "wait 1" };
+        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, toUpgrades,
+            "press UpgradePane BuyWithCashAction", "press Popup ButtonAction 1", "wait 1", "quit"));
+        SaveFile.EditEntry(save, "PD", player => player["items"]["sp_1_2_1"] = 1);   // a grip part won earlier
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(toUpgrades,
+            "press UpgradePane SubPartSocketSelected 0", "press SubPartDisplay PressedAction", "press UpgradePane FitSubPartAction",
+            "wait 1", "show", "quit"));
+
+        Assert.Contains("grip/valueDisplay=3384", output);
+        Assert.Contains("carDisplay/rankDisplay=105", output);
+        Assert.Contains("\"items\":{\"sp_1_2_1\":0}", SaveFile.Entry(save, "PD"));
     }
 }

@@ -87,13 +87,6 @@ public class OptionsAndProfileTests
     // The player is that much XP into level 1, as an earlier session left them.
     private static void SetXp(string saveFolder, int xp)
     {
-        string path = Path.Combine(saveFolder, "playerprefs.json");
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(path));
-        JsonNode main = JsonNode.Parse(prefs["Main"]["string"].GetValue<string>());
-        JsonNode player = JsonNode.Parse(main["PD"].GetValue<string>());
-        player["xp"] = xp;
-        main["PD"] = player.ToJsonString();
-        prefs["Main"]["string"] = main.ToJsonString();
-        File.WriteAllText(path, prefs.ToJsonString());
+        SaveFile.EditEntry(saveFolder, "PD", player => player["xp"] = xp);
     }
 }

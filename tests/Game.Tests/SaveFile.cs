@@ -1,15 +1,40 @@
+using System;
 using System.IO;
-using System.Text.Json;
+using System.Text.Json.Nodes;
 
-// The save the game wrote: an entry of the game's save record (SaveManager's "Main") in PlayerPrefs' file.
+// The save the game wrote: PlayerPrefs' file, and in it the game's save record (SaveManager's "Main"), an entry a
+// key. Tests read it, and change it as an earlier session would have left it.
 public static class SaveFile
 {
+    private static string PrefsFile(string saveFolder)
+    {
+        return Path.Combine(saveFolder, "playerprefs.json");
+    }
+
+    public static string Pref(string saveFolder, string key)
+    {
+        return (string)JsonNode.Parse(File.ReadAllText(PrefsFile(saveFolder)))[key]["string"];
+    }
+
+    public static void SetPref(string saveFolder, string key, string value)
+    {
+        JsonNode prefs = JsonNode.Parse(File.ReadAllText(PrefsFile(saveFolder)));
+        prefs[key] = new JsonObject { ["string"] = value };
+        File.WriteAllText(PrefsFile(saveFolder), prefs.ToJsonString());
+    }
+
     public static string Entry(string saveFolder, string key)
     {
-        using (var prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(saveFolder, "playerprefs.json")))) {
-            string main = prefs.RootElement.GetProperty("Main").GetProperty("string").GetString();
-            using (var entries = JsonDocument.Parse(main))
-                return entries.RootElement.GetProperty(key).GetString();
-        }
+        return (string)JsonNode.Parse(Pref(saveFolder, "Main"))[key];
+    }
+
+    // Changes one entry of the save record, itself JSON.
+    public static void EditEntry(string saveFolder, string key, Action<JsonNode> edit)
+    {
+        JsonNode main = JsonNode.Parse(Pref(saveFolder, "Main"));
+        JsonNode entry = JsonNode.Parse((string)main[key]);
+        edit(entry);
+        main[key] = entry.ToJsonString();
+        SetPref(saveFolder, "Main", main.ToJsonString());
     }
 }

@@ -137,14 +137,9 @@ public class ShopTests
     // Moves the time the free lootbox was claimed back, as if that much time had passed since.
     private static void MoveLootboxClaimBack(string save, TimeSpan time)
     {
-        string file = Path.Combine(save, "playerprefs.json");
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-        JsonNode main = JsonNode.Parse((string)prefs["Main"]["string"]);
-        JsonNode lootboxes = JsonNode.Parse((string)main["LB"]);
-        foreach (JsonNode meta in lootboxes["metas"].AsArray())
-            meta["timeClaimed"] = ((DateTime)meta["timeClaimed"]).ToUniversalTime().Subtract(time).ToString("o");
-        main["LB"] = lootboxes.ToJsonString();
-        prefs["Main"]["string"] = main.ToJsonString();
-        File.WriteAllText(file, prefs.ToJsonString());
+        SaveFile.EditEntry(save, "LB", lootboxes => {
+            foreach (JsonNode meta in lootboxes["metas"].AsArray())
+                meta["timeClaimed"] = ((DateTime)meta["timeClaimed"]).ToUniversalTime().Subtract(time).ToString("o");
+        });
     }
 }

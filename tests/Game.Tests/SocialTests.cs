@@ -15,7 +15,7 @@ public class SocialTests
     {
         string save = PlayerSession.NewSaveFolder();
         PlayerSession.Run(save, "quit");
-        SetPref(save, "FUEL_IDS", "200000000000777|");
+        SaveFile.SetPref(save, "FUEL_IDS", "200000000000777|");
 
         string output = PlayerSession.Run(save, "press MenuControl ShowSocialRewards", "wait 1", "show",
             "press SocialRewardsPane LoginToFb", "wait 1", "press SocialRewardsPane UseFuel", "wait 1", "show",
@@ -27,8 +27,8 @@ public class SocialTests
         Assert.Contains("Pane SocialRewardsPane: fuelIndicatorDisplay=0 |", shows[2]);
         Assert.Contains("fuelDisplay/countDisplay=11", shows[2]);
         Assert.Contains("fuelDisplay/countDisplay=11", shows[3]);
-        Assert.Equal("", Pref(save, "FUEL_IDS"));
-        Assert.Equal("", Pref(save, "ReqsToDel"));
+        Assert.Equal("", SaveFile.Pref(save, "FUEL_IDS"));
+        Assert.Equal("", SaveFile.Pref(save, "ReqsToDel"));
         Assert.DoesNotContain("error", output);
     }
 
@@ -123,19 +123,5 @@ public class SocialTests
         }.Execute();
         Host.RunFrames(1, Player.FrameSeconds);
         return count;
-    }
-
-    private static string Pref(string saveFolder, string key)
-    {
-        return (string)JsonNode.Parse(File.ReadAllText(Path.Combine(saveFolder, "playerprefs.json")))[key]["string"];
-    }
-
-    // A value an earlier session left in the save.
-    private static void SetPref(string saveFolder, string key, string value)
-    {
-        string path = Path.Combine(saveFolder, "playerprefs.json");
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(path));
-        prefs[key] = new JsonObject { ["string"] = value };
-        File.WriteAllText(path, prefs.ToJsonString());
     }
 }
