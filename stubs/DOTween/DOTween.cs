@@ -1,7 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the DOTween entry class, the enums and the delegates the game names.
 // Tweens made here run on the engine's frame loop (see TweenManager) and play as soon as they are made.
-using System;
-using UnityEngine;
 using DG.Tweening.Core;
 
 namespace DG.Tweening

@@ -2,28 +2,18 @@
 // Loading always succeeds: the ad is loaded at once and OnAdLoaded follows on the next frame. Showing a loaded ad uses it up
 // and, on the next frame, reports it watched to the end: a rewarded video raises OnAdRewarded, then OnAdClosed.
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        internal readonly List<string> testDevices;
-
-        AdRequest(List<string> testDevices) { this.testDevices = testDevices; }
+        AdRequest() { }
 
         public class Builder
         {
-            readonly List<string> testDevices = new List<string>();
+            public Builder AddTestDevice(string deviceId) { return this; }
 
-            public Builder AddTestDevice(string deviceId)
-            {
-                testDevices.Add(deviceId);
-                return this;
-            }
-
-            public AdRequest Build() { return new AdRequest(new List<string>(testDevices)); }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
@@ -32,22 +22,17 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class InterstitialAd
     {
-        readonly string adUnitId;
         bool loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+        public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
@@ -71,7 +56,6 @@ namespace GoogleMobileAds.Api
     {
         static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
         bool loaded;
-        string adUnitId;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -84,7 +68,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            this.adUnitId = adUnitId;
             loaded = true;
             StandIn.SdkCallbacks.Post(() => { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
         }
@@ -97,7 +80,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             StandIn.SdkCallbacks.Post(() =>
             {
-                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
         }

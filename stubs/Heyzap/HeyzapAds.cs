@@ -2,8 +2,6 @@
 // ads. An ad is always available; Fetch reports "available", Show reports "show" then (rewarded) "incentivized_result_complete"
 // then "hide", all on the next frame through the display listener the game set. A banner shows ("loaded") and hides.
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace Heyzap
 {
@@ -59,7 +57,6 @@ namespace Heyzap
         public delegate void AdDisplayListener(string state, string tag);
 
         static AdDisplayListener listener;
-        static HZBannerShowOptions shown;   // the options of the banner on screen, null when none
 
         public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
 
@@ -67,13 +64,12 @@ namespace Heyzap
 
         public static void ShowWithOptions(HZBannerShowOptions options)
         {
-            shown = options ?? new HZBannerShowOptions();
             StandIn.HeyzapCallbacks.Report(Call, "loaded");
         }
 
-        public static void Hide() { shown = null; }
+        public static void Hide() { }
 
-        public static void Destroy() { shown = null; }
+        public static void Destroy() { }
     }
 }
 

@@ -2,10 +2,9 @@
 // shows and goes, and interstitial / video interstitial ads that are always ready. A request reports the ad received, and
 // showing one reports it closed (a video first reports it finished, watched to the end), all on the next frame.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
-public enum MoPubAdPos { TOP_LEFT, TOP_CENTER, TOP_RIGHT, CENTERED, BOTTOM_LEFT, BOTTOM_CENTER, BOTTOM_RIGHT }
+public enum MoPubAdPos { BOTTOM_RIGHT }
 
 public static class MoPubUniversal
 {
@@ -17,22 +16,15 @@ public static class MoPubUniversal
     public static event Action VideoInterstitialClosedEvent;
     public static event Action<string> VideoAdFinishedEvent;
 
-    static string bannerAdUnitId;   // the banner on screen, null when none
-    static MoPubAdPos bannerPosition;
-
     public static void Init() { }
 
     public static float GetScreenInchSize() { return 5f; }
 
     public static bool CanFitTabletBanner() { return Screen.width >= 728 && Screen.height >= 90; }
 
-    public static void CreateStandardBanner(string adUnitId, MoPubAdPos position)
-    {
-        bannerAdUnitId = adUnitId;
-        bannerPosition = position;
-    }
+    public static void CreateStandardBanner(string adUnitId, MoPubAdPos position) { }
 
-    public static void DestroyBanner() { bannerAdUnitId = null; }
+    public static void DestroyBanner() { }
 
     public static void RequestInterstitial(string adUnitId) { Post(() => Raise(InterstitialReceivedEvent)); }
 

@@ -237,10 +237,7 @@ namespace PlayFab.ClientModels
 
     public class GetUserInventoryRequest : PlayFabRequestCommon { }
 
-    public class GetUserInventoryResult : PlayFabResultCommon
-    {
-        public Dictionary<string, int> VirtualCurrency;
-    }
+    public class GetUserInventoryResult : PlayFabResultCommon { }
 
     public class AddUserVirtualCurrencyRequest : PlayFabRequestCommon
     {
@@ -254,13 +251,7 @@ namespace PlayFab.ClientModels
         public int Amount;
     }
 
-    public class ModifyUserVirtualCurrencyResult : PlayFabResultCommon
-    {
-        public string PlayFabId;
-        public string VirtualCurrency;
-        public int BalanceChange;
-        public int Balance;
-    }
+    public class ModifyUserVirtualCurrencyResult : PlayFabResultCommon { }
 
     public class ValidateGooglePlayPurchaseRequest : PlayFabRequestCommon
     {
@@ -272,7 +263,7 @@ namespace PlayFab.ClientModels
 
     // Cloud scripts
 
-    public enum CloudScriptRevisionOption { Live, Latest, Specific }
+    public enum CloudScriptRevisionOption { Specific }
 
     public class ExecuteCloudScriptRequest : PlayFabRequestCommon
     {
@@ -299,7 +290,6 @@ namespace PlayFab.ClientModels
 
     public class ScriptExecutionError
     {
-        public string Error;
         public string Message;
     }
 

@@ -172,7 +172,7 @@ namespace PlayFab
 
         public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            PlayFabServer.Call(request, resultCallback, errorCallback, customData, account => new GetUserInventoryResult { VirtualCurrency = new Dictionary<string, int>(account.currencies) });
+            PlayFabServer.Call(request, resultCallback, errorCallback, customData, account => new GetUserInventoryResult());
         }
 
         public static void AddUserVirtualCurrency(AddUserVirtualCurrencyRequest request, Action<ModifyUserVirtualCurrencyResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)

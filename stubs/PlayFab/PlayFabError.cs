@@ -4,7 +4,6 @@ namespace PlayFab
     // The codes the stand-in's server answers with, numbered as PlayFab numbers them.
     public enum PlayFabErrorCode
     {
-        Success = 0,
         InvalidParams = 1000,
         AccountNotFound = 1001,
         InvalidUsernameOrPassword = 1003,
@@ -21,7 +20,6 @@ namespace PlayFab
 
     public class PlayFabError
     {
-        public int HttpCode;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
         public object CustomData;

@@ -133,7 +133,7 @@ namespace StandIn
                 account.currencies.TryGetValue(currency, out balance);
                 if (balance + change < 0) throw new Refusal(PlayFabErrorCode.InsufficientFunds, "Insufficient funds");
                 account.currencies[currency] = balance + change;
-                return new ModifyUserVirtualCurrencyResult { PlayFabId = account.playFabId, VirtualCurrency = currency, BalanceChange = change, Balance = balance + change };
+                return new ModifyUserVirtualCurrencyResult();
             });
         }
 
@@ -225,7 +225,7 @@ namespace StandIn
             }
             catch (Refusal refusal)
             {
-                error = new PlayFabError { HttpCode = 400, Error = refusal.code, ErrorMessage = refusal.Message, CustomData = customData };
+                error = new PlayFabError { Error = refusal.code, ErrorMessage = refusal.Message, CustomData = customData };
             }
             SdkCallbacks.Post(() =>
             {

@@ -13,10 +13,7 @@ namespace Prime31
 {
     public enum HTTPVerb { GET, POST, PUT, DELETE }
 
-    public class P31Error
-    {
-        public string message { get; set; }
-    }
+    public class P31Error { }
 
     public static class FacebookManager
     {

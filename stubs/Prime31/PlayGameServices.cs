@@ -5,7 +5,7 @@ using System;
 
 namespace Prime31
 {
-    public enum GPGLeaderboardTimeScope { Today, Week, AllTime }
+    public enum GPGLeaderboardTimeScope { AllTime }
 
     public static class PlayGameServices
     {

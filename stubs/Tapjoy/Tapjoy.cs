@@ -1,8 +1,5 @@
 // Stand-in for the Tapjoy SDK (TapjoyUnity): Connect always succeeds, reporting OnConnectSuccess on the next frame (the game
 // subscribes right after calling Connect).
-using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace TapjoyUnity
 {

@@ -1,22 +1,12 @@
 // Stand-in for Twitter Kit for Unity (TwitterKit.Unity): one local player. LogIn gives a local session, Compose posts at once
-// (its success callback gets a tweet id), both answering on the next frame; LogOut drops the session.
+// (its success callback gets a tweet id), both answering on the next frame.
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace TwitterKit.Unity
 {
-    public class TwitterSession
-    {
-        public long id;
-        public string userName;
-    }
+    public class TwitterSession { }
 
-    public class ApiError
-    {
-        public int code;
-        public string message;
-    }
+    public class ApiError { }
 
     public static class Twitter
     {
@@ -25,20 +15,16 @@ namespace TwitterKit.Unity
 
         static Twitter() { StandIn.Host.Resetting += () => current = null; }
 
-        public static TwitterSession Session { get { return current; } }
-
         public static void Init() { }
 
         public static void LogIn(Action<TwitterSession> successCallback, Action<ApiError> failureCallback)
         {
             StandIn.SdkCallbacks.Post(() =>
             {
-                if (current == null) current = new TwitterSession { id = 100000000000001, userName = "Player" };
+                if (current == null) current = new TwitterSession();
                 if (successCallback != null) successCallback(current);
             });
         }
-
-        public static void LogOut() { current = null; }
 
         public static void Compose(TwitterSession session, string imageUri, string text, string[] hashtags,
             Action<string> successCallback, Action<ApiError> failureCallback, Action cancelCallback)

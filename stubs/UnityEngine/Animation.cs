@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.Animation and AnimationState (Unity engine): plays nothing; keeps its clips, the clip
-// last played and each state's speed and time. A state asked for by a name it has no clip of is made blank
-// (the clip is missing art).
+// Stand-in for UnityEngine.Animation and AnimationState (Unity engine): plays nothing; keeps each state's speed and
+// time (a state is made blank when first asked for).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +9,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
-
-        internal string playing { get; private set; }
 
         public AnimationState this[string name]
         {
@@ -23,29 +20,22 @@ namespace UnityEngine
             }
         }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            this[newName].clip = clip;
-        }
+        public void AddClip(AnimationClip clip, string newName) { }
 
         public bool Play()
         {
             if (!clip) return false;
-            playing = clip.name;
             return true;
         }
 
         public bool Play(string animation)
         {
-            playing = animation;
             return true;
         }
     }
 
     public class AnimationState
     {
-        internal AnimationClip clip;
-
         public float speed { get; set; } = 1f;
         public float time { get; set; }
     }

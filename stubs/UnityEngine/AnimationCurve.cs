@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
@@ -19,11 +17,6 @@ namespace UnityEngine
         public Keyframe[] keys;
 
         public AnimationCurve() { keys = new Keyframe[0]; }
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone();
-            Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
-        }
 
         public float Evaluate(float time)
         {

@@ -1,16 +1,10 @@
-// Stand-in for UnityEngine.Animator (Unity engine): runs no state machine; keeps its speed, the state last asked
-// to play and the triggers set.
-using System.Collections.Generic;
+// Stand-in for UnityEngine.Animator (Unity engine): runs no state machine; keeps its speed.
 
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        readonly HashSet<string> triggers = new HashSet<string>();
-
         public float speed { get; set; } = 1f;
-
-        internal int playingHash { get; private set; }
 
         // A stable hash of the name (FNV-1a), standing in for Unity's own.
         public static int StringToHash(string name)
@@ -28,11 +22,8 @@ namespace UnityEngine
             Play(StringToHash(stateName), layer, normalizedTime);
         }
 
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            playingHash = stateNameHash;
-        }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
 
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name) { }
     }
 }

@@ -13,9 +13,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum SystemLanguage { English = 10, French = 14, German = 15 }
-
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum SystemLanguage { English = 10, German = 15 }
 
     public static class Application
     {
@@ -52,19 +50,10 @@ namespace UnityEngine
                 return Enum.TryParse(name, out language) ? language : SystemLanguage.English;
             }
         }
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
         public static void OpenURL(string url)
         {
-            Host.opened.Add(url);
             Console.WriteLine("OpenURL: " + url);
-        }
-
-        public static AsyncOperation LoadLevelAsync(string levelName)
-        {
-            var op = new AsyncOperation();
-            SceneLoader.Load(levelName, op);
-            return op;
         }
     }
 }

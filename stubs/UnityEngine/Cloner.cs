@@ -13,7 +13,7 @@ namespace StandIn
 {
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject go = original as GameObject ?? (original as Component)?.gameObject;
@@ -35,18 +35,10 @@ namespace StandIn
                     if (pair.Value is Component) Remap(pair.Value, map);
                 root.name = go.name + "(Clone)";
                 Transform src = go.transform, dst = root.transform;
-                if (parent == null)
-                {
-                    root.asset = false;
-                    Loop.AddRoot(root);
-                    if (position == null) { dst.localPosition = src.position; dst.localRotation = src.rotation; }
-                }
-                else
-                {
-                    if (worldPositionStays && position == null) { dst.localPosition = src.position; dst.localRotation = src.rotation; }
-                    dst.SetParent(parent, worldPositionStays);
-                }
-                if (position != null) { dst.position = position.Value; dst.rotation = rotation.Value; }
+                root.asset = false;
+                Loop.AddRoot(root);
+                dst.localPosition = src.position;
+                dst.localRotation = src.rotation;
             }
             finally
             {

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component (Unity engine): a part attached to a GameObject, with the GetComponent family.
-using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -30,10 +30,6 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    // A scene load or an unload of assets, done by the loop; isDone turns true when it is.
-    public class AsyncOperation : YieldInstruction
-    {
-        internal bool finished;
-        public bool isDone { get { return finished; } }
-    }
+    // What an unload of assets answers.
+    public class AsyncOperation : YieldInstruction { }
 }

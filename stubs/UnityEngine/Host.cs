@@ -9,8 +9,6 @@ namespace StandIn
 {
     public static class Host
     {
-        internal static readonly List<string> opened = new List<string>();
-
         // Runs count frames, each frameSeconds of unscaled game time long.
         public static void RunFrames(int count, float frameSeconds)
         {
@@ -120,8 +118,6 @@ namespace StandIn
 
         public static void Pause(bool paused) { Loop.Broadcast("OnApplicationPause", paused); }
 
-        public static void Focus(bool focused) { Loop.Broadcast("OnApplicationFocus", focused); }
-
         // The player quits: OnApplicationQuit to every live component, then PlayerPrefs are saved.
         public static void Quit()
         {
@@ -134,9 +130,6 @@ namespace StandIn
 
         // The static calls the game made to Android plugins, each as "class.method(arguments)", oldest first.
         public static IReadOnlyList<string> AndroidCalls { get { return AndroidJavaObject.calls; } }
-
-        // The URLs the game opened with Application.OpenURL.
-        public static IReadOnlyList<string> OpenedUrls { get { return opened; } }
 
         // Exceptions thrown by game callbacks (messages, coroutines, Invoke) that the loop caught and went on.
         public static IReadOnlyList<Exception> Errors { get { return Loop.Errors; } }
@@ -168,7 +161,6 @@ namespace StandIn
             GUI.Reset();
             Resources.Reset();
             PlayerPrefs.Reload();
-            opened.Clear();
             TouchScreenKeyboard.opened = null;
             AndroidJavaObject.calls.Clear();
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;

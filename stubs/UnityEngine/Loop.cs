@@ -377,7 +377,7 @@ namespace StandIn
 
         static readonly Dictionary<Type, PropertyInfo> isDoneCache = new Dictionary<Type, PropertyInfo>();
 
-        // Anything with a bool isDone (WWW, AsyncOperation) is waited for until it is done.
+        // Anything with a bool isDone (WWW) is waited for until it is done.
         static PropertyInfo IsDoneProperty(Type type)
         {
             PropertyInfo p;

@@ -23,7 +23,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Loop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Loop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Loop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return Loop.IsInvoking(this, methodName); }
     }
 }

@@ -85,7 +85,7 @@ namespace UnityEngine
                 if (ReferenceEquals(pair.Value, assetToUnload)) loaded.Remove(pair.Key);
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { finished = true }; }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         internal static void Reset() { loaded.Clear(); }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ScriptableObject (Unity engine): a data asset; CreateInstance sends Awake and OnEnable.
+// Stand-in for UnityEngine.ScriptableObject (Unity engine): a data asset; one made gets Awake and OnEnable.
 using System;
 using StandIn;
 
@@ -7,8 +7,6 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         internal bool awoken;
-
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Create(typeof(T)); }
 
         internal static ScriptableObject Create(Type type)
         {

@@ -15,15 +15,13 @@ namespace UnityEngine.Purchasing
             return new ConfigurationBuilder();
         }
 
-        public HashSet<ProductDefinition> products { get { return new HashSet<ProductDefinition>(added); } }
-
         // Products in the order they were added; adding an id again replaces it.
         internal List<ProductDefinition> Definitions { get { return added; } }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             added.RemoveAll(d => d.id == id);
-            added.Add(new ProductDefinition(id, id, type));
+            added.Add(new ProductDefinition(id, id));
             return this;
         }
     }

@@ -3,38 +3,28 @@ using System;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        public ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string priceString)
         {
             localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
-            isoCurrencyCode = currencyCode;
-            this.localizedPrice = localizedPrice;
         }
 
         public string localizedPriceString { get; private set; }
-        public string localizedTitle { get; private set; }
-        public string localizedDescription { get; private set; }
-        public string isoCurrencyCode { get; private set; }
-        public decimal localizedPrice { get; private set; }
     }
 
     public class Product
@@ -47,10 +37,8 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
-        public bool availableToPurchase { get { return true; } }
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection

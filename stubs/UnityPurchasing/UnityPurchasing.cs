@@ -50,12 +50,12 @@ namespace StandIn
         public void InitiatePurchase(string productId)
         {
             Product product = collection.WithID(productId);
-            InitiatePurchase(product ?? Placeholder(new ProductDefinition(productId, productId, ProductType.Consumable)));
+            InitiatePurchase(product ?? Placeholder(new ProductDefinition(productId, productId)));
         }
 
         static Product Placeholder(ProductDefinition d)
         {
-            return new Product(d, new ProductMetadata(PlaceholderPrice, d.id, string.Empty, "USD", 0.99m));
+            return new Product(d, new ProductMetadata(PlaceholderPrice));
         }
 
         public void InitiatePurchase(Product product)
@@ -76,8 +76,6 @@ namespace StandIn
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             });
         }
-
-        public void ConfirmPendingPurchase(Product product) { }
 
         public T GetExtension<T>() where T : UnityEngine.Purchasing.Extension.IStoreExtension
         {

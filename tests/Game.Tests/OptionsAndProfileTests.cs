@@ -1,6 +1,3 @@
-using System.IO;
-using System.Text.Json;
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class OptionsAndProfileTests

@@ -3,6 +3,5 @@ public enum ShopItemType
 {
     Currency,
     Fuel,
-    Pack,
     Car
 }

@@ -1,21 +1,11 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): a list of listeners called by Invoke.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): takes listeners; nothing here raises it
+// (a button is pressed by calling its method).
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-
-        public void Invoke()
-        {
-            foreach (UnityAction call in listeners.ToArray()) call();
-        }
+        public void AddListener(UnityAction call) { }
     }
 }

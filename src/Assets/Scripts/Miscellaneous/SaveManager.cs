@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MIVEFEN.LitJson;
-using UnityEngine;
 
 // The game's save: every manager's save string under its own key, kept together in one record
 // that is written through DistributedPrefs a moment after the last change (and at once on pause and quit).

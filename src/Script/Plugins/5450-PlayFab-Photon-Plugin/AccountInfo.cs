@@ -1,8 +1,5 @@
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
     // An account the player has linked, as GetAccountInfo lists it.
-    public interface AccountInfo
-    {
-        AccountType Type { get; }
-    }
+    public interface AccountInfo { }
 }

@@ -15,19 +15,6 @@ namespace MIVEFEN.Localization
         [HideInInspector]
         public Vector2 referenceSize = Vector2.one;
 
-
-
-
-        public string text
-        {
-            get
-            {
-                return Display.text;
-            }
-        }
-
-
-
         public override void Refresh()
         {
             base.Refresh();

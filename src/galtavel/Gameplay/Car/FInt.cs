@@ -54,10 +54,8 @@ public struct FInt : IComparable<FInt>
     public static FInt operator -(FInt a, FInt b) { return FromRaw(a.RawValue - b.RawValue); }
     public static FInt operator *(FInt a, FInt b) { return FromRaw((a.RawValue * b.RawValue) >> ShiftAmount); }
     public static FInt operator /(FInt a, FInt b) { return FromRaw((a.RawValue << ShiftAmount) / b.RawValue); }
-    public static FInt operator -(FInt a) { return FromRaw(-a.RawValue); }
 
     public static FInt operator +(FInt a, int b) { return a + (FInt)b; }
-    public static FInt operator +(int a, FInt b) { return (FInt)a + b; }
     public static FInt operator -(FInt a, int b) { return a - (FInt)b; }
     public static FInt operator -(int a, FInt b) { return (FInt)a - b; }
     public static FInt operator *(FInt a, int b) { return FromRaw(a.RawValue * b); }

@@ -21,7 +21,6 @@ public class CarShowcase : MonoBehaviour
     private View view;
     private CarModel model;
     private CarDescriptor shownCar;
-    private Color decalColor = Color.white;
     private float angle;
     private bool isHeld;
     private readonly List<string> requesters = new List<string>();
@@ -68,7 +67,6 @@ public class CarShowcase : MonoBehaviour
         ShowCar(car.carId, car.currentColorId, string.IsNullOrEmpty(carParams.decalId) ? car.GetDefaultDecal().decalId : carParams.decalId);
         shownCar.decalColorId = car.currentDecalColorId;
         shownCar.partGroupId = car.GetCurrentPartGroupId();
-        decalColor = CarManager.Instance.GetDecalColor(car.currentDecalColorId);
     }
 
     // Spawns the car's model (unless that car is already on display) and paints it.
@@ -81,7 +79,6 @@ public class CarShowcase : MonoBehaviour
             model.SetForMenu();
         }
         shownCar = new CarDescriptor { id = carId, colorId = colorId, decalId = decalId };
-        decalColor = Color.white;
         Paint();
     }
 
@@ -107,7 +104,6 @@ public class CarShowcase : MonoBehaviour
 
     public void SetCurrentCarDecalColor(Color color)
     {
-        decalColor = color;
     }
 
     public void ClearModel()

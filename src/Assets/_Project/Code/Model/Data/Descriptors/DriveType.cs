@@ -1,6 +1,4 @@
 public enum DriveType
 {
-    RWD,
-    FWD,
-    AWD
+    RWD
 }

@@ -10,7 +10,6 @@ namespace MIVEFEN.Notifications.Internal
     {
         void Init(bool logsEnabled);
         int GetCurrentStartNotifId();
-        string GetCurrentStartNotifIdString();
         void InitChannels(List<NotificationChannel> channels);
         void Remove(int[] id);
         void RemoveAll(bool clearExisting = true);
