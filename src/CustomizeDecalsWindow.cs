@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Paint and decals of the current car, seen on the showcase as they are chosen. Paints and decal colours are free;
-/// a decal the car does not own yet is only previewed until it is bought with a currency of its price.
-/// </summary>
 public class CustomizeDecalsWindow : Window
 {
 	public ColorPicker colorPicker;
@@ -81,7 +77,6 @@ public class CustomizeDecalsWindow : Window
 		Refresh();
 	}
 
-	// An owned decal goes on the car at once; another is previewed.
 	private void ChangeDecal(int step)
 	{
 		decalIndex = (decalIndex + step + car.Data.decals.Length) % car.Data.decals.Length;

@@ -2,8 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 
-// One day of the daily race ladder in the daily pane: its race's day and reward, whether it is done, lost or to
-// come; pressing it picks that day in the list.
 public class DailyListItem : ButtonListItem
 {
     private const string PrefabPath = "Prefabs/DailyListItem";
@@ -47,7 +45,6 @@ public class DailyListItem : ButtonListItem
         failedMark.SetActive(state == DailyState.ActiveFailed);
     }
 
-    // The race of this day was just won: its mark comes on with a stamp.
     public void SetAnimatedBusted()
     {
         completedMark.SetActive(true);

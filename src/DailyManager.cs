@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The daily race ladder: one race a day in order (the daily groups of every tier, by day). After each attempt the
-// next race waits for the raced one's cooldown; a lost race is raced again.
 public class DailyManager : MonoSingleton<DailyManager>
 {
     private const string PrefsKey = "DM";

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-// Carries the view from one camera to another: a camera copied from the first one moves onto the second one
-// along the curves in the given time, then it goes and the one who started the move is told.
 public class CameraLerper : MonoBehaviour
 {
     private Camera lerpCamera;

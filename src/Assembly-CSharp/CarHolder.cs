@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A racer in the race scene: its simulated car, and the car's model, moved down the strip as the car drives.
 public class CarHolder : MonoBehaviour
 {
     [System.NonSerialized]

@@ -3,7 +3,6 @@ using Menu.PlayerInfo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// The menu scene's controller: starts the game, then shows one pane at a time, keeping the panes to go back to.
 public class MenuControl : MonoBehaviour
 {
     public static MenuControl instance;
@@ -64,7 +63,6 @@ public class MenuControl : MonoBehaviour
         instance = this;
         Global.Init();
         Global.LateInit();
-        // The daily tasks count the player's races and other actions from the start.
         DailyTasksManager.Create();
     }
 
@@ -85,7 +83,6 @@ public class MenuControl : MonoBehaviour
         deliveryWindow.Hide();
         notifPromptWindow.Hide();
         CarManager.PlayerCarDeliveredEvent += CarDelivered;
-        // Back from a race that quick upgrades or auto-adjusting lowered the car for: its upgrades come back.
         CarManager.Instance.suppressAutomaticFitting = false;
         CarManager.Instance.RestorePreRaceUpgrades();
         raterWindow.Hide();
@@ -186,7 +183,6 @@ public class MenuControl : MonoBehaviour
         ShowShop();
     }
 
-    // The map's buttons to the daily login rewards and the daily tasks.
     public void ShowDailyRewards()
     {
         ShowPane(PaneType.DailyRewards, true);
@@ -204,7 +200,6 @@ public class MenuControl : MonoBehaviour
         ShowPane(PaneType.Upgrades, true);
     }
 
-    // A car the player bought has arrived: the delivery window tells so, and offers to show it.
     private void CarDelivered(PlayerCar car)
     {
         deliveryWindow.SetForCar(car.Data);
@@ -222,14 +217,11 @@ public class MenuControl : MonoBehaviour
         ShowPane(PaneType.Profile, true);
     }
 
-    // The Facebook gifts: send and ask friends for fuel and power boosts, use the ones received.
     public void ShowSocialRewards()
     {
         ShowPane(PaneType.SocialRewards, true);
     }
 
-    // A level the player reached and has not been shown yet: the level popup shows it, one at a time, and pays its
-    // reward when collected.
     private void AnnounceLevelUp()
     {
         int level = PlayerData.UnannouncedLevel;
@@ -251,7 +243,6 @@ public class MenuControl : MonoBehaviour
         ShowPane(PaneType.Versus, true);
     }
 
-    // Races the current car, once it meets the race's requirements and there is fuel for the race.
     public void GoRace(RaceData raceData)
     {
         raceToStart = raceData;
@@ -268,7 +259,6 @@ public class MenuControl : MonoBehaviour
         }
     }
 
-    // Races the race being started, now that the car has been adjusted for it.
     public void GoRace()
     {
         GoRace(raceToStart);
@@ -294,7 +284,6 @@ public class MenuControl : MonoBehaviour
             PopupManager.CreateNoFuelPopup(() => ShowMechanic(MechanicPane.Mode.Fuel));
             return;
         }
-        // A versus race takes the player's bet, which the player must have.
         VersusRaceData versusRace = raceData as VersusRaceData;
         if (versusRace != null && !PlayerData.TrySpendingCurrency(CurrencyType.Versus, versusRace.betValue)) {
             PopupManager.CreateInsufficientFundsPopup(CurrencyType.Versus);
@@ -311,7 +300,6 @@ public class MenuControl : MonoBehaviour
         if (!pane || pane == currentPane)
             return;
 
-        // A pane that cannot hide yet (a sub-screen open, a confirmation to ask) prepares for it instead.
         if (currentPane && !currentPane.CanHide()) {
             currentPane.PrepareToHide();
             return;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A text field typed on the device's on-screen keyboard: it shows what is typed as it is typed, and keeps it once
-/// the keyboard is done; a cancelled keyboard leaves the text as it was.
-/// </summary>
 public class OnScreenKeyboardField : MonoBehaviour
 {
 	public TextMesh display;

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// The race scene's controller. It races the player's car (car 0) against the opponent of Race.current (car 1,
-// driven by the AI, or by its recorded replay in a versus race) on the race simulation, ticked at its fixed timestep
-// from the frame loop: the player revs with the gas pedal during the countdown, then shifts and fires the nitro. Once
-// both cars have crossed the line it keeps the results, pays the reward, reports the race and shows the results until
-// the player goes on to the menu.
 public class RaceControl : MonoBehaviour
 {
     public const string MenuScene = "Menu";
@@ -53,7 +48,6 @@ public class RaceControl : MonoBehaviour
         if (HasOpponent) {
             simRace.SetupCars(new CarEngineParams[] { race.playerCarParams.GetEngineParams(), race.opponent.GetEngineParams() });
             simRace.cars[1].SetupForAI();
-            // A versus opponent drives as the replay it was recorded in.
             if (race.opponent.useReplay)
                 simRace.cars[1].SetReplayMode(new List<CarInputFrame>(race.opponent.replayInputFrames));
         } else {
@@ -69,7 +63,6 @@ public class RaceControl : MonoBehaviour
             cars[1].gameObject.SetActive(false);
         ui.Setup(cars[0], simRace.targetDistance);
 
-        // The camera rig plays the intro and says when it is over; a race seen without one starts at once.
         cameraControl = FindObjectOfType<RaceCameraControl>();
         if (cameraControl)
             cameraControl.PlayCameras();
@@ -90,7 +83,6 @@ public class RaceControl : MonoBehaviour
             cameraControl.CountdownStarted();
     }
 
-    // The countdown's clock: the milliseconds since the revving began.
     private int GetCountdownTime()
     {
         return (simRace.totalTime * 1000).ToInt();
@@ -140,7 +132,6 @@ public class RaceControl : MonoBehaviour
             PlayerGearShiftedEvent(gear, shiftType);
     }
 
-    // The gas pedal, held down or let go (the pedal on the screen is read as well).
     public void ThrottleDownAction()
     {
         throttleHeld = true;
@@ -183,7 +174,6 @@ public class RaceControl : MonoBehaviour
             PausedEvent(false);
     }
 
-    // Leaves the results for the menu.
     public void ContinueAction()
     {
         if (phase == Phase.Finished)
@@ -211,7 +201,6 @@ public class RaceControl : MonoBehaviour
         RaceManager.Instance.RaceCompleted(raceData, won);
         ProfileData.AddShifts(playerResult.earlyShifts, playerResult.perfectShifts, playerResult.lateShifts);
         if (race.UsePlayerCar) {
-            // Also the car's own best time.
             ProfileData.RaceCompleted(raceData.distance, playerResult.timeMillis, raceData.Tier, race.playerCarParams.id);
             if (won)
                 ProfileData.RaceWonWithCar(race.playerCarParams.id);

@@ -1,9 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 
-// The race scene's screen: the countdown, the player's progress down the strip, the gas pedal, the shift button
-// glowing by the shift the player would make, the nitro button and gauge, the flash and the fade over the view,
-// and the results once the race is over.
 public class RaceUI : MonoBehaviour
 {
     public RaceCountdown countdown;

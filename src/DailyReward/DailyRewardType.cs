@@ -1,4 +1,3 @@
-// What a day of the daily login rewards gives.
 public enum DailyRewardType
 {
     CurrencyCash,

@@ -2,11 +2,6 @@ using System;
 using UnityEngine;
 using Menu.PlayerInfo;
 
-/// <summary>
-/// The dealer: the cars for sale, a tier at a time, one on display with its stats and its price. A car is bought with
-/// any currency of its price; it arrives at once or after its delivery time, which the delivery window offers to skip
-/// for premium.
-/// </summary>
 public class DealerPane : Pane
 {
 	public CarInfoDisplay carInfoDisplay;
@@ -42,14 +37,12 @@ public class DealerPane : Pane
 		}
 	}
 
-	// The next time the dealer shows, it shows that car.
 	public void SetForSpecificCar(string carId)
 	{
 		requestedCarId = carId;
 		requestedTier = null;
 	}
 
-	// The next time the dealer shows, it shows the first car of that tier the player does not own.
 	public void SetForSpecificTier(int tier)
 	{
 		requestedTier = tier;
@@ -203,7 +196,6 @@ public class DealerPane : Pane
 		deliveryWindow.Show();
 	}
 
-	// The delivery window has taken the premium: the car is here, and it is the car the player drives.
 	private void SkipDelivery(PlayerCar playerCar)
 	{
 		playerCar.SkipDelivery();

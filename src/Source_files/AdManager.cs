@@ -1,7 +1,3 @@
-/// <summary>
-/// The game's ads: a rewarded video shown through TryShowRewardedVideo pays free fuel (GameData.freeFuelReward);
-/// one shown through TryShowVideo pays what its caller gives on RewardedVideoReceivedRewardEvent.
-/// </summary>
 public class AdManager : MIVEFEN.Ads.AdManagerBase<AdManager>
 {
 	public enum InterstitialMockEvent
@@ -11,7 +7,6 @@ public class AdManager : MIVEFEN.Ads.AdManagerBase<AdManager>
 
 	private bool showingFuelVideo;
 
-	// The ad unit of the MoPub videos the instant video promo plays, from the game's parameters.
 	public static string videoAdUnitId
 	{
 		get { return MIVEFEN.ProjectPluginParameters.ParameterManager.Instance.Get("mopub_video_ad_unit_id"); }
@@ -37,9 +32,6 @@ public class AdManager : MIVEFEN.Ads.AdManagerBase<AdManager>
 		showingFuelVideo = false;
 	}
 
-	/// <summary>
-	/// What a mock interstitial (debug ads) reports in place of the ad network.
-	/// </summary>
 	public void PassMockInterstitialEvent(InterstitialMockEvent mockEvent)
 	{
 		switch (mockEvent)

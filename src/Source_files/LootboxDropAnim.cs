@@ -1,8 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 
-// A lootbox card turning over: it flips up from the draw pile showing its front (where the drop's display is put),
-// waits there for the player's tap, then flies off.
 public class LootboxDropAnim : MonoBehaviour
 {
     public Transform cardFront;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// One thing a lootbox or a reward gives, as a card: cash or gold with its amount, a sub-part with its icon on the
-// colour of its rarity, its type and its bonus, or a car's blueprint with the car's name.
 public class LootboxDropDisplay : MonoBehaviour
 {
     public SpriteRenderer pic;
@@ -9,7 +7,6 @@ public class LootboxDropDisplay : MonoBehaviour
     public StringLabel nameDisplay;
     public TextMesh bonusDisplay;
 
-    // A drop of the lootbox's improved roll (the lootbox window lays those out in a row of their own).
     public bool isImproved;
 
     public void Set(LootboxDrop drop)

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A UI element kept at its distance from a side of the screen, whatever the screen's shape.
 public class UIFloatingElement : MonoBehaviour
 {
     public float cameraSize = 384f;

@@ -1,8 +1,5 @@
 namespace MIVEFEN.GoogleDriveAccess
 {
-	/// <summary>
-	/// Where a TSV file's download stands.
-	/// </summary>
 	public enum FileUpdateStatus
 	{
 		Working,

@@ -1,4 +1,3 @@
-// A comparison that a condition in the game's data applies.
 public enum BoolOpType
 {
     Ignored,

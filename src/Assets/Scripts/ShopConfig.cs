@@ -145,7 +145,6 @@ public class StarterPackData
 		public int amount;
 		public int betterOfferAmount;
 
-		// What the pack gives; a better offer gives more.
 		public int GetAmount(bool betterOffer)
 		{
 			return betterOffer ? betterOfferAmount : amount;

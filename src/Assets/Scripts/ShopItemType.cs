@@ -1,4 +1,3 @@
-// What an in-app purchase gives.
 public enum ShopItemType
 {
     Currency,

@@ -1,6 +1,5 @@
 using System;
 
-// Another player's recorded race, with the player's Facebook id for the avatar.
 [Serializable]
 public class VersusReplay
 {

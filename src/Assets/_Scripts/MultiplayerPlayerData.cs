@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-// What the platform's ranking leaderboards tell: for each tier, the players standing at the places of the tier's
-// ranking races, and the signed-in player's own entry on each leaderboard. Empty until leaderboards are loaded;
-// where it holds nobody, the ranking shows the races' own opponents.
 public static class MultiplayerPlayerData
 {
     private static Opponent[,] opponents;
@@ -23,7 +20,6 @@ public static class MultiplayerPlayerData
         }
     }
 
-    // The signed-in player as the leaderboard ranks them, if the leaderboard has been loaded.
     public static Opponent OpponentCurrentPlayerFromScorePosition(string leaderboardId)
     {
         Opponent entry;

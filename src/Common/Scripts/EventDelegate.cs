@@ -1,7 +1,4 @@
 namespace EventExtensions
 {
-	/// <summary>
-	/// A parameterless game event (Options' volume changes).
-	/// </summary>
 	public delegate void EventDelegate();
 }

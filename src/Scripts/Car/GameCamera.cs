@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Marks the camera the game is being seen through: the one whose GameCamera was enabled last.
 public class GameCamera : MonoBehaviour
 {
     public static Camera current;

@@ -1,6 +1,5 @@
 namespace MIVEFEN.Connectivity.Internal
 {
-    // A platform's network-state plugin.
     public interface IConnectivity
     {
         void Init();

@@ -82,10 +82,8 @@ public class MenuSprites : MonoBehaviour
 
     public Sprite blueprintIcon;
 
-    // The quad a live car preview is rendered on (the daily reward of a car).
     public GameObject carPreviewQuad;
 
-    // A car's name in a pack: a car unlocked with blueprints stands out.
     public Color normalCarTextColor = Color.white;
     public Color specialCarTextColor = new Color(1f, 0.8f, 0.2f);
 
@@ -454,7 +452,6 @@ public class MenuSprites : MonoBehaviour
         return GetGameObject("Sprites/Shop/Prefabs/" + id2);
     }
 
-    // A lootbox's model (LootboxData.spriteId), and the one that opens in the lootbox window.
     public GameObject GetLootboxObject(int spriteId)
     {
         return GetGameObject("Sprites/Lootboxes/Prefabs/lootbox_" + spriteId);

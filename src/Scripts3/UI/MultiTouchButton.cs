@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A race-screen button: the moment a finger comes down on it, its control runs the method named by methodToCall.
 public class MultiTouchButton : MultiTouchable
 {
     public MonoBehaviour control;

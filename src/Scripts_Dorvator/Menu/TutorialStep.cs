@@ -1,6 +1,3 @@
-/// <summary>
-/// The steps of the first-session tutorial, in the order the player goes through them.
-/// </summary>
 public enum TutorialStep
 {
 	NotStarted,

@@ -1,6 +1,3 @@
-/// <summary>
-/// The upgrade tutorial's steps.
-/// </summary>
 public enum UpgradeTutorialStep
 {
 	Nothing,

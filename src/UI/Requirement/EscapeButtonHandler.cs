@@ -1,7 +1,4 @@
-/// <summary>
-/// Where the popups and windows that handle the Android back button register (in OnEnable / Show) and deregister
-/// (when they go away). Nothing presses the back button here, so it keeps none of them.
-/// </summary>
+// Nothing presses the back button here, so no handler is kept.
 public static class EscapeButtonHandler
 {
 	public static void Init()

@@ -1,8 +1,5 @@
 using MIVEFEN.Localization;
 
-/// <summary>
-/// A TextMesh Pro label showing a localized text by id, with {0}, {1}, .. filled in from its params.
-/// </summary>
 public class TMPStringLabel : TMProLocalizedLabel
 {
 	public void RefreshWithId(string id)
@@ -20,9 +17,6 @@ public class TMPStringLabel : TMProLocalizedLabel
 		RefreshParams(locParams);
 	}
 
-	/// <summary>
-	/// Shows a text as it is, not a localized one.
-	/// </summary>
 	public void SetText(string text)
 	{
 		RefreshExplicit(text);

@@ -1,6 +1,3 @@
-/// <summary>
-/// The popup prefabs PopupManager spawns.
-/// </summary>
 public enum PopupType
 {
 	Normal,

@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-/// <summary>
-/// A stack that also lets an item be taken out from anywhere in it (a popup closed while others cover it).
-/// Enumerates from the top down.
-/// </summary>
 public class PseudoStack<T> : IEnumerable<T>
 {
 	private readonly List<T> items = new List<T>();
@@ -36,9 +32,6 @@ public class PseudoStack<T> : IEnumerable<T>
 		return items.Contains(item);
 	}
 
-	/// <summary>
-	/// Removes the topmost occurrence of the item, wherever it is in the stack.
-	/// </summary>
 	public void PopFirst(T item)
 	{
 		int index = items.LastIndexOf(item);

@@ -1,7 +1,3 @@
-/// <summary>
-/// The device's screen shape and connection, as the game's UI reads them
-/// (handed on to the ads plugin's own copy, MIVEFEN.Ads.Internal.Device).
-/// </summary>
 public static class Device
 {
 	public static float UIRange

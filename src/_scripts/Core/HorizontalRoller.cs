@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A roller along x.
 public class HorizontalRoller : Roller
 {
     public float speedFactor = 1f;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// A button on a scroll list: its touches also drive the list's roller, and a touch that has become a drag does not
-// press it.
 public class RollerButton : MIVEFEN.Button
 {
     // How far, as a share of the screen's height, the finger may move before the touch counts as a drag.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A roller along y.
 public class VerticalRoller : Roller
 {
     protected override float AlongAxis(Vector2 point)

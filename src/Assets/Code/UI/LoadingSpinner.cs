@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A spinning wheel shown while a picture is being fetched.
 public class LoadingSpinner : MonoBehaviour
 {
     // Degrees a second.

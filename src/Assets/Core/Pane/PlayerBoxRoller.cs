@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The social screen's list of friends: their rows one under the other from the top, scrolled as far as the rows
-/// beyond the visible ones reach.
-/// </summary>
 public class PlayerBoxRoller : VerticalRoller
 {
 	public float rowHeight = 1f;

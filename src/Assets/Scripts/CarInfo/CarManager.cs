@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The cars of the game's data and the player's own cars: which are owned, which one is current.
-// Each player car keeps its own save (PlayerCar); this keeps the list of owned ids and the current one.
 public class CarManager : MonoSingleton<CarManager>
 {
     private const string PrefsKey = "CM";
@@ -15,10 +13,8 @@ public class CarManager : MonoSingleton<CarManager>
 
     public string firstBoughtCar = string.Empty;
 
-    // While set (the quick upgrades window is open), an upgrade that arrives is not fitted at once.
     public bool suppressAutomaticFitting;
 
-    // The sub-parts of the game's data, each with its inventory id.
     public List<SubPart> subParts = new List<SubPart>();
 
     public static event Action PlayerCarUpgradePurchasedEvent;
@@ -150,7 +146,6 @@ public class CarManager : MonoSingleton<CarManager>
         return playerCars.FindAll(c => Array.IndexOf(tiers, c.Data.tier) >= 0).Count;
     }
 
-    // The id of the best rated car of those tiers that is not being delivered; null if there is none.
     public string GetBestPlayerCarForTiers(int[] tiers)
     {
         PlayerCar best = null;
@@ -183,13 +178,11 @@ public class CarManager : MonoSingleton<CarManager>
         return Array.Find(GameData.instance.blueprints, b => match(b));
     }
 
-    // The cars of the data that match; with excludeOwned, only those the player does not have yet.
     public CarData[] GetCars(Func<CarData, bool> match, bool excludeOwned)
     {
         return Array.FindAll(GameData.instance.cars, c => match(c) && !(excludeOwned && IsCarOwned(c.id)));
     }
 
-    // A blueprint the player received, kept with the player's items.
     public void AddBlueprint(string invId)
     {
         PlayerData.AddItem(invId, 1);
@@ -197,7 +190,6 @@ public class CarManager : MonoSingleton<CarManager>
             BlueprintReceivedEvent();
     }
 
-    // Blank blueprints (of no car) are traded for lootboxes.
     public int GetBlankBlueprintCount()
     {
         int count = 0;
@@ -224,8 +216,6 @@ public class CarManager : MonoSingleton<CarManager>
         return blueprint != null && string.IsNullOrEmpty(blueprint.carId);
     }
 
-    // Adds the car to the player's cars (the caller has taken the price). Unless it comes at once, it arrives after
-    // the car's delivery time. The first car bought, or one that comes at once, becomes the current car.
     public PlayerCar BuyCar(string id, bool skipDelivery = false)
     {
         PlayerCar car = PlayerCar.Load(id);
@@ -243,7 +233,6 @@ public class CarManager : MonoSingleton<CarManager>
         return car;
     }
 
-    // Buys the next level of the car's upgrade (the caller has taken the price): fitted at once, or once delivered.
     public void BuyUpgrade(PlayerCar car, UpgradeType type)
     {
         int level = car.GetMaxOwnedStage(type) + 1;
@@ -261,7 +250,6 @@ public class CarManager : MonoSingleton<CarManager>
             PlayerCarCustomizedEvent();
     }
 
-    // The current car's fitted upgrade levels before a race lowers them; restored when the race is over.
     public void RecordPreRaceUpgrades()
     {
         PlayerCar car = CurrentPlayerCar;
@@ -278,8 +266,6 @@ public class CarManager : MonoSingleton<CarManager>
         preRaceCarId = null;
     }
 
-    // Lowers the car's fitted upgrades a level at a time, each time the one that costs the least rating, until its
-    // rating is no more than maxRating (or nothing is left fitted).
     public void LowerUpgradesToRating(PlayerCar car, int maxRating)
     {
         CarData data = car.Data;
@@ -303,7 +289,6 @@ public class CarManager : MonoSingleton<CarManager>
         car.SetAllUpgrades(levels);
     }
 
-    // Cars and upgrades arrive when their delivery time is over; an arrived upgrade is fitted unless that is suppressed.
     private void Update()
     {
         foreach (PlayerCar car in playerCars.ToArray()) {
@@ -334,7 +319,6 @@ public class CarManager : MonoSingleton<CarManager>
         }
     }
 
-    // Development races: gives the player the first car of the data and makes it the current one.
     public void DebugSetPlayerCar()
     {
         string id = GameData.instance.cars[0].id;

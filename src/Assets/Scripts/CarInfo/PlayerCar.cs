@@ -30,7 +30,6 @@ using UnityEngine;
 		public List<string> ownedDecals = new List<string>();
 		public List<string> ownedPartGroups = new List<string>();
 
-		// The rarity of the sub-part fitted in each socket of each upgrade (None: empty).
 		public SubPartGroup fittedSubParts = new SubPartGroup();
 
 		public int decalPromptCounter = 1;
@@ -319,7 +318,6 @@ using UnityEngine;
 			return GetMaxOwnedStage(upgradeType) < GetSubPartSockets(upgradeType)[socket].requiredLevel;
 		}
 
-		// The sub-part in that socket: one of the car's tier, of the socket's type and the fitted rarity; null if empty.
 		public SubPart GetFittedSubPart(UpgradeType upgradeType, int socket)
 		{
 			SubPartRarity rarity = fittedSubParts.GetPartRarity(upgradeType, socket);

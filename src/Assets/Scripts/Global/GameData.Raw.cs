@@ -5,16 +5,10 @@ using Data.Utils;
 using MIVEFEN.GoogleDriveAccess;
 using UnityEngine;
 
-// The development tools' side of the game's data (RawManager's buttons and GameSimulatorGUI): imports from the raw
-// sheets of the game's spreadsheet, read through TSVManager, and the race times simulated from the upgrade map. A
-// sheet's columns are the fields of the class its rows fill; a dotted name reaches into a field's own fields
-// ("price.cash", "opponent.carParams.id"), a column that names no field is a key of the sheet ("carId"), and an empty
-// cell leaves the field as the class makes it. An import whose sheet is not there leaves the data as it was.
 public partial class GameData
 {
     #region Races
 
-    // Every race group of every tier is left without races, for the race imports to fill.
     public void ClearRaces()
     {
         foreach (RaceTier tier in tiers)
@@ -34,7 +28,6 @@ public partial class GameData
         tier.masterRaceGroup.races = new MasterRaceData[0];
     }
 
-    // Each race sheet holds a row a race, in the group's order, with the tier it belongs to.
     public void LoadInfluenceRaces()
     {
         LoadRaces("influenceRaces", tier => tier.influenceRaceGroup);
@@ -65,8 +58,6 @@ public partial class GameData
         LoadRaces("limitedRaces", tier => tier.limitedRaceGroup);
     }
 
-    // A street race has a race for each rank; each row of a rank adds an opponent, the first row of it also giving the
-    // race's own values.
     public void LoadZoneRaces()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("zoneRaces");
@@ -90,7 +81,6 @@ public partial class GameData
         }
     }
 
-    // A row a tier: where its race groups, mechanic and versus stand on the map, and their pictures.
     public void LoadMapInfo()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("mapInfo");
@@ -105,8 +95,6 @@ public partial class GameData
         }
     }
 
-    // A row a race already in the data (its tier, its group's variant and its place in the group, from 0): how hard
-    // the race is, i.e. its opponent's values and its target time.
     public void LoadDifficulties()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("difficulties");
@@ -139,7 +127,6 @@ public partial class GameData
         }
     }
 
-    // The tier of that number; a new one holds no races until the race imports fill it.
     private RaceTier GetOrAddTier(int tierNumber)
     {
         RaceTier tier = Array.Find(tiers, t => t.Tier == tierNumber);
@@ -153,7 +140,6 @@ public partial class GameData
         return tier;
     }
 
-    // The race a row names by its "tier", "variant" and "race" (its place in the group, from 0), if the data has it.
     private RaceData FindRace(TSVData.Row row)
     {
         RaceTier tier = Array.Find(tiers, t => t.Tier == row["tier"].ToInt());
@@ -199,7 +185,6 @@ public partial class GameData
         LoadPartGroups();
     }
 
-    // A row a car: its stats, price and the rest of its own values; a car not in the data yet is added.
     public void LoadCarBases()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("cars");
@@ -221,7 +206,6 @@ public partial class GameData
         }
     }
 
-    // A row an upgrade level of a car's upgrade group ("carId", "type"), in the order of the levels.
     public void LoadCarUpgrades()
     {
         ForEachCarRows("carUpgrades", (car, rows) =>
@@ -241,7 +225,6 @@ public partial class GameData
         });
     }
 
-    // A row a car ("id"): the colours it comes in ("colorIds", e.g. 0;2).
     public void LoadColorConnections()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("carColors");
@@ -260,19 +243,16 @@ public partial class GameData
         }
     }
 
-    // A row a decal a car ("carId") can wear, the first its default.
     public void LoadDecalConnections()
     {
         ForEachCarRows("carDecals", (car, rows) => car.decals = ReadRows<CarDecalData>(rows));
     }
 
-    // A row an engine profile of a car ("carId"): the engine upgrade level from which it is used.
     public void LoadCarEngines()
     {
         ForEachCarRows("carEngines", (car, rows) => car.engineProfiles = ReadRows<EngineProfile>(rows));
     }
 
-    // A row a gear of a car's ("carId") engine profile ("upgradeLevel"), from the lowest gear.
     public void LoadCarGears()
     {
         ForEachCarRows("carGears", (car, rows) =>
@@ -292,13 +272,11 @@ public partial class GameData
         });
     }
 
-    // A row a part group a car ("carId") can be fitted with.
     public void LoadPartGroups()
     {
         ForEachCarRows("carPartGroups", (car, rows) => car.partGroups = ReadRows<CarPartGroupData>(rows));
     }
 
-    // A row a colour preset, in the order of their ids.
     public void LoadColors()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("colors");
@@ -308,7 +286,6 @@ public partial class GameData
         }
     }
 
-    // A row a decal colour, in the order of their ids.
     public void LoadDecals()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("decalColors");
@@ -318,7 +295,6 @@ public partial class GameData
         }
     }
 
-    // The rows of a sheet keyed by "carId", car by car; rows of a car the data does not have are left out.
     private void ForEachCarRows(string sheetName, Action<CarData, List<TSVData.Row>> load)
     {
         TSVData sheet = TSVManager.Instance.LoadTSV(sheetName);
@@ -341,7 +317,6 @@ public partial class GameData
 
     #region Shop, levels, names, credits, starting currency, versus
 
-    // The currency packs, the boss cars offered for a beaten tier and the in-app purchases, each sheet a row an item.
     public void LoadAllShopData()
     {
         TSVData items = TSVManager.Instance.LoadTSV("shopItems");
@@ -361,7 +336,6 @@ public partial class GameData
         }
     }
 
-    // A row a player level, from the first.
     public void LoadLevels()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("levels");
@@ -371,7 +345,6 @@ public partial class GameData
         }
     }
 
-    // A row an opponent's name ("name").
     public void LoadNames()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("names");
@@ -381,7 +354,6 @@ public partial class GameData
         }
     }
 
-    // A row a line of the credits ("credit").
     public void LoadCredits()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("credits");
@@ -391,7 +363,6 @@ public partial class GameData
         }
     }
 
-    // One row: the currencies a new player starts with.
     public void LoadStartingCurrency()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("startingCurrency");
@@ -401,8 +372,6 @@ public partial class GameData
         }
     }
 
-    // The versus bets, race rewards, win streaks, leaderboards, replay searches and the tiers where versus shows,
-    // each sheet a row an item.
     public void LoadAllVersusData()
     {
         TSVData sheet = TSVManager.Instance.LoadTSV("versusBets");
@@ -441,14 +410,11 @@ public partial class GameData
 
     #region Simulation
 
-    // The upgrade map holds a row a race (its "tier", "variant" and "race", as in the difficulties sheet) with the car
-    // the race is balanced for ("id", "upgradeLevels"): the race's target time becomes that car's simulated time.
     public void SimulateFromData(TSVData upgradeMap)
     {
         SimulateFromDataForCar(upgradeMap, null);
     }
 
-    // As above, only the rows of that car (every row when carId is null).
     public void SimulateFromDataForCar(TSVData upgradeMap, string carId)
     {
         if (upgradeMap == null)
@@ -505,7 +471,6 @@ public partial class GameData
         return result.ToArray();
     }
 
-    // Sets each non-empty cell into the member its column names; returns the target (a struct: the box given, changed).
     private static object FillFromRow(object target, TSVData.Row row)
     {
         foreach (KeyValuePair<string, string> cell in row)
@@ -555,7 +520,6 @@ public partial class GameData
         return target;
     }
 
-    // The public field, or settable property, of that name (in any case).
     private static MemberInfo FindRawMember(Type type, string name)
     {
         const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
@@ -568,9 +532,6 @@ public partial class GameData
         return property != null && property.CanWrite && property.GetIndexParameters().Length == 0 ? property : null;
     }
 
-    // A cell's text as a value of the member's type: numbers and enums as DataLoaderUtils reads them, "1" for true,
-    // lists, ranges, positions and colours separated by ';' (upgrade levels as one digit a group, e.g. 1111000); null
-    // for a type a cell cannot hold.
     private static object ParseRawValue(string rawValue, Type type)
     {
         if (type == typeof(string)) return rawValue;

@@ -3,8 +3,6 @@ using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 
-// The game's data: cars, race tiers, levels and the other balance values, loaded from Resources/GameData.xml,
-// the file SaveToXML writes.
 [Serializable]
 [XmlRoot("gameData")]
 public partial class GameData
@@ -33,7 +31,6 @@ public partial class GameData
     public ShopData shopData = new ShopData();
     [XmlArrayItem("subPart")]
     public SubPart[] subParts = new SubPart[0];
-    // The sub-part sockets of each upgrade, the same on every car.
     public SubPartTemplate subPartTemplate = new SubPartTemplate();
     [XmlArrayItem("offer")]
     public OneTimeOfferData[] oneTimeOffers = new OneTimeOfferData[0];
@@ -41,12 +38,8 @@ public partial class GameData
     public IAPData[] iaps = new IAPData[0];
     [XmlArrayItem("name")]
     public string[] opponentNames = new string[0];
-    // For each tier, the boss race (its index in the tier's boss races) to beat before versus races open there.
     [XmlArrayItem("visibility")]
     public VersusVisibilityData[] versusVisibility = new VersusVisibilityData[0];
-    // Versus: the bet ranges by the player's car rating, the race rewards and the daily win-streak rewards by tier,
-    // the leaderboards' layout by tier, how replays are searched for by car rating, and the premium currency the
-    // player gets for logging in with Facebook.
     [XmlArrayItem("bet")]
     public VersusBetData[] versusBets = new VersusBetData[0];
     [XmlArrayItem("reward")]
@@ -58,13 +51,9 @@ public partial class GameData
     [XmlArrayItem("search")]
     public VersusSearchData[] versusSearches = new VersusSearchData[0];
     public int facebookLoginReward;
-    // Facebook gifts: the cash the first gift sent on a day pays, and the car the social promotion gives for the keys of
-    // that many friends.
     public int socialDailyCash;
     public string socialPromotionCarId = string.Empty;
     public int socialPromotionKeys;
-    // The lootboxes, and what their random drops roll on: currency amounts, sub-part rarities by tier and types by
-    // rarity, blueprints by tier.
     [XmlArrayItem("lootbox")]
     public LootboxData[] lootboxes = new LootboxData[0];
     [XmlArrayItem("drop")]
@@ -75,19 +64,16 @@ public partial class GameData
     public LootboxSubPartTypeDropData[] lootboxSubPartDropsByType = new LootboxSubPartTypeDropData[0];
     [XmlArrayItem("drop")]
     public LootboxBlueprintDropData[] lootboxBlueprintDrops = new LootboxBlueprintDropData[0];
-    // The cars' blueprints (one with no car is a blank blueprint, traded for lootboxes).
     [XmlArrayItem("blueprint")]
     public BlueprintData[] blueprints = new BlueprintData[0];
     [XmlArrayItem("exchange")]
     public BlankBlueprintLootboxData[] blankBlueprintLootboxes = new BlankBlueprintLootboxData[0];
     [XmlArrayItem("offer")]
     public SpecialLootboxOfferData[] specialLootboxOffers = new SpecialLootboxOfferData[0];
-    // The daily login rewards, a set a month, and the daily tasks.
     [XmlArrayItem("set")]
     public DailyRewardSet[] dailyRewardSets = new DailyRewardSet[0];
     [XmlArrayItem("task")]
     public DailyTaskData[] dailyTasks = new DailyTaskData[0];
-    // The credits window's text, one line a credit.
     public string creditsJoined = string.Empty;
 
     private static XmlSerializer Serializer

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The root that keeps the game's managers alive across scene loads.
 public static class PersistentAnchor
 {
     private static Transform anchor;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using MIVEFEN.LitJson;
 
-// The game's save: every manager's save string under its own key, kept together in one record
-// that is written through DistributedPrefs a moment after the last change (and at once on pause and quit).
 public class SaveManager : MonoSingleton<SaveManager>
 {
     private const string PrefsKey = "Main";

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The menu's ambient loop, kept alive across scenes and faded against the garage music by MenuAudio.
 public class AmbientAudio : MonoBehaviour
 {
     public static AmbientAudio Instance { get; private set; }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-// Small number and string helpers shared by the game.
 public static class Helper
 {
     public static float ULerp(float from, float to, float t)

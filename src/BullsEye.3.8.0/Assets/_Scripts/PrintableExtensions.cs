@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace Extensions.Printables
 {
-    // Readable dumps of collections for logs and ToString.
     public static class PrintableExtensions
     {
         public static string ToPrintableString<T>(this IEnumerable<T> items, PrintDir dir = PrintDir.Horizontal)

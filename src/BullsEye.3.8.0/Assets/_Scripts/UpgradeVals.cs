@@ -1,6 +1,5 @@
 using System;
 
-// The upgrade level of each of a car's seven upgrade groups.
 [Serializable]
 public struct UpgradeVals
 {

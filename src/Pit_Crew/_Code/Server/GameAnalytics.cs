@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 
-// The lootbox events the game reports to analytics: a lootbox opened, and once its window is closed, what it gave
-// (whether it was improved by a video, and how many drops of each kind).
 public static class GameAnalytics
 {
-    // Set while the lootbox window is open.
     public static bool isOnLootboxWindow;
 
     public static void LootboxOpened(string lootboxId)

@@ -1,5 +1,4 @@
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // A step succeeded; the caller's data comes back with it.
     public delegate void CustomDataResult(object customData);
 }

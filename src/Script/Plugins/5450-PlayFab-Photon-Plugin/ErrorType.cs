@@ -1,6 +1,5 @@
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // Why a request failed: the plugin's own checks, the PlayFab API, and the result codes of the maker's cloud scripts.
     public enum ErrorType
     {
         None,

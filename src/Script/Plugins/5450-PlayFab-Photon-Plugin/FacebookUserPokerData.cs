@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // A Facebook friend's data in the maker's poker game.
     [Serializable]
     public struct FacebookUserPokerData
     {

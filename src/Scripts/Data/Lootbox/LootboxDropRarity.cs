@@ -1,4 +1,3 @@
-// How rare a lootbox drop is; the same values as SubPartRarity, which a sub-part drop is cast to.
 public enum LootboxDropRarity
 {
     None,

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Menu.PlayerInfo;
 
-/// <summary>
-/// The garage: the player's cars in the wheel on the left, one of them on display with its stats. Choosing the car on
-/// display makes it the current car, or the car a caller asked to set instead (the versus pane sets its tier's car).
-/// A caller may let only some tiers show; the garage shows all again once it is left.
-/// </summary>
 public class GaragePane : Pane
 {
 	public Transform carWheel;
@@ -87,7 +82,6 @@ public class GaragePane : Pane
 		Showcase.SetActive(name, false);
 	}
 
-	// The wheel holds the cars of the allowed tiers; the current car is the one on display.
 	public override void Refresh()
 	{
 		foreach (GarageCarDisplay display in carDisplays)

@@ -5,12 +5,6 @@ using MIVEFEN.LitJson;
 using MIVEFEN.PlayFabPhotonPlugin;
 using UnityEngine;
 
-// The versus mode: whether it is switched on (the killswitch the game fetches, else its saved or configured value),
-// and in which tiers it is open: a tier's versus races open once the boss race its visibility data names is beaten.
-// For each tier it keeps the car the player races versus with, the versus points (the versus coins won in versus
-// races, sent to the tier's leaderboard) and the day's win streak, saved together; it finds the replays of other
-// players to race (from the game server, else the game's own dummy replays), generates the race against one with the
-// player's bet, and counts the race when it is over.
 public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
 {
     private const string PrefsKey = "VS";
@@ -34,7 +28,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         public Dictionary<string, Streak> streaks = new Dictionary<string, Streak>();
     }
 
-    // The wins in a row on one day; the last step won waits to be shown (and its reward paid) while pending.
     private class Streak
     {
         public long day;
@@ -52,7 +45,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         get { return usedReplays; }
     }
 
-    // Until the day's streaks end.
     public int DailyStreakRemainingSeconds
     {
         get
@@ -78,7 +70,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         RaceManager.RaceCompletedEvent -= RaceCompleted;
     }
 
-    // A killswitch still to download comes after the menu has shown: the menu is refreshed for it.
     private IEnumerator RefreshModeEnabled()
     {
         bool downloaded = killswitchFetcher.CanDownload();
@@ -110,7 +101,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         return visibility == null || RaceManager.Instance.GetTierData(tier).bossRaceGroup.CurrentTotalStep > visibility.reqRace;
     }
 
-    // The boss race to beat to open versus races in the tier (none if the tier has no such condition).
     public BossRaceData GetRequiredBossRace(int tier)
     {
         VersusVisibilityData visibility = GetVisibility(tier);
@@ -121,8 +111,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
     {
         return Array.Find(GameData.instance.versusVisibility, v => v.tier == tier);
     }
-
-    // The car the player races versus with in a tier: one of the player's cars of that tier.
 
     public string GetCarId(int tier)
     {
@@ -147,8 +135,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         return CarManager.Instance.GetPlayerCar(GetCarId(tier)).GetParams();
     }
 
-    // Points
-
     private int GetVersusPoints(int tier)
     {
         int points;
@@ -156,7 +142,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         return points;
     }
 
-    // The tier's points change (never below 0), and the tier's leaderboard on the game server hears of it.
     public void ChangeVersusPoints(int tier, int delta)
     {
         int points = Math.Max(0, GetVersusPoints(tier) + delta);
@@ -166,8 +151,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         if (delta != 0 && PlayFabManager.Instance.IsLoggedIn)
             PlayFabManager.Instance.UpdateLeaderboardScore(tier, delta);
     }
-
-    // Streaks
 
     public VersusStreakData GetStreakData(int tier)
     {
@@ -189,7 +172,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         return GetTodaysStreak(tier).pending;
     }
 
-    // The streak step whose reward is waiting to be paid.
     public int GetPendingStreak(int tier)
     {
         return GetTodaysStreak(tier).step - 1;
@@ -201,7 +183,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         Save();
     }
 
-    // The tier's streak of today (a streak of an earlier day is over).
     private Streak GetTodaysStreak(int tier)
     {
         long today = DateTimeStore.Now.Date.Ticks;
@@ -212,8 +193,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         }
         return streak;
     }
-
-    // Replays
 
     public bool HasReplays()
     {
@@ -232,8 +211,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
             usedReplays.Add(replay);
     }
 
-    // Other players' replays for the player's car in the tier, drawn from the game server in two rating ranges around
-    // the car's rating as the search data says; with none found, the game's dummy replays.
     public void SearchForReplays(int tier, Action finished)
     {
         int rating = GetCarParams(tier).Rating;
@@ -268,7 +245,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         }
     }
 
-    // The game's own replays of cars of the tier.
     public void GetDummyReplays(int tier, Action finished)
     {
         replays.Clear();
@@ -279,16 +255,12 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
             finished();
     }
 
-    // Betting and racing
-
-    // The bet ranges for the player's car in the tier.
     public VersusBetData GetBetData(int tier)
     {
         int rating = GetCarParams(tier).Rating;
         return Array.Find(GameData.instance.versusBets, b => b.ratingRange.ContainsValue(rating));
     }
 
-    // The race against the replay's car, driven by its recorded inputs, for the tier's versus rewards and the bet.
     public RaceData GenerateRaceData(int tier, VersusReplay versusReplay, int bet)
     {
         SimCarReplay replay = versusReplay.replay;
@@ -314,8 +286,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         return race;
     }
 
-    // A versus race is over: its versus coins (the bet aside) count as the tier's points, and a win moves the day's
-    // streak on by a step, to be rewarded when the player next sees it; a loss ends the streak.
     private void RaceCompleted(RaceData raceData, bool won)
     {
         if (!(raceData is VersusRaceData) || Race.current == null || Race.current.raceData != raceData)
@@ -335,8 +305,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         ChangeVersusPoints(tier, earned.GetCurrency(CurrencyType.Versus));
     }
 
-    // Leaderboards
-
     public VersusLeaderboardData GetLeaderboardData(int tier)
     {
         return Array.Find(GameData.instance.versusLeaderboards, l => l.tier == tier);
@@ -347,7 +315,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
         PlayFabManager.Instance.GetLeaderboard(tier, false, finished);
     }
 
-    // This week's leaderboard, or last week's.
     public void GetResettableLeaderboardPlayers(int tier, bool current, Action<bool, List<VersusLeaderboardPlayer>> finished)
     {
         if (current)
@@ -356,8 +323,6 @@ public class VersusManager : MonoSingleton<VersusManager>, IVersusAvatarFetcher
             PlayFabManager.Instance.GetPreviousLeaderboard(tier, finished);
     }
 
-    // The player's own Facebook picture, kept while the player is logged in so the versus screens showing the player
-    // have it at once.
     public void RefreshPlayerAvatar()
     {
         if (!string.IsNullOrEmpty(playerAvatarId))

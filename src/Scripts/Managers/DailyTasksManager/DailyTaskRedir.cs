@@ -1,4 +1,3 @@
-// Where a daily task's "go to" button takes the player to work on it.
 public enum DailyTaskRedir
 {
     Map,

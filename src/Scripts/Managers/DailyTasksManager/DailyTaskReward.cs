@@ -1,4 +1,3 @@
-// What a daily task pays: cash, gold, fuel or sub-parts.
 public enum DailyTaskReward
 {
     Soft,

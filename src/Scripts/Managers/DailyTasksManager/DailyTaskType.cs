@@ -1,4 +1,3 @@
-// The daily tasks, each counting one kind of action; Invalid is no task.
 public enum DailyTaskType
 {
     Invalid,

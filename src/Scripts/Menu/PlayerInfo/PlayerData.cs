@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using MIVEFEN.LitJson;
 
-// The player's own state: name, currencies, fuel, level and XP, mechanic boosts and items, saved under one key.
-// A new player starts with the data's starting currency and a full tank.
 public static class PlayerData
 {
     private const string PrefsKey = "PD";
@@ -45,7 +43,6 @@ public static class PlayerData
     public static bool FuelTankExtension { get { return data.fuelTankExtension; } }
     public static bool ReceivedRewardForFacebook { get { return data.receivedRewardForFacebook; } }
 
-    // The next level reached that the level popup has not shown yet, or 0.
     public static int UnannouncedLevel
     {
         get { return data.announcedLevel < data.level ? data.announcedLevel + 1 : 0; }
@@ -153,8 +150,6 @@ public static class PlayerData
         return true;
     }
 
-    // XP adds up; reaching the current level's xpToNextLevel raises the level, the rest carrying over, and refills
-    // the tank when that level's data says so.
     public static void AddXP(int amount)
     {
         PlayerLevelData[] levels = GameData.instance.levels;
@@ -233,7 +228,6 @@ public static class PlayerData
         Save();
     }
 
-    // The items the player holds (at least one of each).
     public static Game.Item[] GetItems()
     {
         var items = new List<Game.Item>();

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A lootbox's model, its mask tinted with the lootbox's own colour (LootboxData.colorHex).
 public class LootboxDisplay : MonoBehaviour
 {
     [SerializeField] private SpriteRenderer mask;

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using MIVEFEN.LitJson;
 
-/// <summary>
-/// The promotions offered to the player: the current (starter) pack and its end, whether the boss car offer was shown,
-/// the special lootbox offers the player has earned, and the one-time offers of the game's data. Kept in the save.
-/// </summary>
 public class PromotionManager : MonoSingleton<PromotionManager>
 {
 	private const string PrefsKey = "Promo";
@@ -17,9 +13,6 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 		public List<SpecialLootboxOffer> specialOffers = new List<SpecialLootboxOffer>();
 	}
 
-	/// <summary>
-	/// A special lootbox offer the player has earned: from when it runs, and whether it was bought.
-	/// </summary>
 	public class SpecialLootboxOffer
 	{
 		public string id;
@@ -40,9 +33,6 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 
 	private SaveData data = new SaveData();
 
-	/// <summary>
-	/// Seconds left of the pack on offer now; 0 when there is none.
-	/// </summary>
 	public int SecondsUntilCurrentPackEnd
 	{
 		get
@@ -70,9 +60,6 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 		SaveManager.Instance.SetString(PrefsKey, JsonMapper.ToJson(data));
 	}
 
-	/// <summary>
-	/// The boss car offer is shown once.
-	/// </summary>
 	public void MarkBossCarShown()
 	{
 		if (!data.bossCarShown)
@@ -87,9 +74,6 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 		return Array.Find(GameData.instance.oneTimeOffers, offer => offer.id == id);
 	}
 
-	/// <summary>
-	/// The special lootbox offer on sale now (earned, not bought, not over), if any.
-	/// </summary>
 	public SpecialLootboxOffer GetActiveSpecialLootboxOffer()
 	{
 		StartEarnedSpecialOffers();
@@ -107,9 +91,6 @@ public class PromotionManager : MonoSingleton<PromotionManager>
 		Save();
 	}
 
-	/// <summary>
-	/// An offer starts, once, when the player first meets its condition: its tier finished, or a car of its tier bought.
-	/// </summary>
 	private void StartEarnedSpecialOffers()
 	{
 		foreach (SpecialLootboxOfferData offer in GameData.instance.specialLootboxOffers)

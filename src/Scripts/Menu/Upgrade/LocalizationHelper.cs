@@ -1,4 +1,3 @@
-// The text ids of the game's own names.
 public static class LocalizationHelper
 {
     public static string GetSubPartRarityId(SubPartRarity rarity)

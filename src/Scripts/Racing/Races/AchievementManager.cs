@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using System.Text;
 
-/// <summary>
-/// The player's achievements: the game's events unlock them, each unlock is reported to the platform's game services,
-/// and one unlocked while signed out is reported after the next sign-in. Kept in the save as "id.unlocked.reported;…".
-/// </summary>
 public class AchievementManager : MonoSingleton<AchievementManager>
 {
 	private const string PrefsKey = "Achiev";
 	private const char SaveSeparator = ';';
 
-	// Lifetime cash earned that unlocks an achievement each.
 	private static readonly long[] CashMilestones = { 100000, 1000000, 10000000 };
 
 	private readonly List<Achievement> achievements = new List<Achievement>();

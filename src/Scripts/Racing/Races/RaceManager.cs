@@ -1,20 +1,16 @@
 using System;
 using System.Collections.Generic;
 
-// The race tiers of the game's data with the player's progress in them: the highest unlocked tier and
-// each tier's race groups, saved together under one key; and the last tier whose arrival the map has shown.
 public class RaceManager : MonoSingleton<RaceManager>
 {
     private const string PrefsKey = "RM";
     private const string DemoPrefsKey = "RMD";
     private const char SaveSeparator = '|';
-    // Reaching these tiers opens the limited and the modified races (the map tells of them then).
     private const int LimitedUnlockTier = 2;
     private const int ModifiedUnlockTier = 3;
 
     private int unlockedTier = 1;
 
-    // The first tier is where the player starts: the map has nothing to show of its arrival.
     private int shownDemoTier = 1;
 
     public bool debugUnlockRaces;
@@ -64,7 +60,6 @@ public class RaceManager : MonoSingleton<RaceManager>
         SaveManager.Instance.SetString(PrefsKey, string.Join(SaveSeparator.ToString(), parts));
     }
 
-    // The influence races' opponents are named in the language's own way (Korean and Japanese names of their own).
     public void RefreshNamesForLang(string langId)
     {
         foreach (RaceTier tier in GameData.instance.tiers)
@@ -96,7 +91,6 @@ public class RaceManager : MonoSingleton<RaceManager>
         return unlockedTier >= ModifiedUnlockTier;
     }
 
-    // The lowest tier reached (and on the map) whose arrival the map has not shown yet, if any.
     public int? GetLowestPendingDemoTier()
     {
         int tier = shownDemoTier + 1;
@@ -119,8 +113,6 @@ public class RaceManager : MonoSingleton<RaceManager>
         }
     }
 
-    // A race is over: its tier's race group moves on (the races no tier keeps, tutorial, debug, brand and versus,
-    // leave the tiers as they are), the progress is saved and the listeners hear of it.
     public void RaceCompleted(RaceData raceData, bool hasWon)
     {
         switch (raceData.Variant) {

@@ -5,13 +5,6 @@ using Prime31;
 using TwitterKit.Unity;
 using UnityEngine;
 
-/// <summary>
-/// The game's social side: one persistent instance, started with the game. Following the game on Twitter pays free fuel
-/// once; a tweet about the game pays free fuel at most every 12 hours. Facebook friends send each other gifts (fuel, a
-/// power boost) and ask each other for them through app requests, which SocialMediaRewardChecker sorts into the lists
-/// below; the first gift the player sends on a day pays the daily social cash. Friends' keys add up to the social
-/// promotion's car.
-/// </summary>
 public class SocialMedia : MonoBehaviour
 {
 	private const string TwitterFollowedPrefsKey = "TWFollowed";
@@ -25,11 +18,9 @@ public class SocialMedia : MonoBehaviour
 
 	public static SocialMedia instance;
 
-	// The mechanic's free-fuel icons, faded once their reward is taken.
 	public static SpriteRenderer followFuelIcon;
 	public static SpriteRenderer twitterFuelIcon;
 
-	// What a share links to and the picture it shows, from the game's parameters.
 	public static string shareLink
 	{
 		get { return ParameterManager.Instance.Get(ShareLinkParamsKey); }
@@ -40,9 +31,6 @@ public class SocialMedia : MonoBehaviour
 		get { return ParameterManager.Instance.Get(SharePictureParamsKey); }
 	}
 
-	/// <summary>
-	/// Posts a share to the player's Facebook feed (signing in first) or tweets it; a posted share pays its fuel reward.
-	/// </summary>
 	public static void TryShare(Share share, Share.ShareType shareType)
 	{
 		if (shareType == Share.ShareType.Twitter)
@@ -84,7 +72,6 @@ public class SocialMedia : MonoBehaviour
 			PlayerData.AddFuel(fuel);
 	}
 
-	// Facebook: the local player's id and name as the Graph API last answered them (current once asked this session).
 	public string fbId;
 	public string fbName;
 	public bool isFbLoggingIn;
@@ -96,7 +83,6 @@ public class SocialMedia : MonoBehaviour
 		return FacebookCombo.isSessionValid();
 	}
 
-	// Opens the Facebook session (asking the player to log in); isFbLoggingIn until it is open.
 	public static void LoginToFb()
 	{
 		if (instance.isFbLoggingIn)
@@ -113,7 +99,6 @@ public class SocialMedia : MonoBehaviour
 		isFbLoggingIn = false;
 	}
 
-	// Asks Facebook who the player is; finished (if any) is called once it has answered.
 	public void RefreshFBUserInfo(Action finished)
 	{
 		isRefreshingFBUserInfo = true;
@@ -143,14 +128,12 @@ public class SocialMedia : MonoBehaviour
 		instance.gameObject.AddComponent<FBEventListener>();
 		FacebookManager.dialogCompletedWithUrlEvent += instance.RequestDialogCompleted;
 		instance.LoadSavedKeyCodes();
-		// Deletions that failed (offline, or before logging in) are tried again once the player is logged in.
 		SocialMediaDeleter.Init();
 		FBEventListener.sessionOpened += SocialMediaDeleter.CheckRequestsToDelete;
 		SocialMediaRewardChecker.Init(instance.gameObject);
 		SocialMediaRewardChecker.instance.StartCheck();
 	}
 
-	// An event of the player's social activity (a visit to the shop), sent on to the game's analytics.
 	public void ReportEvent(string eventName, System.Collections.Generic.Dictionary<string, object> parameters)
 	{
 		Analytics.ReportEvent(eventName, parameters);
@@ -212,8 +195,6 @@ public class SocialMedia : MonoBehaviour
 		}
 	}
 
-	// ---------- Facebook gifts ----------
-
 	public enum RequestType
 	{
 		Send,
@@ -234,10 +215,8 @@ public class SocialMedia : MonoBehaviour
 	private const string KeyCodeData = "SEND|KC";
 	private const string PlayerBoxPrefabPath = "Prefabs/ReturnFavorPlayerBox";
 
-	// A request the player sent: the url the request dialog answered with, which names the recipients.
 	public static event Action<string> itemWasSend;
 
-	// The player has seen the news of the social promotion (keys received, friends asking) and of the gift centre.
 	public static bool dailyFreeCarNotifOnce;
 	public static bool dailyNotifCenterNotifOnce;
 
@@ -246,8 +225,6 @@ public class SocialMedia : MonoBehaviour
 		get { return (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds; }
 	}
 
-	// Friends who sent the player a gift (to return the favour to) and who asked the player for one; the requests of the
-	// fuel and power boost gifts not used yet; who asks for fuel, for a power boost; who sent a key.
 	public List<string> fbDonorsIds = new List<string>();
 	public List<string> fbRequesterIds = new List<string>();
 	public List<string> fuelRequestIds = new List<string>();
@@ -256,7 +233,6 @@ public class SocialMedia : MonoBehaviour
 	public List<string> powerBoostsAskIds = new List<string>();
 	public List<string> receivedKeys = new List<string>();
 
-	// The gifts on the server at the last check and at the one before, and the friends to answer.
 	public int donorFuelCnt;
 	public int donorPbCnt;
 	public int prevFuelCnt;
@@ -264,14 +240,11 @@ public class SocialMedia : MonoBehaviour
 	public int donorsCnt;
 	public int requestersCnt;
 
-	// The request dialog open (its data, e.g. "SEND|FUEL"), and friends' asks for a key not answered yet (request id to
-	// the friend), with those answered.
 	private string requestInDialog;
 	private Action<string> keySent;
 	private readonly Dictionary<string, string> keyAsks = new Dictionary<string, string>();
 	private readonly HashSet<string> keyAsksAnswered = new HashSet<string>();
 
-	// Sends friends (those of idList, or the ones the player picks) a gift or asks them for one.
 	public void CreateRequest(RequestType requestType, RewardType rewardType, bool appUsersOnly, string idList = null)
 	{
 		string request = requestType == RequestType.Send ? "SEND" : "ASK";
@@ -297,7 +270,6 @@ public class SocialMedia : MonoBehaviour
 		FacebookCombo.showDialog("apprequests", options);
 	}
 
-	// The dialog closed; a url naming a request means it was sent, and a gift sent is the item the rows wait for.
 	private void RequestDialogCompleted(string url)
 	{
 		string data = requestInDialog;
@@ -362,7 +334,6 @@ public class SocialMedia : MonoBehaviour
 		return GetPowerBoostsCountInt().ToString();
 	}
 
-	// Uses a received gift: its request goes (from the server too, unless told otherwise), and the count with it.
 	public void UseFuel(bool delFromServ)
 	{
 		SocialMediaDeleter.DeleteFuel(delFromServ);
@@ -379,7 +350,6 @@ public class SocialMedia : MonoBehaviour
 		PlayerPrefs.Save();
 	}
 
-	// A fuel (power boost) gift is gone from the server: one fewer there than the last check counted.
 	public void UpdateFuelCnt()
 	{
 		donorFuelCnt = Mathf.Max(0, donorFuelCnt - 1);
@@ -400,7 +370,6 @@ public class SocialMedia : MonoBehaviour
 		return joined;
 	}
 
-	// The daily social task: the first gift the player sends on a day pays this much cash.
 	public int GetDailyCashAmount()
 	{
 		return GameData.instance.socialDailyCash;
@@ -411,7 +380,6 @@ public class SocialMedia : MonoBehaviour
 		get { return DateTime.Now.ToString("yyyy-MM-dd"); }
 	}
 
-	// A new day opens the daily task again.
 	public void InitDaily()
 	{
 		if (PlayerPrefs.GetInt(DailyStatePrefsKey, 0) == 1 && PlayerPrefs.GetString(DailyDayPrefsKey, string.Empty) != Today)
@@ -437,8 +405,6 @@ public class SocialMedia : MonoBehaviour
 			SocialRewardsPane.instance.DailyCompleted();
 	}
 
-	// Fills the list of the friends to return the favour to (or, isAsk, of those asking for a gift): a row each, with the
-	// friend's name and picture as Facebook gives them.
 	public void InitReturnData(GameObject parent, PlayerBoxRoller roller, bool isAsk)
 	{
 		foreach (ReturnFavorPlayerBox old in parent.GetComponentsInChildren<ReturnFavorPlayerBox>(true))
@@ -474,8 +440,6 @@ public class SocialMedia : MonoBehaviour
 		}, 128, 128);
 	}
 
-	// Key codes: friends who want the social promotion's car ask the player for a key ("ASK|KC" requests); each ask is
-	// put to the player (CheckAskPopups) once.
 	public void CreatePopupAskForKeyCode(string requestId, string userId)
 	{
 		if (!keyAsksAnswered.Contains(requestId) && !keyAsks.ContainsKey(requestId))
@@ -510,7 +474,6 @@ public class SocialMedia : MonoBehaviour
 		ShowRequestDialog(KeyCodeData, "social_request_send_key", userId, false);
 	}
 
-	// The ask is done with (its request goes); a friend sent a key is not asked about, nor counted as a donor, again.
 	private void KeyAskAnswered(string requestId, bool keySentToFriend)
 	{
 		string userId = keyAsks[requestId];

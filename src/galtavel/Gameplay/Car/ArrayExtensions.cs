@@ -23,7 +23,6 @@ public static class ArrayExtensions
         return array == null || array.Length == 0;
     }
 
-    // Each element turned into another by the selector, in the same order.
     public static R[] GetFilteredArray<T, R>(this T[] array, Func<T, R> selector)
     {
         R[] result = new R[array.Length];
@@ -48,7 +47,7 @@ public static class ArrayExtensions
         return Array.FindAll(array, match);
     }
 
-    // Puts the list in a random order (Fisher-Yates).
+    // Fisher-Yates
     public static void Shuffle<T>(this IList<T> list)
     {
         for (int i = list.Count - 1; i > 0; i--) {

@@ -1,6 +1,5 @@
 using System;
 
-// Deterministic math on FInt for the race simulation.
 public static class MathFInt
 {
     public static readonly FInt Rad2Deg = FInt.Create(180.0 / Math.PI);

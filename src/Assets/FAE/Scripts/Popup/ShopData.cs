@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-// What the shop sells: the currency packs (in-app purchases, each with its IAP id), and the boss car offered (as an
-// in-app purchase) to a player who has beaten a tier.
 [Serializable]
 public class ShopData
 {
-    // A currency pack: the amount it gives of its currency, and a free bonus on top.
     [Serializable]
     public class Item
     {
@@ -42,7 +39,6 @@ public class ShopData
         return Array.Find(items, i => i.id == id);
     }
 
-    // The packs of a currency, in the shop's order.
     public List<Item> GetItemsByType(CurrencyType type)
     {
         return new List<Item>(Array.FindAll(items, i => i.type == type));

@@ -260,7 +260,6 @@ public class ShopPane : Pane
         }
     }
 
-    // A lootbox bought (or a free one, once its time has come, claimed) opens at once in the lootbox window.
     public void BuyLootbox(string lootboxId, bool isSpecialOffer)
     {
         LootboxManager manager = LootboxManager.Instance;

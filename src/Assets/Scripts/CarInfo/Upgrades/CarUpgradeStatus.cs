@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 
-// The state of one upgrade group of a player's car: the level bought, the level fitted, and a pending delivery.
-// Saved as "unlocked.used.deliveryTicks"; a delivery that ended while the game was closed is new until fitted.
 public class CarUpgradeStatus : IAppendable
 {
     private const char SaveSeparator = '.';

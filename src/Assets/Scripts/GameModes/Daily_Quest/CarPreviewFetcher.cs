@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A car's picture on a renderer: asks the menu's preview generator for a render of the car and shows it when done.
 public class CarPreviewFetcher : MonoBehaviour
 {
     public MeshRenderer carPreviewRenderer;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The time left until the daily reset (new tasks, the next daily reward), counting down each second.
 public class DailyResetTimerDisplay : MonoBehaviour
 {
     private const string LabelId = "daily_reset_timer";

@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace MIVEFEN.Localization
 {
-    /// <summary>
-    /// A label on the TextMesh Pro text of its own GameObject.
-    /// </summary>
     public class TMProFontLabel : MonoBehaviour, IFontLabel
     {
         private TextMeshPro display;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A menu button that can be shown greyed out, and then does nothing when pressed.
 public class DisableableMenuButton : MenuButton
 {
     public SpriteRenderer[] renderers;

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-// Something that scrolls with a finger drag: a drag gives it speed, with which it glides along its axis between
-// start and end and slows down once the finger lets go. Buttons on it hand their touches on, so a drag over a button
-// still scrolls.
 public class Roller : MonoBehaviour
 {
     private const float HeldDamping = 0.7f;
@@ -32,7 +29,6 @@ public class Roller : MonoBehaviour
         isHeld = false;
     }
 
-    // The roller's axis: x, or y for a vertical roller.
     protected virtual float AlongAxis(Vector2 point)
     {
         return point.x;

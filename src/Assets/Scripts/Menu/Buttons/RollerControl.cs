@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The touch area of a roller: a finger pressed, dragged and released on it drives the roller.
 public class RollerControl : Touchable
 {
     public Roller roller;

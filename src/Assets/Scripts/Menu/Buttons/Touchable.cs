@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Something on screen that reacts to a finger: pressed, dragged and released.
 public class Touchable : MonoBehaviour
 {
     public virtual void OnTouchDown()

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The 3D car on display in the menu: the player's car in the garage and while customizing, a car for sale at the
-// dealer. It is shown while any pane asks for it, turns while dragged and slowly turns on its own when let go.
 public class CarShowcase : MonoBehaviour
 {
     private enum View
@@ -12,7 +10,6 @@ public class CarShowcase : MonoBehaviour
         Customize
     }
 
-    // The model stands on the turntable, which turns.
     public Transform turntable;
     public float idleTurnSpeed = 15f;
     public float dragTurnFactor = 0.3f;
@@ -25,7 +22,6 @@ public class CarShowcase : MonoBehaviour
     private bool isHeld;
     private readonly List<string> requesters = new List<string>();
 
-    // Shown while at least one requester (a pane, by name) wants it.
     public void SetActive(string requester, bool active)
     {
         requesters.Remove(requester);
@@ -44,7 +40,6 @@ public class CarShowcase : MonoBehaviour
         view = View.Dealer;
     }
 
-    // Customizing, the car stands still, side on, so that its paint and decal are seen.
     public void SetForCustomize()
     {
         view = View.Customize;
@@ -69,7 +64,6 @@ public class CarShowcase : MonoBehaviour
         shownCar.partGroupId = car.GetCurrentPartGroupId();
     }
 
-    // Spawns the car's model (unless that car is already on display) and paints it.
     public void ShowCar(string carId, int colorId, string decalId)
     {
         if (shownCar == null || shownCar.id != carId) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The results of a race: each racer's time, the winner's arrow the longer, and what the player's reward is made of.
 public class ResultsWindow : Window
 {
     public ResultsPlayerDisplay playerDisplay;

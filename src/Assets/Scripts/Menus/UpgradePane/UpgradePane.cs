@@ -2,16 +2,10 @@ using System;
 using UnityEngine;
 using Menu.PlayerInfo;
 
-/// <summary>
-/// The upgrades of a car (the current car, or the one a caller forces until the pane is left): one upgrade at a time,
-/// its next level with the price and what it changes in the car's stats and rating, and the sockets for sub-parts
-/// that its levels open. A sub-part the player holds is fitted into an open socket from the picker.
-/// </summary>
 public class UpgradePane : Pane
 {
 	private const int MaxLevel = 5;
 
-	// The order of the upgrade buttons, which swiping follows.
 	private static readonly UpgradeType[] upgradeOrder = {
 		UpgradeType.Tires, UpgradeType.Nitro, UpgradeType.Intake, UpgradeType.Engine,
 		UpgradeType.Gearbox, UpgradeType.Turbo, UpgradeType.Body
@@ -41,7 +35,6 @@ public class UpgradePane : Pane
 		get { return forcedCarId != null ? CarManager.Instance.GetPlayerCar(forcedCarId) : CarManager.Instance.CurrentPlayerCar; }
 	}
 
-	// Until the pane is left, it shows that car instead of the current one.
 	public void SetForcedCar(string carId)
 	{
 		forcedCarId = carId;
@@ -235,7 +228,6 @@ public class UpgradePane : Pane
 		}
 	}
 
-	// An open socket shows the sub-parts the player holds that fit it: of the car's tier and the socket's type.
 	public void SubPartSocketSelected(int socket)
 	{
 		PlayerCar car = Car;
@@ -265,7 +257,6 @@ public class UpgradePane : Pane
 		popup.SetButtons(new PopupButtonParams(PopupButton.Variant.Grey, null, true, "popup_ok"));
 	}
 
-	// The picker's fit button: the part chosen goes into the socket, in place of the part there (which is lost).
 	private void FitSubPartAction()
 	{
 		PlayerCar car = Car;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Lays the development scenes' OnGUI buttons and boxes out on a grid of equal cells.
 public static class GUIGrid
 {
     public const float CellWidth = 100f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Fading of sprites, materials and text by their colour's alpha.
 public static class AlphaExtensions
 {
     public static void SetSpriteAlpha(this SpriteRenderer renderer, float alpha)

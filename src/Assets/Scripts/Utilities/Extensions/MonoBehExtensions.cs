@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// Invoke and coroutine calls that take a method of the behaviour itself instead of its name.
 public static class MonoBehExtensions
 {
     public delegate void Task();
@@ -29,7 +28,6 @@ public static class MonoBehExtensions
         behaviour.InvokeRepeating(task.Method.Name, delay, rate);
     }
 
-    // Stops the task's coroutine if it runs, and starts it again.
     public static Coroutine RestartCoroutine(this MonoBehaviour behaviour, CoroutineTask task)
     {
         behaviour.StopCoroutine(task.Method.Name);

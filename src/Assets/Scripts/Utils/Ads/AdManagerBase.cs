@@ -4,17 +4,10 @@ using MIVEFEN.Ads.Internal;
 
 namespace MIVEFEN.Ads
 {
-	/// <summary>
-	/// The ads plugin's manager: one persistent instance over the ad network's setter (Heyzap), keeping an interstitial
-	/// and a rewarded video fetched and showing them. A game subclasses it once (AdManager : AdManagerBase&lt;AdManager&gt;).
-	/// </summary>
 	public abstract class AdManagerBase<T> : MonoBehaviour where T : AdManagerBase<T>
 	{
 		private static T instance;
 
-		/// <summary>
-		/// A rewarded video was watched to the end.
-		/// </summary>
 		public static event Action RewardedVideoReceivedRewardEvent;
 
 		private IAdSetter adSetter;
@@ -56,9 +49,6 @@ namespace MIVEFEN.Ads
 			Refresh();
 		}
 
-		/// <summary>
-		/// Fetches again whatever ad is not loaded.
-		/// </summary>
 		public void Refresh()
 		{
 			if (!initialized || !Device.IsConnected())
@@ -75,9 +65,6 @@ namespace MIVEFEN.Ads
 			return initialized && !Parameters.disableVideo && Device.IsConnected() && adSetter.IsRewardedVideoLoaded();
 		}
 
-		/// <summary>
-		/// Shows a rewarded video if one is ready; RewardedVideoReceivedRewardEvent tells when it was watched.
-		/// </summary>
 		public bool TryShowVideo()
 		{
 			if (!IsVideoReady())

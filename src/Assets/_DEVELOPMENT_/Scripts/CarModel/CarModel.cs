@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// A car's 3D model, spawned from its prefab by the car data's model id: the painted body, which the model's
-// animation tilts and raises, and the flares of its lights.
 public class CarModel : MonoBehaviour
 {
     public Transform bodyGroup;
@@ -13,7 +11,6 @@ public class CarModel : MonoBehaviour
         return CreationHelper.Spawn<CarModel>("Cars/" + modelId);
     }
 
-    // Paints the body as the descriptor says. In a race the flares show only while the race camera sees them.
     public void Setup(CarDescriptor descriptor, bool inRace)
     {
         bodyRenderer.material.color = CarManager.Instance.GetColor(descriptor.colorId).bodyColor;
@@ -21,7 +18,6 @@ public class CarModel : MonoBehaviour
             flare.enabled = inRace;
     }
 
-    // Shown in the menu, the car stands level.
     public void SetForMenu()
     {
         TiltBody(Vector3.zero);

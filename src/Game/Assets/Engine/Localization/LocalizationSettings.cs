@@ -32,9 +32,6 @@ namespace MIVEFEN.Localization
             return Array.Exists(languages, l => l.id == langId);
         }
 
-        /// <summary>
-        /// Gets the name of the language resource of a language, or null when it has none of its own.
-        /// </summary>
         public string GetLanguageResourceName(string langId)
         {
             var lang = Array.Find(languages, l => l.id == langId);

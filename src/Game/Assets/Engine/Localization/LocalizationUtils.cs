@@ -5,7 +5,7 @@ namespace MIVEFEN.Localization
 {
     public static class LocalizationUtils
     {
-        // ISO 639-1 ids of the languages of Application.systemLanguage, by the name of the SystemLanguage value.
+        // ISO 639-1 codes by SystemLanguage name.
         private static readonly Dictionary<string, string> systemLanguageIds = new Dictionary<string, string>
         {
             { "Afrikaans", "af" }, { "Arabic", "ar" }, { "Basque", "eu" }, { "Belarusian", "be" }, { "Bulgarian", "bg" },

@@ -1,5 +1,4 @@
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // The game's own check of the connection, used instead of Unity's reachability when set.
     public delegate bool InternetConnectionResult();
 }

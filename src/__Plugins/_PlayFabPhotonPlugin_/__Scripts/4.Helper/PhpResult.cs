@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // The PHP endpoint's answer (JSON).
     [Serializable]
     public struct PhpResult
     {

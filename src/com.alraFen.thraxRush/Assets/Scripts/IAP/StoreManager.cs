@@ -1,8 +1,6 @@
 using System;
 using UnityEngine.Purchasing;
 
-// The in-app store: initialises Unity IAP with the game's products, shows their prices, buys them and hands out
-// what a completed purchase gives.
 public class StoreManager : MonoSingleton<StoreManager>
 {
     public const string FuelTankId = "ext_fuel";
@@ -91,14 +89,12 @@ public class StoreManager : MonoSingleton<StoreManager>
             ItemPurchasedEvent(id, 1);
     }
 
-    // A purchase that did not go through (declined, unavailable) is told to the player; one the player cancelled is not.
     private void PurchaseFailed(Product product, PurchaseFailureReason reason)
     {
         if (reason != PurchaseFailureReason.UserCancelled)
             PopupManager.CreateInfoPopup(null, null, "popup_purchase_failed_label", "popup_purchase_failed_body");
     }
 
-    // A currency pack pays its amount and its free bonus, in its currency.
     private static void GiveCurrencyPack(ShopData.Item pack)
     {
         int amount = pack.amount.GetCurrency(pack.type) + pack.freeAmount.GetCurrency(pack.type);
@@ -106,7 +102,6 @@ public class StoreManager : MonoSingleton<StoreManager>
         PopupManager.CreateIAPSuccessPopup(pack.type, amount);
     }
 
-    // A one-time offer gives its lootbox (opened at once) and its other reward.
     private static void GiveOneTimeOffer(OneTimeOfferData offer)
     {
         if (offer.HasOtherReward()) {

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Lifetime counters sent with analytics events (mechanic boosts, refills, shop visits), kept in PlayerPrefs.
-/// </summary>
 public static class AdditionalAnalyticsData
 {
 	public static int TotalMechanicBoosts1Bought

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// The game's analytics events. No analytics SDK is in the game, so an event goes nowhere.
-/// </summary>
+// No analytics SDK is in the game, so an event goes nowhere.
 public static class Analytics
 {
 	public class EventParams : Dictionary<string, object>

@@ -1,19 +1,13 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Refills one fuel every GameData.fuelRefillSeconds while the tank is below PlayerData.MaxFuel.
-/// The time of the next refill is kept in the save, so the refills go on while the game is closed.
-/// </summary>
 public class FreeFuelTimer : MonoSingleton<FreeFuelTimer>
 {
 	private const string PrefsKey = "FFT";
 
-	// When the next fuel comes; none while the tank is full.
 	private DateTime? nextRefill;
 
-	// The clock: the date when it was last set (at the first reading and on each resume), moved on by the game's own
-	// running time since then.
+	// The date last read, moved on by the game's own running time since then.
 	private DateTime anchorDate;
 	private float anchorRealtime;
 	private bool anchored;
@@ -28,9 +22,6 @@ public class FreeFuelTimer : MonoSingleton<FreeFuelTimer>
 		}
 	}
 
-	/// <summary>
-	/// Seconds until the next fuel comes, or -1 when the tank is full.
-	/// </summary>
 	public int NextRefillSeconds
 	{
 		get
@@ -42,9 +33,6 @@ public class FreeFuelTimer : MonoSingleton<FreeFuelTimer>
 		}
 	}
 
-	/// <summary>
-	/// Seconds it takes to refill one fuel.
-	/// </summary>
 	public int GetRefillTime()
 	{
 		return GameData.instance.fuelRefillSeconds;
@@ -59,7 +47,6 @@ public class FreeFuelTimer : MonoSingleton<FreeFuelTimer>
 
 	private void Start()
 	{
-		// The clock is read from the first frame on, once DateTimeStore has loaded the last time it saw.
 		InvokeRepeating("Refresh", 0f, 1f);
 	}
 
@@ -125,7 +112,6 @@ public class FreeFuelTimer : MonoSingleton<FreeFuelTimer>
 	{
 		if (!paused)
 		{
-			// The time spent in the background counts.
 			SetClock();
 			Refresh();
 		}

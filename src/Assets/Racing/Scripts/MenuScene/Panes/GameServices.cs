@@ -2,11 +2,6 @@ using System;
 using UnityEngine;
 using Prime31;
 
-/// <summary>
-/// The platform's game services (Google Play Games through Prime31's plugin): whether the player is signed in, and what
-/// is reported to them while signed in (achievements, leaderboard scores, the cloud save snapshot). Signing out turns
-/// the automatic sign-in off until the player signs in again.
-/// </summary>
 public static class GameServices
 {
 	private const string AutoAuthPrefsKey = "GSAutoAuth";
@@ -14,14 +9,8 @@ public static class GameServices
 
 	public static event Action afterSignInEvent;
 
-	/// <summary>
-	/// The save is also kept in the signed-in player's Play Games snapshot (see DistributedPrefs).
-	/// </summary>
 	public static bool useGoogleDrive;
 
-	/// <summary>
-	/// The progress stored with the loaded snapshot, compared with the local one to choose the newer save.
-	/// </summary>
 	public static string snapProgress = "0";
 
 	private static bool authenticated;
@@ -68,16 +57,12 @@ public static class GameServices
 		CanAutoAuth = false;
 	}
 
-	/// <summary>
-	/// The platform's id of a game achievement.
-	/// </summary>
 	public static string GetAchieveBundleId(string id)
 	{
 		return AchievementBundlePrefix + id;
 	}
 
-	// Reports and the snapshot go to the platform while the player is signed in. The Prime31 Play Games stand-in of
-	// this build has no sign-in, reporting or snapshot call, so the four below have nothing to send through yet.
+	// The Prime31 Play Games stand-in has no sign-in, reporting or snapshot call to send these through.
 	public static void ReportAchiev(string bundleId)
 	{
 	}

@@ -1,14 +1,8 @@
 using MIVEFEN.Localization;
 using UnityEngine;
 
-/// <summary>
-/// A TextMesh label showing a localized text by id, with {0}, {1}, .. filled in from its params.
-/// </summary>
 public class StringLabel : TMLocalizedLabel
 {
-  /// <summary>
-  /// Binds the label to the TextMesh on its own GameObject.
-  /// </summary>
   public void Init ()
   {
     if (!display || display.gameObject != gameObject) {

@@ -1,8 +1,5 @@
 using MIVEFEN.Localization;
 
-/// <summary>
-/// The texts of the game by id, in the current language, as LocalizationManager holds them.
-/// </summary>
 public static class StringManager
 {
   public static string currentLangId
@@ -15,9 +12,6 @@ public static class StringManager
     get { return LocalizationManager.SystemLangId; }
   }
 
-  /// <summary>
-  /// Shows the game in English instead of the system language; kept in PlayerPrefs.
-  /// </summary>
   public static bool ForceEnglish
   {
     get { return LocalizationManager.ForceEnglish; }
@@ -29,9 +23,6 @@ public static class StringManager
     return !string.IsNullOrEmpty(id) && LocalizationManager.Has(id);
   }
 
-  /// <summary>
-  /// Gets the text with the given id, or an empty string when there is none.
-  /// </summary>
   public static string Get (string id)
   {
     return Has(id) ? LocalizationManager.GetText(id) : string.Empty;

@@ -1,10 +1,5 @@
 using System;
 
-/// <summary>
-/// The first-session tutorial: which step the player is at (read by the map, the menu pointers and the managers that
-/// wait for the tutorial), and the mechanic tutorial that follows it. The step follows the player's progress in the
-/// first tier and never goes back; it is kept in the save.
-/// </summary>
 public class TutorialManager : MonoSingleton<TutorialManager>
 {
 	private const string PrefsKey = "Tut";
@@ -52,9 +47,6 @@ public class TutorialManager : MonoSingleton<TutorialManager>
 		SaveManager.Instance.SetString(PrefsKey, Step.ToString() + SaveSeparator + MechanicStep + SaveSeparator + UpgradeStep);
 	}
 
-	/// <summary>
-	/// Brings the tutorial up to the player's progress and tells the listeners.
-	/// </summary>
 	public void RefreshTut()
 	{
 		TutorialStep reached = GetStepFromProgress();
@@ -65,7 +57,6 @@ public class TutorialManager : MonoSingleton<TutorialManager>
 			changed = true;
 		}
 
-		// Once the race tutorial is over, the first mechanic boost is offered for free.
 		if (IsDone() && MechanicStep == MechanicTutorialStep.Nothing)
 		{
 			MechanicStep = MechanicTutorialStep.Started;
@@ -114,10 +105,6 @@ public class TutorialManager : MonoSingleton<TutorialManager>
 		return Step > step;
 	}
 
-	/// <summary>
-	/// A button that names an action (MenuButton.actionName) leads out of the tutorial's path: it is held back until the
-	/// tutorial is done.
-	/// </summary>
 	public bool IsActionRestricted(string actionName)
 	{
 		return !string.IsNullOrEmpty(actionName) && !IsDone();
@@ -137,7 +124,6 @@ public class TutorialManager : MonoSingleton<TutorialManager>
 				break;
 
 			case TutorialEvent.CustomizeLeft:
-				// Back from the first car's customisation: the tutorial follows where the player is now.
 				RefreshTut();
 				break;
 		}

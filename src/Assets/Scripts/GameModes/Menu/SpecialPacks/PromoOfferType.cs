@@ -1,4 +1,3 @@
-// The kinds of pack the promo pack window offers.
 public enum PromoOfferType
 {
     StarterPack,

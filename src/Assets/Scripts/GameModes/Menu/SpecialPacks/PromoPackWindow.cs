@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The window of promotional packs: a tab button for each pack on offer (the starter pack, one-time offers); the
-// pressed tab is focused and its pack shown.
 public class PromoPackWindow : Window
 {
     [SerializeField] private PromoPackButton[] buttons;

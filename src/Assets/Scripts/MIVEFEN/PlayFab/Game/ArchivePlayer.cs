@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // A player's value in an archived leaderboard.
     [Serializable]
     public struct ArchivePlayer
     {

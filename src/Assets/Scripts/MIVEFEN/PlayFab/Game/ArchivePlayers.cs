@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // An archived leaderboard, best first.
     [Serializable]
     public struct ArchivePlayers
     {

@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // Where an archived leaderboard iteration can be downloaded.
     [Serializable]
     public struct ArchiveUrl
     {

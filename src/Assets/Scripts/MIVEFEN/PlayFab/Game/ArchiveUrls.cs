@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // The PHP endpoint's list of archived leaderboard iterations, newest first.
     [Serializable]
     public struct ArchiveUrls
     {

@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // The player's last recorded game (JSON) and power, as sent by UpdatePowerAndGame.
     [Serializable]
     public struct GameData
     {

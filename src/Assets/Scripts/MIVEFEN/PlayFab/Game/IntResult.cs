@@ -1,5 +1,4 @@
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // A request answered a number (a score).
     public delegate void IntResult(int value);
 }

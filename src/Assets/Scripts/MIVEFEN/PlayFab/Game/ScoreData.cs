@@ -2,7 +2,6 @@ using System;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // A score to add to a tier's leaderboard, kept until the server has it.
     [Serializable]
     public struct ScoreData
     {

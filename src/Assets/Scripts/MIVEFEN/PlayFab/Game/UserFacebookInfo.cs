@@ -1,6 +1,5 @@
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    // The Facebook id and name a player saved on the server.
     public class UserFacebookInfo
     {
         public string FacebookId;

@@ -1,8 +1,5 @@
 namespace MIVEFEN.Rater.Controller
 {
-	/// <summary>
-	/// Whether the rater can be shown for a trigger, or why not.
-	/// </summary>
 	public enum RaterShowResult
 	{
 		Ok,

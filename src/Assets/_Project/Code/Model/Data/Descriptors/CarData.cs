@@ -17,7 +17,6 @@ public class CarData
     public string modelId = "0";
     [XmlElement("icon")]
     public string iconId;
-    // The maker of the car (a brand race takes only its cars).
     public string manufacturerId;
     public bool buyable;
     public bool upgradable = true;
@@ -158,13 +157,11 @@ public class CarData
         return partGroups.Length > 0;
     }
 
-    // The car as the dealer shows it: its first colour, no upgrades.
     public CarDescriptor GetDescriptor()
     {
         return new CarDescriptor { id = id, upgrades = new UpgradeVals(), colorId = colorIds.Length > 0 ? colorIds[0] : 0 };
     }
 
-    // A car that has blueprints is unlocked by collecting them.
     public bool HasBlueprintPrice()
     {
         return Array.Exists(GameData.instance.blueprints, b => b.carId == id);

@@ -1,6 +1,6 @@
 using System;
 
-// A car's performance stats; a value type, so adding to a car's stats never changes the car's data.
+// A struct, so adding to a car's stats never changes the car's data.
 [Serializable]
 public struct StatGroup
 {

@@ -31,7 +31,6 @@ public class VersusRewardItem : MonoBehaviour
 
 
 
-    // The step just won: its checkmark fades in.
     public void AnimateShowCheckmark(float duration)
     {
         checkmark.gameObject.SetActive(true);
@@ -41,7 +40,6 @@ public class VersusRewardItem : MonoBehaviour
         tweener = checkmark.DOColor(shown, duration);
     }
 
-    // The next step opens: its padlock fades out.
     public void AnimateHidePadlock(float duration)
     {
         Color hidden = padlock.color;

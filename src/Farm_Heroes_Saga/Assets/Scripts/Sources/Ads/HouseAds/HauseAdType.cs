@@ -1,6 +1,3 @@
-/// <summary>
-/// The shapes a house ad takes.
-/// </summary>
 public enum HauseAdType
 {
 	Interstitial

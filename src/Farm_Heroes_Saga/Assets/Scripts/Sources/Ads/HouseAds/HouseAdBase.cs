@@ -3,10 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The maker's own (house) ads: a full-screen canvas showing the picture the house-ad server answers for the ad's
-/// zone. The server's address comes from the scene (serverUrl); without one, loading fails with an error.
-/// </summary>
 public class HouseAdBase : MonoBehaviour
 {
 	public string serverUrl;

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 namespace MIVEFEN.Notifications.Internal
 {
-    /// <summary>
-    /// One platform's local notifications, as NotificationsBase drives them.
-    /// </summary>
     public interface INotificationSetter
     {
         void Init(bool logsEnabled);
