@@ -1,5 +1,4 @@
-// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: an int kept in memory under a per-value key,
-// used exactly like an int.
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt.
 using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes

@@ -1,5 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the DOTween entry class, the enums and the delegates the game names.
-// Tweens made here run on the engine's frame loop (see TweenManager) and play as soon as they are made.
+// Stand-in for DOTween (DG.Tweening): the DOTween class, the enums and the delegates.
 using DG.Tweening.Core;
 
 namespace DG.Tweening
@@ -23,19 +22,16 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        // Makes the hidden object that runs the tweens. Safe mode is always on and nothing is recycled.
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
             TweenManager.EnsureDriver();
         }
 
-        // Tweens a value read through getter (when the tween starts) to endValue.
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return TweenManager.Make(null, () => getter(), x => setter(x), endValue, duration, TweenManager.LerpFloat, (a, b) => a + b);
         }
 
-        // Tweens a value from startValue to endValue, handing each step to setter.
         public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
         {
             return TweenManager.Make(null, () => startValue, x => setter(x), endValue, duration, TweenManager.LerpFloat, (a, b) => a + b);
@@ -48,7 +44,6 @@ namespace DG.Tweening
             return s;
         }
 
-        // Kills every tween and sequence without completing them; answers how many there were.
         public static int KillAll()
         {
             return TweenManager.KillAll();

@@ -1,5 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the easing functions of the Ease values the game uses (the standard
-// Robert Penner formulas), and easing by an AnimationCurve.
+// Stand-in for DOTween's easings (Robert Penner's formulas) and easing by an AnimationCurve.
 using System;
 using UnityEngine;
 
@@ -7,7 +6,6 @@ namespace DG.Tweening
 {
     internal static class EaseManager
     {
-        // The eased progress at t (0..1 of the tween's duration); back eases overshoot by s.
         internal static float Evaluate(Ease ease, float t, float s)
         {
             if (t <= 0f) return 0f;
@@ -31,8 +29,7 @@ namespace DG.Tweening
             }
         }
 
-        // The curve is read over its own time span (0 to its last key). A curve with no keys (an unset
-        // serialized curve) eases linearly, so the tween still runs to its end.
+        // A curve with no keys (an unset serialized curve) eases linearly.
         internal static float Evaluate(AnimationCurve curve, float t)
         {
             if (curve == null || curve.keys == null || curve.keys.Length == 0) return t;

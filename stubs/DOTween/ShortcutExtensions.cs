@@ -1,6 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the shortcut tweens the game calls on engine objects: Transform (DOScale,
-// DOLocalMove, DOLocalMoveX/Y, DOLocalRotate, DORotate, DOPunchScale), Material (DOFade) and SpriteRenderer (DOColor).
-// Each reads its start value when it starts and stops quietly once its target is destroyed.
+// Stand-in for DOTween's shortcut tweens on Transform, Material and SpriteRenderer.
 using System;
 using UnityEngine;
 
@@ -25,7 +23,6 @@ namespace DG.Tweening
                 TweenManager.LerpVector, (a, b) => a + b);
         }
 
-        // Moves along x only; the other axes stay free for other code.
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return TweenManager.Make(target, () => target.localPosition.x, x =>
@@ -46,8 +43,6 @@ namespace DG.Tweening
             }, endValue, duration, TweenManager.LerpFloat, (a, b) => a + b);
         }
 
-        // Fast: to the rotation of the Euler angles endValue by the shortest way. LocalAxisAdd: turns by endValue
-        // degrees around the object's own axes (already relative to the start, so SetRelative changes nothing).
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return Rotate(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, mode);
@@ -76,8 +71,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // Punches the scale out along punch and back, in a dying swing of at least two half-waves (more with
-        // vibrato per second); elasticity (0..1) is how far it swings back past the start. Ends at the start scale.
         public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
             var t = new Tweener { target = target, duration = duration };
@@ -95,7 +88,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // Tweens the alpha of the material's colour.
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
             return TweenManager.Make(target, () => target.color.a, a =>

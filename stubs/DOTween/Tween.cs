@@ -1,6 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): Tween, Tweener and Sequence. A tween waits out its delay, then moves its value
-// over its duration with its ease, loop after loop; at its end it calls OnComplete and, unless told otherwise, is
-// killed. A Sequence runs the tweens and callbacks placed on its timeline; the tweens in it run only through it.
+// Stand-in for DOTween's Tween, Tweener and Sequence.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,7 +29,6 @@ namespace DG.Tweening
 
         internal float Eased(float p) { return useCurve ? EaseManager.Evaluate(curve, p) : EaseManager.Evaluate(ease, p, overshoot); }
 
-        // Advances a tween that runs on its own by dt seconds.
         internal void Update(float dt)
         {
             if (!active || !isPlaying || completed) return;
@@ -45,10 +42,8 @@ namespace DG.Tweening
             Goto(position + dt);
         }
 
-        // Moves to a time after the delay; reaching the end of the last loop completes the tween.
         internal abstract void Goto(double pos);
 
-        // Puts the start values back, ready to play again.
         internal abstract void Rewind();
 
         internal void Finish()
@@ -168,7 +163,6 @@ namespace DG.Tweening
             if (end && active) Finish();
         }
 
-        // Brings everything placed before local time up to it, in order.
         void Run(double local)
         {
             foreach (Item item in items.ToArray())

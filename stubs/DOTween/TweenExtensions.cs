@@ -1,7 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the chained settings (TweenSettingsExtensions: SetEase, SetDelay, SetLoops,
-// SetRelative, SetUpdate, SetAutoKill, From, OnComplete, OnUpdate, and the Sequence builders Append, Join, Insert,
-// InsertCallback, AppendInterval, AppendCallback) and the controls (TweenExtensions: Play, Pause, Restart, Kill,
-// IsActive, IsPlaying). Settings are read when the tween runs, so they are set before its first frame.
+// Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -32,7 +29,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // loops: how many times it plays (-1: forever), each from the start (LoopType.Restart).
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             if (t != null && t.parent == null) t.loops = loops == 0 ? 1 : (loops < 0 ? -1 : loops);
@@ -44,7 +40,6 @@ namespace DG.Tweening
             return SetLoops(t, loops);
         }
 
-        // The end value is taken as an offset from the start value.
         public static T SetRelative<T>(this T t) where T : Tween
         {
             Tweener tw = t as Tweener;
@@ -64,7 +59,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // Plays backwards: the target jumps to the end value when the tween starts and goes to its current value.
         public static T From<T>(this T t) where T : Tweener
         {
             if (t != null) t.isFrom = true;
@@ -134,7 +128,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // Back to the start values and playing again (a tween kept with SetAutoKill(false) can be restarted).
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
         {
             if (t == null || !t.active || t.parent != null) return;

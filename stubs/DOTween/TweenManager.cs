@@ -1,8 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the part that runs the tweens. A hidden "[DOTween]" GameObject, made on first
-// use and kept across scene loads, steps the tweens in its Update (or LateUpdate for UpdateType.Late) by the
-// scaled Time.deltaTime. StandIn.Host.Reset drops every tween and the hidden object. Safe mode: a tween whose
-// target is destroyed stops quietly; a setter or callback that throws is reported as the engine reports a
-// script's exception (StandIn.Host.Errors), and a throwing setter kills its tween.
+// Stand-in for DOTween's tween runner: a hidden "[DOTween]" GameObject steps the tweens.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -35,7 +31,6 @@ namespace DG.Tweening
             tweens.Add(t);
         }
 
-        // The tween of a value: start read by get when the tween starts, then set along the way to end.
         internal static Tweener Make<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T end, float duration,
             Func<T, T, float, T> lerp, Func<T, T, T> add)
         {
@@ -77,7 +72,6 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active || t.parent != null);
         }
 
-        // Runs a tween's own step (start or setter); if it throws, the tween is killed.
         internal static bool Run(Action step, Tween t)
         {
             try
@@ -129,7 +123,6 @@ namespace DG.Tweening
 
 namespace DG.Tweening.Core
 {
-    // The hidden component on "[DOTween]" that drives the tweens from the frame loop.
     internal sealed class DOTweenComponent : MonoBehaviour
     {
         void Update() { DG.Tweening.TweenManager.Step(UpdateType.Normal, Time.deltaTime); }

@@ -1,4 +1,4 @@
-// Stand-in for Fabric's Answers analytics namespace (Fabric.Answers): a file names it in a `using` but takes no type from it.
+// Stand-in for Fabric's Answers namespace (Fabric.Answers): a file names it in a `using` only.
 namespace Fabric.Answers
 {
     internal static class NamespaceMarker { }

@@ -1,6 +1,4 @@
-// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): ad requests, interstitials and the rewarded video singleton.
-// Loading always succeeds: the ad is loaded at once and OnAdLoaded follows on the next frame. Showing a loaded ad uses it up
-// and, on the next frame, reports it watched to the end: a rewarded video raises OnAdRewarded, then OnAdClosed.
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api).
 using System;
 
 namespace GoogleMobileAds.Api

@@ -1,6 +1,4 @@
-// Stand-in for the Heyzap ads SDK (namespace Heyzap): Start, and the interstitial, incentivized (rewarded video) and banner
-// ads. An ad is always available; Fetch reports "available", Show reports "show" then (rewarded) "incentivized_result_complete"
-// then "hide", all on the next frame through the display listener the game set. A banner shows ("loaded") and hides.
+// Stand-in for the Heyzap ads SDK (namespace Heyzap).
 using System;
 
 namespace Heyzap
@@ -43,7 +41,6 @@ namespace Heyzap
 
         public static void Fetch() { StandIn.HeyzapCallbacks.Report(Call, "available"); }
 
-        // Watched to the end: the reward is reported before the ad goes away.
         public static void Show() { StandIn.HeyzapCallbacks.Report(Call, "show", "incentivized_result_complete", "hide"); }
     }
 
@@ -75,11 +72,9 @@ namespace Heyzap
 
 namespace StandIn
 {
-    // Delivers the SDK's callbacks on the next frame, as the native SDK does from its own thread.
     internal static class HeyzapCallbacks
     {
         const string Tag = "default";
-        // On the next frame, calls the ad's listener (the one set at that time) with each state in turn.
         internal static void Report(Action<string, string> call, params string[] states)
         {
             SdkCallbacks.Post(() => { foreach (string state in states) call(state, Tag); });

@@ -1,7 +1,4 @@
-// Stand-in for the maker's LitJson fork (MIVEFEN.LitJson): object <-> JSON mapping handed on to Newtonsoft.Json.
-// Like LitJson it maps public fields and properties; it honours the JsonIgnore, JsonIgnoreMember, JsonInclude
-// and JsonAlias attributes declared in src/Rater/Scripts/JsonMapper/JsonAttributes.cs (an aliased member is
-// written under its alias, as the game's save keys show).
+// Stand-in for the maker's LitJson fork (MIVEFEN.LitJson): mapping handed on to Newtonsoft.Json.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -41,8 +38,7 @@ namespace MIVEFEN.LitJson
 
         private class AttributeResolver : DefaultContractResolver
         {
-            // Like LitJson, only arrays, lists and dictionaries are JSON arrays and maps; any other type, an enumerable
-            // one too (a file list enumerating its entries), is an object of its members.
+            // As in LitJson, only arrays, lists and dictionaries are JSON arrays and maps.
             protected override JsonContract CreateContract(Type objectType)
             {
                 bool collection = objectType.IsArray || typeof(System.Collections.IList).IsAssignableFrom(objectType)

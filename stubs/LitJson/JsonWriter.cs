@@ -1,5 +1,4 @@
-// Stand-in for the maker's LitJson fork (MIVEFEN.LitJson): a JSON writer over a StringBuilder,
-// handed on to Newtonsoft.Json's JsonTextWriter.
+// Stand-in for the maker's LitJson fork (MIVEFEN.LitJson): JsonWriter over Newtonsoft.Json.
 using System.IO;
 using System.Text;
 using Newtonsoft.Json;

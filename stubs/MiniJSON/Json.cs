@@ -1,7 +1,4 @@
-// Stand-in for MiniJSON (Calvin Rien's Json class, here in namespace MiniJSON since PlayFabHelper aliases `Json` to
-// PlayFab.Json): Deserialize hands the text on to System.Text.Json and answers as MiniJSON does, objects as
-// Dictionary<string, object>, arrays as List<object>, whole numbers as long, other numbers as double; text that is not
-// JSON gives null.
+// Stand-in for MiniJSON (namespace MiniJSON, since PlayFabHelper aliases `Json` to PlayFab.Json).
 using System.Collections.Generic;
 using System.Text.Json;
 

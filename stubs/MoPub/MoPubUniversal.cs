@@ -1,6 +1,4 @@
-// Stand-in for the MoPub ads plugin (MoPubUniversal and MoPubAdPos, global namespace): a phone-sized screen, a banner that
-// shows and goes, and interstitial / video interstitial ads that are always ready. A request reports the ad received, and
-// showing one reports it closed (a video first reports it finished, watched to the end), all on the next frame.
+// Stand-in for the MoPub ads plugin (MoPubUniversal, MoPubAdPos).
 using System;
 using UnityEngine;
 

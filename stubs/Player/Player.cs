@@ -1,18 +1,4 @@
-// Stand-in for the Unity player (the host program, not Unity API): registers the game's scenes, loads the first
-// one (the menu, or the scene named by the first argument), runs frames at 60 per second of game time and reads
-// commands from standard input, one a line:
-//   press <Component> <Method> [argument]   what a button wired in the scene does: calls that method on the
-//                                           active component of that type (<Component>@<object name>: the one on
-//                                           the object of that name, e.g. one of a list's items)
-//                                           (<Component>#<n>: the n-th active one, from 0)
-//   click <label>                           presses the OnGUI button with that label in the next OnGUI pass
-//                                           (\n in the label: its line break)
-//   wait <seconds>                          runs frames
-//   type <text>                             types the text on the open on-screen keyboard and presses done
-//   net off|on                              takes the device off the network, or back on
-//   show                                    prints the active panes, windows and popups with their labels' text,
-//                                           and what the last OnGUI pass drew
-//   quit                                    quits the game (it saves) and ends the program
+// Stand-in for the Unity player: runs the game's scenes on commands read from stdin (see README).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,50 +15,40 @@ public static class Player
     public static void RegisterScenes()
     {
         Host.RegisterScene(MenuScene, typeof(MenuControl));
-        // The map holds a page (and a tier dot) for each of the 2 tiers of the shipped data.
+        // 2 tiers in the shipped data.
         Host.SceneHolds(typeof(MapPane), "tiers", 2);
         Host.SceneHolds(typeof(MapTierList), "tiers", 2);
         Host.SceneHolds(typeof(MapTierDisplay), "tierIndicators", 2, typeof(SpriteRenderer));
-        // A boss ladder has at most 3 races per boss; a street race shows up to 3 stars; the ranking shows 5 rows.
+        // 3 races a boss, 3 stars, 5 ranking rows.
         Host.SceneHolds(typeof(CheckboxGroup), "checkboxes", 3);
         Host.SceneHolds(typeof(CheckboxGroup), "checkmarks", 3);
         Host.SceneHolds(typeof(StreetRaceMapItem), "stars", 3);
         Host.SceneHolds(typeof(RankingWindow), "items", 5);
-        // The menu's sprite sheet has a sprite for each of the 4 race difficulties.
+        // 4 race difficulties.
         Host.SceneHolds(typeof(MenuSprites), "difficultySprites", 4);
-        // Each map item prefab is of its own kind.
         Host.PrefabHolds("Prefabs/MapItems/BossRaceMapItem", typeof(BossRaceMapItem), "type", MapItem.Type.RaceBoss);
         Host.PrefabHolds("Prefabs/MapItems/StreetRaceMapItem", typeof(StreetRaceMapItem), "type", MapItem.Type.RaceZone);
         Host.PrefabHolds("Prefabs/MapItems/RankingRaceMapItem", typeof(RankingRaceMapItem), "type", MapItem.Type.RaceInfluence);
         Host.PrefabHolds("Prefabs/MapItems/MechanicItem", typeof(MechanicMapItem), "type", MapItem.Type.Mechanic);
         Host.PrefabHolds("Prefabs/MapItems/VersusMapItem", typeof(VersusMapItem), "type", MapItem.Type.Versus);
         Host.RegisterScene("Race", typeof(RaceControl));
-        // The race scene holds the player's car and the opponent's, the countdown's four steps (3, 2, 1, go) and the
-        // shift button's sprites for each of its four states.
+        // 2 cars; the countdown's 3, 2, 1, go; 4 shift button states.
         Host.SceneHolds(typeof(RaceControl), "cars", 2);
         Host.SceneHolds(typeof(RaceCountdown), "countGroups", 4);
         Host.SceneHolds(typeof(ShiftButton), "pressedSprites", 4);
         Host.SceneHolds(typeof(ShiftButton), "releasedSprites", 4);
         Host.SceneHolds(typeof(ShiftButton), "glowSprites", 4);
-        // The menu's sprites hold a currency sprite for each of the 3 currencies (the race results show them).
+        // 3 currencies.
         Host.SceneHolds(typeof(MenuSprites), "currencySprites", 3);
-        // The menu's sprites hold a tier icon for each of the 5 tiers the stat bounds know; the upgrade pane has 3
-        // sub-part socket displays; a colour picker lays its swatches out in one row; the sub-part picker spawns its
-        // items from a prefab.
+        // 5 tiers the stat bounds know.
         Host.SceneHolds(typeof(MenuSprites), "tierIcons", 5);
         Host.SceneHolds(typeof(UpgradePane), "socketDisplays", 3);
         Host.SceneHolds(typeof(QuickUpgradesWindow), "slots", 7);
         Host.SceneHolds(typeof(QuickUpgradesWindow), "dots", 7);
         Host.SceneHolds(typeof(HorizontalScrollList), "slots", 1);
         Host.SceneRefersToPrefab(typeof(SubPartPicker), "subPartDisplayPrefab", "Prefabs/SubPartDisplay");
-        // A price group's buttons each show the price in their own currency.
         Host.SceneSets(typeof(PriceButtonGroup), "premiumButton", "currency", CurrencyType.Premium);
         Host.SceneSets(typeof(PriceButtonGroup), "versusButton", "currency", CurrencyType.Versus);
-        // The shop's currency pages each hold 2 item slots (and the info bar's back button is a menu button, whose action
-        // the shop names); a page list spawns its dots from a prefab. The lootbox page
-        // spawns its items (and the lootbox window its cards and drops, the daily panes their items) from prefabs; a
-        // lootbox item's button has a colour for each of the 3 currencies. Labels that show a number hold its text's id
-        // and a place for it.
         Host.SceneHoldsChildren(typeof(ShopPage), typeof(ShopItem), 2);
         Host.ScenePartHolds(typeof(Menu.PlayerInfo.InfoBar), "backButton", typeof(MenuButton));
         Host.SceneRefersToPrefab(typeof(CompactList), "itemPrefab", "Prefabs/CompactListItem");
@@ -93,25 +69,18 @@ public static class Player
         Host.SceneRefersToPrefab(typeof(DailyRewardsPane), "itemDropPrefab", "Prefabs/Lootbox/LootboxDropDisplay");
         Host.SceneRefersToPrefab(typeof(DailyTasksPane), "taskDisplayPrefab", "Prefabs/Daily/DailyTaskDisplay");
         Host.SceneHolds(typeof(VerticalScrollList), "slots", 1);
-        // The versus pane spawns its replay cards, its streak's reward cells and its leaderboard's rows from prefabs; the
-        // leaderboard has a tab for each of its three timeframes.
         Host.SceneRefersToPrefab(typeof(VersusPane), "replayItemPrefab", "Prefabs/VersusReplayItem");
         Host.SceneRefersToPrefab(typeof(VersusStreakDisplay), "rewardItemPrefab", "Prefabs/VersusRewardItem");
         Host.SceneRefersToPrefab(typeof(VersusLeaderboardWindow), "leaderboardItemPrefab", "Prefabs/VersusLeaderboardItem");
-        // Its loading window is shown only while the player logs in.
         Host.SceneStartsInactive(typeof(VersusPane), "loadingWindow");
         Host.SceneHoldsElements(typeof(VersusLeaderboardWindow), "timeframeButtons", "timeframe",
             VersusLeaderboardWindow.Timeframe.Global, VersusLeaderboardWindow.Timeframe.CurrentWeek, VersusLeaderboardWindow.Timeframe.LastWeek);
-        // The social screen's return-favour and ask windows open on their buttons, its check marks and the daily task's
-        // done mark start off; so do a friend row's check marks and its "sent" marks.
         foreach (string part in new[] { "returnFavorWindow", "returnAskRequestsWindow", "checkAllFuel", "checkAllPowerBoost",
             "checkAllAskFuel", "checkAllAskPowerBoost", "dailyCompleted" })
             Host.SceneStartsInactive(typeof(SocialRewardsPane), part);
         foreach (string part in new[] { "sendFuelCheckbox", "sendPowerBoostCheckbox", "fuelSentTxt", "powerBoostSentTxt" })
             Host.SceneStartsInactive(typeof(ReturnFavorPlayerBox), part);
         Host.RegisterScene("ProtoRace", typeof(ProtoRace));
-        // The race prototype's debug race asset races a stock second car (the player's) against a stock first car, each
-        // moving a mock of its own.
         Host.SceneHolds(typeof(ProtoRace), "carMocks", 2);
         Host.SceneSets(typeof(ProtoRace), "debugRaceAsset", "playerCarParams", new CarParams { id = "2" });
         Host.SceneSets(typeof(ProtoRace), "debugRaceAsset", "opponent", new Opponent { carParams = new CarParams { id = "1" } });
@@ -134,7 +103,6 @@ public static class Player
         return 0;
     }
 
-    // Carries out one command line; false once the game has quit.
     public static bool Run(string line, TextWriter output)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
@@ -238,7 +206,6 @@ public static class Player
         return null;
     }
 
-    // The active component of that type on an active object of that name.
     private static Component FindNamed(Type type, string objectName)
     {
         foreach (GameObject root in Host.Roots) {
@@ -259,7 +226,6 @@ public static class Player
         return found;
     }
 
-    // The n-th (from 0) active component of that type, in the order show lists the objects.
     private static Component FindNth(Type type, int index)
     {
         var found = new List<Component>();
@@ -297,13 +263,11 @@ public static class Player
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
-    // The panes, windows and popups (and the info bar) that are active, each with the texts shown inside it.
     public static void Show(TextWriter output)
     {
         output.WriteLine("scene " + Host.ActiveScene);
         foreach (GameObject root in Host.Roots)
             ShowTree(root.transform, output);
-        // What the last OnGUI pass drew (the development scenes): "[label]" for a button; a line break shows as \n.
         if (Host.GuiTexts.Count > 0)
             output.WriteLine("GUI: " + string.Join(" | ", Host.GuiTexts).Replace("\n", "\\n"));
     }

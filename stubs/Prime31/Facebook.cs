@@ -1,10 +1,4 @@
-// Stand-in for Prime31's Facebook plugin (namespace Prime31): one local player with no friends. Login with read permissions
-// opens the session; graph requests answer on the next frame from what the game itself sent: "me" is the local player, a
-// POST stores its parameters under a new id and echoes the id, a GET of that id returns them, a DELETE removes it (an
-// unknown id is a 404). The player's app requests ("me/apprequests") are the requests posted to the player's
-// apprequests and not deleted since, newest first, each with its id and (unless posted with one) its creation time;
-// any other list (friends, invitable friends) is empty. The request dialog sends a request to the ids its "to" option
-// names; with none named there is no friend to pick, and it closes with nothing sent. Profile pictures are blank.
+// Stand-in for Prime31's Facebook plugin: one local player with no friends; graph requests answer from what the game sent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,8 +36,6 @@ namespace Prime31
             });
         }
 
-        // Answers with the url the native dialog ends on: "fbconnect://success", with the request's id and its recipients
-        // (to[0], to[1], ...) when a request was sent.
         public static void showDialog(string dialogType, Dictionary<string, string> options)
         {
             string to = null;
@@ -138,7 +130,6 @@ namespace Prime31
 
         static bool IsPlayersRequests(string path) { return path == "me/apprequests" || path == LocalPlayerId + "/apprequests"; }
 
-        // Keeps an object (a request is stamped with its creation time, as the Graph API gives it) and gives its new id.
         internal string Store(Dictionary<string, object> values)
         {
             string id = (++lastId).ToString();

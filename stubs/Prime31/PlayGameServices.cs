@@ -1,6 +1,4 @@
-// Stand-in for Prime31's Play Game Services plugin (namespace Prime31): the calls the game makes and the listener's static
-// events. Nothing signs in to Play Games here (the game never asks this plugin to), so the events never fire, the score
-// request has no answer and there is no snapshot to delete.
+// Stand-in for Prime31's Play Game Services plugin: nothing signs in here, so its events never fire.
 using System;
 
 namespace Prime31

@@ -1,6 +1,4 @@
-// Stand-in for the iCloud key/value store plugin (iCloudBinding, iCloudEvents, global namespace): keeps in memory what the
-// game wrote and reads it back. There is one device, so no other device ever changes a key; the "use iCloud?" prompt is
-// answered yes on the next frame. Host.Reset empties the store.
+// Stand-in for the iCloud key/value store plugin (iCloudBinding, iCloudEvents): kept in memory.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
-// Stand-in for the Tapjoy SDK (TapjoyUnity): Connect always succeeds, reporting OnConnectSuccess on the next frame (the game
-// subscribes right after calling Connect).
+// Stand-in for the Tapjoy SDK (TapjoyUnity): Connect always succeeds.
 
 namespace TapjoyUnity
 {

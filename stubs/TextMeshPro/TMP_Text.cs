@@ -1,7 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro.TMP_Text): the base of TMP labels. A UI Graphic that keeps its text and colour
-// (white at first, from Graphic) and lays the text out for bounds and textInfo as a plain grid: every character
-// half an em wide, every line (split at '\n') one em high, an em being a tenth of the default font size (36) in
-// local units, the first line's top-left corner at the local origin. The layout is made again when the text changes.
+// Stand-in for TextMesh Pro's TMP_Text: keeps its text and lays it out on a plain grid.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,20 +20,17 @@ namespace TMPro
             set { label = value; }
         }
 
-        // The colour's alpha.
         public float alpha
         {
             get { return color.a; }
             set { Color c = color; c.a = value; color = c; }
         }
 
-        // The box around the laid out characters, in local units; zero for no text.
         public Bounds bounds
         {
             get { Layout(); return box; }
         }
 
-        // Per character of the text: the character and its corners.
         public TMP_TextInfo textInfo
         {
             get { Layout(); return info; }

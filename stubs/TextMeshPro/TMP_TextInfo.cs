@@ -1,5 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro.TMP_TextInfo and TMP_CharacterInfo): what a TMP label's layout holds per
-// character (see TMP_Text): the character and the corners of its box in the label's local units.
+// Stand-in for TextMesh Pro's TMP_TextInfo and TMP_CharacterInfo.
 using UnityEngine;
 
 namespace TMPro

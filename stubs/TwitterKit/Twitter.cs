@@ -1,5 +1,4 @@
-// Stand-in for Twitter Kit for Unity (TwitterKit.Unity): one local player. LogIn gives a local session, Compose posts at once
-// (its success callback gets a tweet id), both answering on the next frame.
+// Stand-in for Twitter Kit for Unity (TwitterKit.Unity): one local player.
 using System;
 
 namespace TwitterKit.Unity

@@ -1,7 +1,4 @@
-// Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass (Unity engine): there is no Java side. Static calls
-// are recorded (StandIn.Host.AndroidCalls) and return the default value, except where a device plugin's answer is what
-// the game reads back: the connectivity plugin (com.syrivex.connectivity) answers from the host's network state.
-// Fields set on an object are kept, and a recorded call shows them.
+// Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass: there is no Java side; calls are recorded.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Animation and AnimationState (Unity engine): plays nothing; keeps each state's speed and
-// time (a state is made blank when first asked for).
+// Stand-in for UnityEngine.Animation and AnimationState: plays nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AnimationClip (Unity engine): a named animation asset.
+// Stand-in for UnityEngine.AnimationClip: a named animation asset.
 namespace UnityEngine
 {
     public class AnimationClip : Object

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.AnimationCurve and Keyframe (Unity engine): a curve of keys, evaluated by linear
-// interpolation between them and held flat outside; a curve with no keys evaluates to 0.
+// Stand-in for UnityEngine.AnimationCurve and Keyframe: linear between keys.
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator (Unity engine): runs no state machine; keeps its speed.
+// Stand-in for UnityEngine.Animator: runs no state machine; keeps its speed.
 
 namespace UnityEngine
 {

@@ -1,8 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): a player on an Android device. persistentDataPath is the
-// folder named by UNITY_PERSISTENT_DATA_PATH (default: drag-racing-player under the temp folder); OpenURL prints the URL.
-// The device's language is English, or the one named by UNITY_SYSTEM_LANGUAGE (e.g. German). dataPath, the folder whose
-// Resources the game loads (and where the development tools save the game's data), is the program's own folder, or
-// the one named by UNITY_DATA_PATH.
+// Stand-in for UnityEngine.Application: an Android player; folders and language from the UNITY_* variables.
 using System;
 using System.IO;
 using StandIn;

@@ -1,6 +1,4 @@
-// Stand-in for the UnityEngine attributes the game's classes carry (Unity engine): SerializeField marks a non-public
-// field as serialized (the scene builder and Instantiate honour it), RequireComponent is honoured by AddComponent;
-// the editor-only ones (Header, Space, Range, Tooltip, HideInInspector, menus) do nothing.
+// Stand-in for the UnityEngine attributes the game's classes carry.
 using System;
 
 namespace UnityEngine

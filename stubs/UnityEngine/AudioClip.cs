@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioClip (Unity engine): a sound asset with its length in seconds (0 for missing art).
+// Stand-in for UnityEngine.AudioClip: a sound asset with its length in seconds (0 for missing art).
 namespace UnityEngine
 {
     public class AudioClip : Object

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioListener (Unity engine): the scene's ears; only enabled, as there is no sound.
+// Stand-in for UnityEngine.AudioListener: the scene's ears; only enabled, as there is no sound.
 namespace UnityEngine
 {
     public class AudioListener : Behaviour

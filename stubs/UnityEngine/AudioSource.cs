@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.AudioSource (Unity engine): makes no sound; keeps clip, volume, pitch and loop, and is
-// playing from Play until Stop or Pause, or until the clip's length has run (in real time, scaled by pitch) when
-// it does not loop.
+// Stand-in for UnityEngine.AudioSource: makes no sound; keeps its settings and whether it plays.
 using System;
 
 namespace UnityEngine

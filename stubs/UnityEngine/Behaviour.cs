@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Behaviour (Unity engine): a component that can be enabled and disabled (OnEnable/OnDisable).
+// Stand-in for UnityEngine.Behaviour: a component that can be enabled and disabled (OnEnable/OnDisable).
 namespace UnityEngine
 {
     public class Behaviour : Component

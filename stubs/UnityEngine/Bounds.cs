@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Bounds (Unity engine): an axis-aligned box by centre and size
-// (read as label.bounds.size by the text stand-ins).
+// Stand-in for UnityEngine.Bounds: an axis-aligned box by centre and size.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.BoxCollider (Unity engine): a box that keeps its size, centre and enabled flag;
-// there is no physics world to collide in.
+// Stand-in for UnityEngine.BoxCollider: keeps its size, centre and enabled flag; no physics.
 namespace UnityEngine
 {
     public class BoxCollider : Component

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Camera (Unity engine): a perspective camera that keeps its settings and maps screen points
-// to the world through its transform; it draws nothing. Camera.main is the first enabled camera tagged "MainCamera".
+// Stand-in for UnityEngine.Camera: keeps its settings and maps screen points to the world; draws nothing.
 using System;
 using StandIn;
 
@@ -24,10 +23,8 @@ namespace UnityEngine
             }
         }
 
-        // Renders into targetTexture in Unity; nothing is drawn here.
         public void Render() { }
 
-        // Takes the other camera's settings and place, as Unity's CopyFrom does.
         public void CopyFrom(Camera other)
         {
             fieldOfView = other.fieldOfView;
@@ -38,7 +35,6 @@ namespace UnityEngine
             gameObject.layer = other.gameObject.layer;
         }
 
-        // position: x and y in pixels on the 1280x720 screen, z the distance in front of the camera.
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float aspect = targetTexture ? (float)targetTexture.width / targetTexture.height : (float)Screen.width / Screen.height;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Canvas (Unity engine): holds its sorting order; nothing is drawn.
+// Stand-in for UnityEngine.Canvas: holds its sorting order; nothing is drawn.
 namespace UnityEngine
 {
     public class Canvas : Behaviour

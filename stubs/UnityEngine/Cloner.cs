@@ -1,7 +1,4 @@
-// Stand-in for the Unity engine's object copying behind Object.Instantiate (Unity engine internals): a GameObject is
-// copied with its components and children; each component's fields are copied (collections copied, serialized
-// [Serializable] values deeply, UnityEvents empty as their run-time listeners are not serialized), and references
-// into the copied hierarchy are pointed at the copies.
+// Stand-in for the engine's copying behind Object.Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -85,7 +82,6 @@ namespace StandIn
             return go;
         }
 
-        // Copies the fields declared below a stand-in base type (a RectTransform's own fields).
         static void CopyFields(object from, object to, Type stopAt)
         {
             for (Type t = from.GetType(); t != null && t != stopAt; t = t.BaseType)
@@ -108,9 +104,7 @@ namespace StandIn
                 }
         }
 
-        // A reference into the copied hierarchy becomes the copy. Arrays, lists, dictionaries and sets are copied so
-        // that the copy does not share them with the original; serialized [Serializable] objects are copied deeply,
-        // as Unity's serializer does.
+        // Serialized [Serializable] objects are copied deeply, as Unity's serializer does.
         static object CopyValue(object value, Type declared, Dictionary<Object, Object> map, bool serialized, int depth)
         {
             if (value == null) return null;

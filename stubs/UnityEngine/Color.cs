@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color (Unity engine): an RGBA colour of floats in 0..1.
+// Stand-in for UnityEngine.Color: an RGBA colour of floats in 0..1.
 using System;
 using System.Globalization;
 

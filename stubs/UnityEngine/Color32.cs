@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color32 (Unity engine): an RGBA colour of bytes, converting to and from Color.
+// Stand-in for UnityEngine.Color32: an RGBA colour of bytes, converting to and from Color.
 using System;
 using System.Globalization;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Component (Unity engine): a part attached to a GameObject, with the GetComponent family.
+// Stand-in for UnityEngine.Component: a part attached to a GameObject, with the GetComponent family.
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate and
-// AsyncOperation (Unity engine): what a coroutine can wait for. StandIn.Loop resumes them.
+// Stand-in for UnityEngine.Coroutine and what a coroutine can wait for (WaitForSeconds, AsyncOperation, ...).
 using System.Collections;
 
 namespace UnityEngine
@@ -30,6 +29,5 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    // What an unload of assets answers.
     public class AsyncOperation : YieldInstruction { }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the UnityEngine.Experimental.UIElements namespace (Unity engine): Global.cs has a `using` of it and
-// takes no type from it, so the namespace holds only this internal marker, which makes it exist.
+// Stand-in for UnityEngine.Experimental.UIElements: Global.cs names it in a `using` only.
 namespace UnityEngine.Experimental.UIElements
 {
     internal static class NamespaceMarker { }

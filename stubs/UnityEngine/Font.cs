@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Font (Unity engine): a font asset with its material; the device has a fixed set of
-// OS fonts, from which dynamic fonts are made by name.
+// Stand-in for UnityEngine.Font: dynamic fonts are made from a fixed set of OS fonts.
 namespace UnityEngine
 {
     public class Font : Object

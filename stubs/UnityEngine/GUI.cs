@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.GUI (Unity engine, immediate-mode GUI): Button and Box as the game calls them.
-// Nothing is drawn; a button "pressed" through StandIn.Host.Click returns true once in the next OnGUI pass,
-// and the texts drawn in the last pass are kept for the host to show.
+// Stand-in for UnityEngine.GUI: Button and Box; a label clicked through StandIn.Host.Click presses once.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.GameObject (Unity engine): a named object holding a Transform and components,
-// active or not, with AddComponent/GetComponent and Find.
+// Stand-in for UnityEngine.GameObject.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -59,7 +58,6 @@ namespace UnityEngine
             }
         }
 
-        // Active for component searches, whether in the scene or an asset.
         internal bool activeInTree
         {
             get
@@ -88,7 +86,6 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             if (c is Transform)
             {
-                // A RectTransform (or other Transform kind) takes the place of the plain Transform.
                 Transform old = transform;
                 ((Transform)c).TakeOver(old);
                 components.RemoveAt(0);
@@ -112,8 +109,7 @@ namespace UnityEngine
             return null;
         }
 
-        // A placeholder prefab holds whatever concrete component is asked of it, with its references filled
-        // with blank objects as in a built scene.
+        // A placeholder prefab holds whatever concrete component is asked of it.
         internal Component FindOrHold(Type type)
         {
             Component c = FindComponent(type);

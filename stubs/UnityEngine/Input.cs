@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input (Unity engine): no device gives input, so no key is held and the pointer rests at (0, 0).
+// Stand-in for UnityEngine.Input: no device gives input.
 namespace UnityEngine
 {
     public static class Input

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.LayerMask (Unity engine): a bit mask of layers, and NameToLayer over Unity's built-in
-// layer names (the project's own layer names are not known here, so they answer -1 as an unknown name does).
+// Stand-in for UnityEngine.LayerMask: Unity's built-in layer names only; others answer -1.
 using System;
 
 namespace UnityEngine

@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine's player loop (Unity engine internals): the scene's root objects, the lifecycle
-// messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines, Invoke timers,
-// deferred Destroy and scene loads. Driven frame by frame by StandIn.Host.
+// Stand-in for the engine's player loop: messages, coroutines, Invoke, deferred Destroy and scene loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,8 +27,6 @@ namespace StandIn
             public float rate;
         }
 
-        // ---------- roots ----------
-
         internal static void AddRoot(GameObject go) { if (!Roots.Contains(go)) Roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { Roots.Remove(go); }
 
@@ -50,8 +46,6 @@ namespace StandIn
                 foreach (Object o in Walk(child.gameObject, type)) yield return o;
         }
 
-        // ---------- messages ----------
-
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messageCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly string[] messageNames =
         {
@@ -59,7 +53,6 @@ namespace StandIn
             "OnApplicationPause", "OnApplicationFocus", "OnApplicationQuit"
         };
 
-        // The engine message a component's class (or a base class) declares, private ones included.
         internal static MethodInfo Message(Type type, string name)
         {
             Dictionary<string, MethodInfo> map;
@@ -124,10 +117,6 @@ namespace StandIn
 
         internal static void Log(string message) { if (LogOn) Console.Error.WriteLine("[engine] " + message); }
 
-        // ---------- activation ----------
-
-        // Brings a component's lifecycle in line with its state: Awake once when its object is active in the scene,
-        // OnEnable/OnDisable as it becomes active and enabled or not; coroutines stop when its object goes inactive.
         internal static void Sync(Component c)
         {
             if (Suspended > 0 || c.destroyed || c.destroyPending || c.owner == null) return;
@@ -161,8 +150,6 @@ namespace StandIn
             foreach (Component c in go.components.ToArray()) Sync(c);
             foreach (Transform child in go.transform.children.ToArray()) SyncTree(child.gameObject);
         }
-
-        // ---------- destroy ----------
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
@@ -246,8 +233,6 @@ namespace StandIn
             }
         }
 
-        // ---------- coroutines ----------
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             if (routine == null) throw new NullReferenceException("StartCoroutine: routine is null");
@@ -275,7 +260,6 @@ namespace StandIn
             return null;
         }
 
-        // Runs a coroutine to its next yield and notes what it waits for.
         static void Step(Coroutine co)
         {
             while (true)
@@ -342,7 +326,6 @@ namespace StandIn
             if (child != null && child.nested && child.parent == co) Stop(child);
         }
 
-        // Stops the owner's coroutines started by that method's name.
         internal static void StopCoroutine(MonoBehaviour owner, string methodName)
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -389,8 +372,6 @@ namespace StandIn
             }
             return p;
         }
-
-        // ---------- Invoke ----------
 
         internal static void AddInvoke(MonoBehaviour target, string method, float delay, float rate)
         {
@@ -439,8 +420,6 @@ namespace StandIn
             return m;
         }
 
-        // ---------- the frame ----------
-
         internal static void Frame(float seconds)
         {
             InFrame = true;
@@ -484,7 +463,6 @@ namespace StandIn
                 if (!c.destroyed) Send(c, message, args);
         }
 
-        // Everything goes at once, without messages.
         internal static void Clear()
         {
             foreach (GameObject root in Roots.ToArray()) DestroyNow(root, false);

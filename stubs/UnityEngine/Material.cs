@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Material (Unity engine): keeps the shader and the property values set on it;
-// color is the "_Color" property (white until set) and mainTexture the "_MainTex" one.
+// Stand-in for UnityEngine.Material: keeps its shader and property values ("_Color", "_MainTex").
 using System.Collections.Generic;
 
 namespace UnityEngine

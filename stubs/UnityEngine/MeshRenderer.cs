@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MeshRenderer (Unity engine): a Renderer for a mesh.
+// Stand-in for UnityEngine.MeshRenderer: a Renderer for a mesh.
 namespace UnityEngine
 {
     public class MeshRenderer : Renderer

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour (Unity engine): the base of game scripts, with coroutines and Invoke by method name.
-// The engine messages (Awake, Start, Update, ...) are called by the frame loop in StandIn.Loop.
+// Stand-in for UnityEngine.MonoBehaviour: coroutines and Invoke by method name; StandIn.Loop sends the messages.
 using System.Collections;
 using StandIn;
 

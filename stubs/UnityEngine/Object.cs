@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Object (Unity engine): names, instance ids, Destroy at the end of the frame,
-// Instantiate copying a GameObject hierarchy, FindObjectOfType, DontDestroyOnLoad, and the "destroyed equals null" rules.
+// Stand-in for UnityEngine.Object: ids, Destroy, Instantiate and the "destroyed equals null" rule.
 using StandIn;
 
 namespace UnityEngine
@@ -53,7 +52,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !Same(a, b); }
         public static implicit operator bool(Object o) { return Alive(o); }
 
-        // Copies made by Instantiate start with fresh engine state.
         internal Object ShallowCopy()
         {
             var copy = (Object)MemberwiseClone();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ParticleSystem (Unity engine): there is no particle simulation; the calls do nothing.
+// Stand-in for UnityEngine.ParticleSystem: there is no particle simulation; the calls do nothing.
 namespace UnityEngine
 {
     public class ParticleSystem : Component

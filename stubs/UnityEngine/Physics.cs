@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics and RaycastHit (Unity engine): there is no physics world, so a ray hits nothing.
+// Stand-in for UnityEngine.Physics and RaycastHit: there is no physics world, so a ray hits nothing.
 namespace UnityEngine
 {
     public static class Physics

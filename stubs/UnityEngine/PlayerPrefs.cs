@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs (Unity engine): int, float and string values by key, kept in memory and
-// written to playerprefs.json in Application.persistentDataPath by Save (and when the host quits); read on first use.
+// Stand-in for UnityEngine.PlayerPrefs: kept in playerprefs.json in Application.persistentDataPath.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -69,7 +68,6 @@ namespace UnityEngine
             File.WriteAllBytes(FilePath, buffer.ToArray());
         }
 
-        // Reads the saved values of the current data folder, dropping what was not saved.
         internal static void Reload()
         {
             values = new Dictionary<string, object>();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Quaternion (Unity engine): rotations with Unity's Euler order (Z, then X, then Y) in degrees.
+// Stand-in for UnityEngine.Quaternion: Unity's Euler order (Z, then X, then Y), in degrees.
 using System;
 using System.Globalization;
 
@@ -23,7 +23,6 @@ namespace UnityEngine
             return new Quaternion(axis == 0 ? s : 0f, axis == 1 ? s : 0f, axis == 2 ? s : 0f, c);
         }
 
-        // Rotates z degrees around z, then x degrees around x, then y degrees around y.
         public static Quaternion Euler(float x, float y, float z)
         {
             return AxisRotation(y, 1) * AxisRotation(x, 0) * AxisRotation(z, 2);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Random (Unity engine): Range for ints (max excluded) and floats (both ends included).
+// Stand-in for UnityEngine.Random: Range for ints (max excluded) and floats (both ends included).
 namespace UnityEngine
 {
     public static class Random

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.RectTransform (Unity engine): a Transform of a UI element that keeps its anchors,
-// anchored position and size; no layout is computed.
+// Stand-in for UnityEngine.RectTransform: keeps anchors, anchored position and size; no layout.
 namespace UnityEngine
 {
     public class RectTransform : Transform

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RenderTexture (Unity engine): a texture a camera renders into; nothing is drawn here.
+// Stand-in for UnityEngine.RenderTexture: a texture a camera renders into; nothing is drawn here.
 namespace UnityEngine
 {
     public class RenderTexture : Texture

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.Renderer (Unity engine): draws nothing; keeps whether it is enabled and its material.
-// Reading material gives the renderer a material of its own, as in Unity: a copy made by Instantiate copies the
-// material it shared on its first read.
+// Stand-in for UnityEngine.Renderer: draws nothing; reading material makes the renderer's own copy, as in Unity.
 namespace UnityEngine
 {
     public class Renderer : Component

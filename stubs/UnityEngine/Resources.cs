@@ -1,10 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): TextAssets from the data files copied beside the program
-// (Resources/<path>.<any extension> under Application.dataPath); a ScriptableObject asset from its data file
-// Resources/<path>.json, filled by JsonUtility's rules as Unity deserializes the asset; any other asset, or a path with
-// no file, is a blank placeholder of the asked type. A placeholder prefab (GameObject) is not in the scene and holds
-// whatever component is asked of it (the component type and values the host declared for its path, if any:
-// Host.PrefabHolds).
-// FindObjectsOfTypeAll answers the scene's objects, active or not, and the loaded assets.
+// Stand-in for UnityEngine.Resources: data files beside the program; other assets are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -97,8 +91,7 @@ namespace UnityEngine
             return o;
         }
 
-        // A ScriptableObject asset: made without messages, filled from its JSON with JsonUtility's rules and with Unity's
-        // rule for a loaded asset (no serialized string, array, list or nested object is null), then sent Awake and OnEnable.
+        // Unity's rule for a loaded asset: no serialized string, array, list or nested object is null.
         static Object Asset(Type type, string name, string json)
         {
             ScriptableObject so;
@@ -123,7 +116,6 @@ namespace UnityEngine
             return (GameObject)Cached(path, typeof(GameObject), () => new GameObject(LastName(path), true) { placeholder = true, prefabPath = path });
         }
 
-        // What the host says placeholder prefabs hold (Host.PrefabHolds), by path: a component type and a field value.
         sealed class HeldValue { internal Type type; internal string field; internal object value; }
         static readonly Dictionary<string, List<HeldValue>> held = new Dictionary<string, List<HeldValue>>(StringComparer.OrdinalIgnoreCase);
 
@@ -134,7 +126,6 @@ namespace UnityEngine
             values.Add(new HeldValue { type = type, field = field, value = value });
         }
 
-        // The component type the prefab at that path holds for a caller asking for the given type.
         internal static Type HeldType(string path, Type asked)
         {
             List<HeldValue> values;
@@ -173,7 +164,7 @@ namespace UnityEngine
             return slash < 0 ? path : path.Substring(slash + 1);
         }
 
-        // The data file for a resource path, any extension; names are matched without regard to case, as Unity does.
+        // Names match without regard to case, as in Unity.
         static string FindFile(string path)
         {
             string dir = FindPath(Path.GetDirectoryName(path.Replace('\\', '/')) ?? "", true);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ScriptableObject (Unity engine): a data asset; one made gets Awake and OnEnable.
+// Stand-in for UnityEngine.ScriptableObject: a data asset; one made gets Awake and OnEnable.
 using System;
 using StandIn;
 

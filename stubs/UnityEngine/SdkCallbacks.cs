@@ -1,5 +1,4 @@
-// Part of the host (namespace StandIn, not Unity API): the SDK stand-ins deliver their answers and events through
-// it on the next frame, as the native SDKs do from their own threads.
+// Part of the host (namespace StandIn): SDK stand-ins answer through it on the next frame, as native SDKs do.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Shader (Unity engine): a shader known by name; Find gives one per name.
+// Stand-in for UnityEngine.Shader: a shader known by name; Find gives one per name.
 using System.Collections.Generic;
 
 namespace UnityEngine

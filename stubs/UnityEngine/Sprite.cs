@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Sprite (Unity engine): a picture asset; Create makes one from a texture.
+// Stand-in for UnityEngine.Sprite: a picture asset; Create makes one from a texture.
 namespace UnityEngine
 {
     public class Sprite : Object

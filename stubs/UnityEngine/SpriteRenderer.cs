@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SpriteRenderer (Unity engine): a Renderer that keeps its sprite and tint colour (white at first).
+// Stand-in for UnityEngine.SpriteRenderer: keeps its sprite and tint colour (white at first).
 namespace UnityEngine
 {
     public class SpriteRenderer : Renderer

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.StaticBatchingUtility (Unity engine): there are no meshes to combine, so Combine does nothing.
+// Stand-in for UnityEngine.StaticBatchingUtility: there are no meshes to combine.
 namespace UnityEngine
 {
     public static class StaticBatchingUtility

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SystemInfo (Unity engine): one fixed device.
+// Stand-in for UnityEngine.SystemInfo: one fixed device.
 namespace UnityEngine
 {
     public static class SystemInfo

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.TextAsset (Unity engine): the text and bytes of a data file loaded through Resources.
+// Stand-in for UnityEngine.TextAsset: the text and bytes of a data file loaded through Resources.
 using System.Text;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.TextMesh (Unity engine): 3D text that keeps its text, colour (white at first) and font.
+// Stand-in for UnityEngine.TextMesh: 3D text that keeps its text, colour (white at first) and font.
 namespace UnityEngine
 {
     public class TextMesh : Component

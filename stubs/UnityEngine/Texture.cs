@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture (Unity engine): an image asset with a size.
+// Stand-in for UnityEngine.Texture: an image asset with a size.
 namespace UnityEngine
 {
     public class Texture : Object

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Time (Unity engine): the game clock. It moves only when the frame loop runs a frame.
+// Stand-in for UnityEngine.Time: the game clock. It moves only when the frame loop runs a frame.
 namespace UnityEngine
 {
     public static class Time

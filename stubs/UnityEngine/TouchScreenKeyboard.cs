@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.TouchScreenKeyboard (Unity engine): Open gives an on-screen keyboard object that keeps
-// its text and stays open (active, not done, not cancelled) until the game or a test closes it. What the player
-// types comes through StandIn.Host.Type, into the keyboard opened last while it is still open.
+// Stand-in for UnityEngine.TouchScreenKeyboard: stays open until closed; StandIn.Host.Type types into it.
 namespace UnityEngine
 {
     public enum TouchScreenKeyboardType { Default = 0 }
@@ -29,7 +27,6 @@ namespace UnityEngine
             return opened;
         }
 
-        // The player types text into the open keyboard (replacing what it holds) and presses its done key.
         internal static bool Type(string text)
         {
             if (opened == null || !opened.active || opened.done || opened.wasCanceled)

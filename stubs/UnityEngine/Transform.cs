@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Transform (Unity engine): position, rotation and scale of a GameObject relative to its
-// parent, the parent/children hierarchy, and the world values computed through the parent chain.
+// Stand-in for UnityEngine.Transform: local position, rotation and scale, the hierarchy and the world values.
 using System.Collections;
 using System.Collections.Generic;
 using StandIn;
@@ -16,7 +15,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        // A Transform kind added later (RectTransform) takes the place, values and links of the plain one.
+        // A RectTransform added later takes the plain Transform's place, values and links.
         internal void TakeOver(Transform old)
         {
             localPos = old.localPos; localRot = old.localRot; localScl = old.localScl;
@@ -125,7 +124,6 @@ namespace UnityEngine
             parentTransform.children.Insert(0, this);
         }
 
-        // Finds a child by name, or by a path of names separated by '/', inactive ones included.
         public Transform Find(string path)
         {
             Transform t = this;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector2 (Unity engine): a 2D vector value with Unity's approximate equality.
+// Stand-in for UnityEngine.Vector2: a 2D vector value with Unity's approximate equality.
 using System;
 using System.Globalization;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector3 (Unity engine): a 3D vector value with Unity's approximate equality.
+// Stand-in for UnityEngine.Vector3: a 3D vector value with Unity's approximate equality.
 using System;
 using System.Globalization;
 
@@ -23,7 +23,6 @@ namespace UnityEngine
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
 
-        // Component-wise product (used for scales along the parent chain).
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector4 (Unity engine): a four-float value, as handed to Material.SetVector.
+// Stand-in for UnityEngine.Vector4: a four-float value, as handed to Material.SetVector.
 using System;
 using System.Globalization;
 

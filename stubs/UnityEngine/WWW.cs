@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity engine): a web request over HttpClient (or a file:// read), started in the
-// constructor; isDone turns true when the answer has arrived. A failed request, or an HTTP status other than 2xx,
-// sets error ("404 Not Found", or the failure's message); text and bytes hold the body.
+// Stand-in for UnityEngine.WWW: a request over HttpClient (or a file:// read), started in the constructor.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,7 +85,7 @@ namespace UnityEngine
             }
         }
 
-        // The body read as a PNG; a body that is not one gives Unity's 8x8 stand-in image.
+        // A body that is not a PNG gives Unity's 8x8 stand-in image.
         public Texture2D texture
         {
             get

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWWForm (Unity engine): form fields sent by WWW as an url-encoded POST body.
+// Stand-in for UnityEngine.WWWForm: form fields sent by WWW as an url-encoded POST body.
 using System.Collections.Generic;
 using System.Net;
 using System.Text;

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): the builder that collects the game's products, and the standard module.
+// Stand-in for Unity IAP's ConfigurationBuilder and standard purchasing module.
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Extension;
 
@@ -15,7 +15,6 @@ namespace UnityEngine.Purchasing
             return new ConfigurationBuilder();
         }
 
-        // Products in the order they were added; adding an id again replaces it.
         internal List<ProductDefinition> Definitions { get { return added; } }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)

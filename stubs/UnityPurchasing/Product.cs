@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): products as the store knows them, and the purchase event's arguments.
+// Stand-in for Unity IAP's Product and the purchase event's arguments.
 using System;
 
 namespace UnityEngine.Purchasing

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): the listener, controller and extension interfaces and the result enums.
+// Stand-in for Unity IAP's listener, controller and extension interfaces and result enums.
 using System;
 using UnityEngine.Purchasing.Extension;
 
@@ -23,7 +23,6 @@ namespace UnityEngine.Purchasing
         T GetExtension<T>() where T : IStoreExtension;
     }
 
-    // Restore (the App Store's button): completes with nothing restored.
     public interface IAppleExtensions : IStoreExtension
     {
         void RestoreTransactions(Action<bool> callback);

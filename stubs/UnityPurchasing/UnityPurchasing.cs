@@ -1,7 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): UnityPurchasing.Initialize and the store behind the controller. The store
-// knows the products the builder was given, each with a placeholder price text (the builder carries no price); every
-// purchase fails as unpaid (PaymentDeclined) on the next frame, unless a test armed StandIn.StoreTestHook; restore completes
-// with nothing restored. Receipts carry no valid signature.
+// Stand-in for Unity IAP's UnityPurchasing and store: a purchase fails unpaid unless StoreTestHook is armed.
 using System;
 using System.Collections.Generic;
 using System.Text.Encodings.Web;
@@ -87,8 +84,7 @@ namespace StandIn
             if (callback != null) SdkCallbacks.Post(() => callback(true));
         }
 
-        // Unity IAP's receipt shape (Store, TransactionID, Payload); a Google Play payload holds the purchase json and an
-        // empty signature, so no validation can pass.
+        // Unity IAP's receipt shape; the empty signature never validates.
         static string Receipt(Product product)
         {
             bool google = Application.platform == RuntimePlatform.Android;

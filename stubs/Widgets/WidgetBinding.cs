@@ -1,5 +1,4 @@
-// Stand-in for the maker's native iOS widget plugin (WidgetBinding, global namespace): inert. A new timer gets a fresh
-// non-zero id.
+// Stand-in for the maker's native iOS widget plugin (WidgetBinding): inert.
 using UnityEngine;
 
 public static class WidgetBinding

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): takes listeners; nothing here raises it
-// (a button is pressed by calling its method).
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction: keeps listeners; nothing raises it here.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();

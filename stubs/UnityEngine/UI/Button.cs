@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Button (Unity UI): a button whose onClick event holds the listeners a click calls.
+// Stand-in for UnityEngine.UI.Button: a button whose onClick event holds the listeners a click calls.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI

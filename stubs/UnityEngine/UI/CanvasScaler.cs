@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.CanvasScaler (Unity UI): keeps its scale mode; nothing is scaled.
+// Stand-in for UnityEngine.UI.CanvasScaler: keeps its scale mode; nothing is scaled.
 namespace UnityEngine.UI
 {
     public class CanvasScaler : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Graphic (Unity UI): the base of drawn UI elements; keeps its colour (white at first).
+// Stand-in for UnityEngine.UI.Graphic: the base of drawn UI elements; keeps its colour (white at first).
 namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Image (Unity UI): a UI picture that keeps its sprite.
+// Stand-in for UnityEngine.UI.Image: a UI picture that keeps its sprite.
 namespace UnityEngine.UI
 {
     public class Image : Graphic

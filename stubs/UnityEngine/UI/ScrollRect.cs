@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect (Unity UI): a scroll view; the drag handlers are there for subclasses to
-// override, and move no content here, as nothing is laid out.
+// Stand-in for UnityEngine.UI.ScrollRect: the drag handlers move nothing, as nothing is laid out.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

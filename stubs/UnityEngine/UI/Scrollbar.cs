@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Scrollbar (Unity UI): keeps the size of its handle (0..1).
+// Stand-in for UnityEngine.UI.Scrollbar: keeps the size of its handle (0..1).
 namespace UnityEngine.UI
 {
     public class Scrollbar : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Text (Unity UI): a UI label that keeps its text, font and font size.
+// Stand-in for UnityEngine.UI.Text: a UI label that keeps its text, font and font size.
 namespace UnityEngine.UI
 {
     public class Text : Graphic
