@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using StandIn;
 using Xunit;
 
-// The development scenes (the race prototype and the game simulator) and the raw sheet imports their buttons make.
 public class DevelopmentScenesTests
 {
     [Fact]
@@ -37,8 +36,7 @@ public class DevelopmentScenesTests
         string menu = PlayerSession.RunScene(PlayerSession.NewSaveFolder(), null, data,
             PlayerMoves.Join(PlayerMoves.BuyStreetFox, "show", "quit"));
 
-        // The upgrade map balances the first two boss races for the simulator's car (Street Fox) with its upgrades at
-        // 1 and at 2; the row of another car is left alone.
+        // The map balances the first two boss races for Street Fox at upgrades 1 and 2; another car's row stays.
         BossRaceData[] boss = saved.tiers[0].bossRaceGroup.races;
         Assert.InRange(boss[0].targetTime, 10000, shipped.tiers[0].bossRaceGroup.races[0].targetTime - 1);
         Assert.InRange(boss[1].targetTime, 10000, boss[0].targetTime - 1);
@@ -114,8 +112,6 @@ public class DevelopmentScenesTests
             return (GameData)new XmlSerializer(typeof(GameData)).Deserialize(file);
     }
 
-    // A fresh save folder holding the raw sheets given (name, then text: the key row and the rows) as downloaded
-    // sheets, with a sheet list naming only them.
     private static void UseSheets(params string[] namesAndTexts)
     {
         string folder = PlayerSession.NewSaveFolder();

@@ -9,8 +9,6 @@ using MIVEFEN.GoogleDriveAccess;
 using StandIn;
 using Xunit;
 
-// The app rater's config and the TSV data come from a small server of the test's own, at the address the game's
-// settings name (the parameters' apprater_config_url, the TSV config's exportUrlOverride).
 public class DownloadsAndNotificationsTests
 {
     private const string RaterConfig = "{\"apprater_config_id\": \"local\", \"apprater_cond_gamesession\": \"1\", " +
@@ -105,7 +103,6 @@ public class DownloadsAndNotificationsTests
     }
 }
 
-// A small HTTP server on this machine answering every request under its prefix, until disposed.
 public sealed class LocalServer : IDisposable
 {
     private readonly HttpListener listener = new HttpListener();

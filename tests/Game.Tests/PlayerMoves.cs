@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// What a player types for the moves the job tests share.
 public static class PlayerMoves
 {
     // From the map: buys Street Fox (1 000 cash) at the dealer and comes back to the map with it.
@@ -13,8 +12,7 @@ public static class PlayerMoves
         "press MenuControl GoBack", "wait 1"
     };
 
-    // In the race scene with Street Fox: a perfect launch, the nitro and a perfect shift in every gear, then on
-    // to the results.
+    // In the race scene: a perfect launch, the nitro and perfect shifts, then the results.
     public static readonly string[] DriveWell = {
         "press RaceControl ThrottleDownAction", "wait 2.75", "press RaceControl ThrottleUpAction",
         "wait 2.51667", "press RaceControl NitroAction", "press RaceControl ShiftAction",

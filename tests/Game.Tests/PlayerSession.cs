@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-// Starts the game as a player does (the Player program, a fresh process on its own save folder) and feeds it commands.
 public static class PlayerSession
 {
     public static string NewSaveFolder()
@@ -12,19 +11,16 @@ public static class PlayerSession
         return folder;
     }
 
-    // What the Player printed, its error lines included.
     public static string Run(string saveFolder, params string[] commands)
     {
         return RunInLanguage(saveFolder, null, commands);
     }
 
-    // As above, on a device whose language is the one named (e.g. German).
     public static string RunInLanguage(string saveFolder, string systemLanguage, params string[] commands)
     {
         return Start(saveFolder, systemLanguage, null, null, commands);
     }
 
-    // A copy of the program's data folder (its Resources), for runs whose development tools save the game's data there.
     public static string NewDataFolder()
     {
         string folder = NewSaveFolder();
@@ -37,8 +33,7 @@ public static class PlayerSession
         return folder;
     }
 
-    // As Run, starting the scene named (e.g. the development scene ProtoRace; null: the menu) on the data folder given
-    // (null: the program's own).
+    // As Run, from the scene named (null: the menu) on the data folder given (null: the program's own).
     public static string RunScene(string saveFolder, string scene, string dataFolder, params string[] commands)
     {
         return Start(saveFolder, null, scene, dataFolder, commands);

@@ -1,4 +1,3 @@
-// Cars for the race simulation tests: stats and a six-gear engine profile as the game data holds them.
 public static class RaceCars
 {
     public static EngineProfile Profile()
@@ -37,8 +36,7 @@ public static class RaceCars
         };
     }
 
-    // Ticks the race until every car has crossed the line. Each car given a grade is driven like a player:
-    // revving into the perfect launch window, then shifting when the shift would get that grade.
+    // Drives each car given a grade like a player: a perfect launch, then shifts of that grade.
     public static void RunToFinish(SimRace race, params Car.ShiftType?[] shiftOn)
     {
         for (int frame = 0; frame < 64 * 60 && !race.IsRaceFinished(); frame++) {

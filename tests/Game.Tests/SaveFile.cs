@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Text.Json.Nodes;
 
-// The save the game wrote: PlayerPrefs' file, and in it the game's save record (SaveManager's "Main"), an entry a
-// key. Tests read it, and change it as an earlier session would have left it.
 public static class SaveFile
 {
     private static string PrefsFile(string saveFolder)
@@ -28,7 +26,6 @@ public static class SaveFile
         return (string)JsonNode.Parse(Pref(saveFolder, "Main"))[key];
     }
 
-    // Changes one entry of the save record, itself JSON.
     public static void EditEntry(string saveFolder, string key, Action<JsonNode> edit)
     {
         JsonNode main = JsonNode.Parse(Pref(saveFolder, "Main"));

@@ -127,12 +127,10 @@ public class ShopTests
         Assert.Equal(2, lootbox.improvedDrops.Count);
         Assert.All(lootbox.improvedDrops, d => Assert.Equal(LootboxDrop.Source.Improved, d.source));
         Assert.Equal(6, lootbox.allDrops.Count);
-        // Every sub-part the box's tier and type tables can roll is one of the data's sub-parts.
         Assert.All(lootbox.allDrops.Where(d => d.type == LootboxDropType.SubPart), d => Assert.NotNull(CarManager.Instance.GetSubPart(d.id)));
         Host.Reset();
     }
 
-    // Moves the time the free lootbox was claimed back, as if that much time had passed since.
     private static void MoveLootboxClaimBack(string save, TimeSpan time)
     {
         SaveFile.EditEntry(save, "LB", lootboxes => {

@@ -4,8 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// The Facebook stand-in has one player and no friends: a friend's app request is posted to the player's requests here,
-// as Facebook would hold it.
+// The Facebook stand-in has no friends: a friend's request is posted to the player's requests here.
 public class SocialTests
 {
     [Fact]
@@ -88,7 +87,6 @@ public class SocialTests
         Host.Reset();
     }
 
-    // The social side starts on a new save, and the player logs in to Facebook.
     private static void StartLoggedIn()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", PlayerSession.NewSaveFolder());
@@ -99,7 +97,6 @@ public class SocialTests
         Host.RunFrames(2, Player.FrameSeconds);
     }
 
-    // A friend's gift or ask, as Facebook holds it for the player.
     private static void FriendSends(string friendId, string data)
     {
         new GraphRequest {

@@ -11,8 +11,7 @@ public class VersusTests
         "press MapPane ForceSelect RaceBoss", "press MapPane RaceAction", PlayerMoves.DriveWell,
         "press RaceControl ContinueAction", "wait 1");
 
-    // From the start: Street Fox with an upgrade wins the tier's first two boss races, which opens versus, and the
-    // player opens it. The game server has no other players: the game's dummy replays (Dave, Lena, Marco) are listed.
+    // The game server has no other players: the game's dummy replays (Dave, Lena, Marco) are listed.
     private static readonly string[] OpenVersus = PlayerMoves.Join(PlayerMoves.BuyStreetFox,
         "press CarInfoDisplay PressedAction", "wait 1", "press GaragePane UpgradesAction", "wait 1",
         "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction",
@@ -20,7 +19,6 @@ public class VersusTests
         "press MenuControl GoBack", "wait 1", "press MenuControl GoBack", "wait 1",
         BossRace, BossRace, "press VersusMapItem ButtonAction", "wait 2");
 
-    // Chooses a replay card and waits for the opponent's opening bet.
     private static string[] ChooseReplay(string item)
     {
         return new[] { "press " + item + " PressedAction", "wait 8" };
