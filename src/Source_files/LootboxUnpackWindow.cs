@@ -71,7 +71,7 @@ public class LootboxUnpackWindow : Window, IEscapeBackable {
     [SerializeField]
     private Animator        openGlowAnim;
 
-    private readonly bool   canWatchVideoToImprove = true;
+    private readonly bool   canWatchVideoToImprove;
 
     public override void Show() {
         base.Show();
@@ -258,7 +258,7 @@ public class LootboxUnpackWindow : Window, IEscapeBackable {
             var cardObj = hiddenCards[i];
             GameObject.Destroy(cardObj.gameObject);
         }
-        hiddenCards = hiddenCards.GetRange(0, Math.Min(hiddenCards.Count, 1));
+        hiddenCards = new List<Transform> { hiddenCards[0] };
     }
 
     private void DestroyAllHiddenCards() {

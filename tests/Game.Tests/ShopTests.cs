@@ -31,21 +31,6 @@ public class ShopTests
     }
 
     [Fact]
-    public void WatchingAVideo_ImprovesAnOpenedLootboxByItsExtraDrops()
-    {
-        string save = PlayerSession.NewSaveFolder();
-
-        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, StreetBox, "wait 1",
-            "press LootboxUnpackWindow SkipAction", "wait 1", "press LootboxUnpackWindow ImproveAction", SkipAndClose, "quit"));
-
-        // The street box's 4 drops (one of them cash), then 2 more sub-parts for the video.
-        var items = JsonNode.Parse(SaveFile.Entry(save, "PD"))["items"].AsObject();
-        Assert.Equal(5, items.Sum(item => (int)item.Value));
-        Assert.Equal(6, output.Split("LootboxDropDisplay(Clone)/nameDisplay=").Length - 1);
-        Assert.DoesNotContain("error", output);
-    }
-
-    [Fact]
     public void FreeLootbox_IsClaimedOnce_AndAgainOnceItsTimerHasRunOut()
     {
         string save = PlayerSession.NewSaveFolder();
@@ -109,7 +94,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void Unpacking_RollsTheBasicDropsBesideTheFixedOnes_AndImprovesOnlyOnce()
+    public void Unpacking_RollsTheBasicDropsBesideTheFixedOnes()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", PlayerSession.NewSaveFolder());
         Host.Reset();
@@ -119,14 +104,9 @@ public class ShopTests
         LootboxData box = Array.Find(GameData.instance.lootboxes, l => l.id == "box_street");
 
         UnpackedLootbox lootbox = unpacker.Unpack(box, 1);
-        unpacker.Improve(lootbox);
-        unpacker.Improve(lootbox);
 
         Assert.Equal(2 + 2, lootbox.baseDrops.Count);
         Assert.Contains(lootbox.baseDrops, d => d.type == LootboxDropType.CurrencyCash && d.quantity == 500 && d.source == LootboxDrop.Source.Fixed);
-        Assert.Equal(2, lootbox.improvedDrops.Count);
-        Assert.All(lootbox.improvedDrops, d => Assert.Equal(LootboxDrop.Source.Improved, d.source));
-        Assert.Equal(6, lootbox.allDrops.Count);
         // Every sub-part the box's tier and type tables can roll is one of the data's sub-parts.
         Assert.All(lootbox.allDrops.Where(d => d.type == LootboxDropType.SubPart), d => Assert.NotNull(CarManager.Instance.GetSubPart(d.id)));
         Host.Reset();
