@@ -47,7 +47,7 @@ namespace Revive {
 		}
 		#region [ PARAM ]
 
-		static string defaultJsonContent = "<html><ObraTiaContentOfCompetition>{\"ID\": 13," +
+		static string defaultJsonContent = "<ObraTiaContentOfCompetition>{\"ID\": 13" +
 			"\"main_competition_button\":\"maincompetitionbutton\"," +
 			"\"main_competition_button_off\":\"maincompetitionbuttonoff\"," +
 			"\"main_competition_button_noInternet\":\"maincompetitionbuttonnoInternet\"," +
@@ -58,10 +58,10 @@ namespace Revive {
 			"\"fc_face_btn_2\":\"\"," +
 			"\"fc_face_ppup_key_received_1\":\"\"," +
 			"\"fc_face_ppup_key_received_2\":\"\"," +
-			"\"competition_logo\":\"\"," +
+			"\"competition_logo\":\"http://competition-content.example/images/logo.png\"," +
 			"\"no_send_bottom\":\"\"," +
-			"\"no_send_bottom_txt\":\"\"" +
-			"}</ObraTiaContentOfCompetition></html>";
+			"\"no_send_bottom_txt\":\"\"," +
+			"}</ObraTiaContentOfCompetition>";
 		
 		static bool DeviceIsConnected {
 			get {
@@ -79,7 +79,7 @@ namespace Revive {
 
 		IEnumerator GetConfiguration(WWWForm messageToSend){
 			yield return null;
-			string serverAdress = MIVEFEN.ProjectPluginParameters.ParameterManager.Instance.Get("competition_url");
+			string serverAdress = "http://competition-ads.example/revive3/www/delivery/afr.php";
 			int bytesDownloaded = 0;
 			float waitTime = 5;
 			using (UnityEngine.WWW request = new UnityEngine.WWW(serverAdress, messageToSend)) {
@@ -108,7 +108,7 @@ namespace Revive {
 
 		IEnumerator GetContent(WWWForm messageToSend){
 			yield return null;
-			string serverAdress = MIVEFEN.ProjectPluginParameters.ParameterManager.Instance.Get("competition_url");
+			string serverAdress = "http://competition-ads.example/revive3/www/delivery/afr.php";
 			int bytesDownloaded = 0;
 			float waitTime = 5;
 			using (UnityEngine.WWW request = new UnityEngine.WWW(serverAdress, messageToSend)) {
@@ -209,6 +209,7 @@ namespace Revive {
 
 		IEnumerator GetContentFromJson(string content){
 			yield return null;
+			SaveContent(content);
 			if(content != string.Empty){
 				string[] temp = content.Split(new string[] {"<ObraTiaContentOfCompetition>", "</ObraTiaContentOfCompetition>"}, StringSplitOptions.RemoveEmptyEntries);
 				if(temp.Length == 3){
@@ -237,10 +238,8 @@ namespace Revive {
 						free_car_image = (string)((IDictionary)objectOfcontent)["free_car_image"];
 					}catch{
 						Error("Parse Exepction");
-						yield break;
 						}
 					#endregion
-					SaveContent(content);
 
 					#region [ IMAGES ]
 
