@@ -87,7 +87,7 @@ namespace UnityEngine
             }
         }
 
-        // The body read as a PNG; a body that is not one gives Unity's 8x8 stand-in image.
+        // The body loaded into a texture; an empty body gives Unity's 8x8 stand-in image.
         public Texture2D texture
         {
             get
