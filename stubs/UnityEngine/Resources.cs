@@ -97,8 +97,8 @@ namespace UnityEngine
             return o;
         }
 
-        // A ScriptableObject asset: made without messages, filled from its JSON with JsonUtility's rules and with Unity's
-        // rule for a loaded asset (no serialized string, array, list or nested object is null), then sent Awake and OnEnable.
+        // A ScriptableObject asset: made without messages, filled from its JSON, its null arrays, lists and nested
+        // objects made as a scene's are, then sent Awake and OnEnable.
         static Object Asset(Type type, string name, string json)
         {
             ScriptableObject so;
@@ -113,7 +113,7 @@ namespace UnityEngine
             }
             so.name = name;
             JsonUtility.FromJsonOverwrite(json, so);
-            JsonUtility.FillNullFields(so);
+            SceneLoader.FillPlain(so);
             if (Loop.Suspended == 0) ScriptableObject.Awaken(so);
             return so;
         }
@@ -149,12 +149,7 @@ namespace UnityEngine
             List<HeldValue> values;
             if (path == null || !held.TryGetValue(path, out values)) return;
             foreach (HeldValue v in values)
-                if (v.type.IsInstanceOfType(component))
-                    for (Type t = component.GetType(); t != null; t = t.BaseType)
-                    {
-                        FieldInfo f = t.GetField(v.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                        if (f != null) { f.SetValue(component, v.value); break; }
-                    }
+                if (v.type.IsInstanceOfType(component)) SceneLoader.SetField(component, v.field, v.value);
         }
 
         internal static Object Placeholder(Type type, string name)
