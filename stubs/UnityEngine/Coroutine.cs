@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate and
+// Stand-in for UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForFixedUpdate and
 // AsyncOperation (Unity engine): what a coroutine can wait for. StandIn.Loop resumes them.
 using System.Collections;
 
@@ -25,8 +25,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 

@@ -355,7 +355,7 @@ namespace StandIn
                 if (co.owner == owner) End(co);
         }
 
-        enum Phase { Fixed, Update, EndOfFrame }
+        enum Phase { Fixed, Update }
 
         static void ResumeCoroutines(Phase phase)
         {
@@ -365,7 +365,6 @@ namespace StandIn
                 object y = co.waitingFor;
                 bool ready;
                 if (y is WaitForFixedUpdate) ready = phase == Phase.Fixed && co.yieldFrame < Time.frameCount;
-                else if (y is WaitForEndOfFrame) ready = phase == Phase.EndOfFrame;
                 else if (phase != Phase.Update || co.yieldFrame >= Time.frameCount) ready = false;
                 else if (y is WaitForSeconds) ready = Time.time >= co.resumeAt;
                 else if (y is Coroutine) ready = ((Coroutine)y).done && ((Coroutine)y).parent != co;   // ended before the wait began
@@ -462,7 +461,6 @@ namespace StandIn
                 GUI.BeginPass();
                 Each("OnGUI");
                 GUI.EndPass();
-                ResumeCoroutines(Phase.EndOfFrame);
                 RunDestroys();
             }
             finally
