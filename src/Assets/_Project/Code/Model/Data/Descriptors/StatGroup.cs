@@ -1,14 +1,21 @@
 using System;
+using System.ComponentModel;
 
 // A car's performance stats; a value type, so adding to a car's stats never changes the car's data.
 [Serializable]
 public struct StatGroup
 {
+    [DefaultValue(0)]
     public int power;
+    [DefaultValue(0)]
     public int weight;
+    [DefaultValue(0)]
     public int grip;
+    [DefaultValue(0)]
     public int gearbox;
+    [DefaultValue(0)]
     public int nitroTime;
+    [DefaultValue(0)]
     public int nitroPower;
 
     public StatGroup(int power, int weight, int grip, int gearbox, int nitroTime, int nitroPower)
