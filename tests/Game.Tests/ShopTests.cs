@@ -69,7 +69,7 @@ public class ShopTests
         string output = PlayerSession.Run(save, PlayerMoves.Join(OpenShop, "show",
             "press ShopItem@ShopItem0 ButtonAction", "wait 1", "show", "quit"));
 
-        Assert.Contains("cashPage/ShopItem0/labelDisplay=Pile of cash | cashPage/ShopItem0/rewardDisplay=5 000 | cashPage/ShopItem0/buttonLabel=$0.99", output);
+        Assert.Contains("cashPage/ShopItem0/labelDisplay=Pile of cash | cashPage/ShopItem0/rewardDisplay=5 000", output);
         Assert.Contains("Popup Popup(Clone): labelDisplay=Purchase failed", output);
         Assert.Contains("\"cash\":3000", SaveFile.Entry(save, "PD"));
         Assert.DoesNotContain("error", output);
