@@ -85,7 +85,7 @@ namespace UnityEngine
             }
         }
 
-        // A body that is not a PNG gives Unity's 8x8 stand-in image.
+        // An empty body gives Unity's 8x8 stand-in image.
         public Texture2D texture
         {
             get
