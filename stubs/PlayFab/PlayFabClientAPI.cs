@@ -196,8 +196,7 @@ namespace PlayFab
 
         public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            // No server logic runs: the function returns nothing.
-            PlayFabServer.Call(request, resultCallback, errorCallback, customData, account => new ExecuteCloudScriptResult { Logs = new List<LogStatement>() });
+            PlayFabServer.ExecuteCloudScript(request, resultCallback, errorCallback, customData);
         }
     }
 }

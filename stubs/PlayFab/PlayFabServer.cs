@@ -1,14 +1,15 @@
-// Part of the PlayFab client SDK stand-in: the game server it talks to, a plain in-memory stand-in and not a rebuilt
-// server. Logging in by an id (custom, device, Facebook token, ...) gives the account that id belongs to, made on first
-// use when the request allows it; ids link to and unlink from the logged-in account; a password account logs in with
-// its password. The display name and virtual currency are kept as the game sent them. Cloud scripts run no server
-// logic and return nothing; a receipt never validates. Answers come on the next frame.
+// Part of the PlayFab client SDK stand-in: the game server, a plain one that keeps what the game sends it in
+// playfab-server.json in Application.persistentDataPath. Answers come on the next frame.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using PlayFab;
 using PlayFab.ClientModels;
+using UnityEngine;
 
 namespace StandIn
 {
@@ -18,11 +19,16 @@ namespace StandIn
 
         internal sealed class Account
         {
-            internal string playFabId;
-            internal readonly Dictionary<Id, string> ids = new Dictionary<Id, string>();
-            internal string password;
-            internal string displayName;
-            internal readonly Dictionary<string, int> currencies = new Dictionary<string, int>();
+            public string playFabId;
+            public Dictionary<Id, string> ids = new Dictionary<Id, string>();
+            public string password;
+            public string displayName;
+            public Dictionary<string, int> currencies = new Dictionary<string, int>();
+            // What the maker's cloud scripts were sent: the session ticket, the Facebook data, the score of each tier.
+            public string sessionTicket;
+            public string facebookId;
+            public string facebookName;
+            public Dictionary<int, int> scores = new Dictionary<int, int>();
         }
 
         internal sealed class Refusal : Exception
@@ -32,7 +38,8 @@ namespace StandIn
             internal Refusal(PlayFabErrorCode code, string message) : base(message) { this.code = code; }
         }
 
-        static readonly List<Account> accounts = new List<Account>();
+        static readonly JsonSerializerOptions fileOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+        static List<Account> loaded;
         static Account session;
         static int tickets;
 
@@ -40,9 +47,21 @@ namespace StandIn
         {
             Host.Resetting += () =>
             {
-                accounts.Clear();
+                loaded = null;
                 session = null;
             };
+        }
+
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playfab-server.json"); } }
+
+        static List<Account> accounts
+        {
+            get
+            {
+                if (loaded == null)
+                    loaded = File.Exists(FilePath) ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(FilePath), fileOptions) : new List<Account>();
+                return loaded;
+            }
         }
 
         internal static void Login(PlayFabRequestCommon request, string titleId, Id kind, string key, bool createAccount, GetPlayerCombinedInfoRequestParams info, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData)
@@ -137,6 +156,63 @@ namespace StandIn
             });
         }
 
+        // The maker's functions that the game calls, run in the player's account; any other is unknown.
+        internal static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData)
+        {
+            Call(request, resultCallback, errorCallback, customData, account =>
+            {
+                var parameters = (Dictionary<string, object>)request.FunctionParameter;
+                string value = null;
+                switch (request.FunctionName)
+                {
+                    case "SetSessionTicket":
+                        account.sessionTicket = (string)parameters["SessionTicket"];
+                        break;
+                    case "UpdateFacebookData":
+                        account.facebookId = (string)parameters["FacebookId"];
+                        account.facebookName = (string)parameters["FacebookName"];
+                        break;
+                    case "UpdateScore":
+                        int tier = Convert.ToInt32(parameters["Tier"]), score;
+                        account.scores.TryGetValue(tier, out score);
+                        account.scores[tier] = score + Convert.ToInt32(parameters["Score"]);
+                        break;
+                    case "GetLeaderboad":
+                        value = Leaderboard(Convert.ToInt32(parameters["Tier"]));
+                        break;
+                    case "GetPlayers":
+                        // No player has sent a game to race against (the game never calls UpdatePowerAndGame), so none is found.
+                        value = "[]";
+                        break;
+                    case "GetPreviousStatisticData":
+                        // Scores are never reset, so there is no previous week.
+                        value = "{}";
+                        break;
+                    default:
+                        return new ExecuteCloudScriptResult { Error = new ScriptExecutionError { Message = "No function named " + request.FunctionName + " was found to execute" } };
+                }
+                var result = new PlayFab.Json.JsonObject { { "ResultType", 0UL } };
+                if (value != null) result.Add("Value", value);
+                return new ExecuteCloudScriptResult { FunctionResult = result, Logs = new List<LogStatement>() };
+            });
+        }
+
+        // The tier's scores, highest first, as the game reads a leaderboard (a list of PlayerLeaderboardData).
+        static string Leaderboard(int tier)
+        {
+            var rows = accounts.Where(a => a.scores.ContainsKey(tier)).OrderByDescending(a => a.scores[tier]).Select((a, i) => new
+            {
+                position = i,
+                score = a.scores[tier],
+                playerData = new
+                {
+                    playfabId = a.playFabId,
+                    facebookInfo = a.facebookId == null ? null : new { FacebookId = a.facebookId, FullName = a.facebookName }
+                }
+            });
+            return JsonSerializer.Serialize(rows);
+        }
+
         // A call made in the logged-in player's session.
         internal static void Call<TResult>(PlayFabRequestCommon request, Action<TResult> resultCallback, Action<PlayFabError> errorCallback, object customData, Func<Account, TResult> answer) where TResult : PlayFabResultCommon
         {
@@ -222,6 +298,7 @@ namespace StandIn
                 result = answer();
                 result.Request = request;
                 result.CustomData = customData;
+                File.WriteAllText(FilePath, JsonSerializer.Serialize(accounts, fileOptions));
             }
             catch (Refusal refusal)
             {

@@ -98,8 +98,9 @@ public static class Player
         Host.SceneRefersToPrefab(typeof(VersusPane), "replayItemPrefab", "Prefabs/VersusReplayItem");
         Host.SceneRefersToPrefab(typeof(VersusStreakDisplay), "rewardItemPrefab", "Prefabs/VersusRewardItem");
         Host.SceneRefersToPrefab(typeof(VersusLeaderboardWindow), "leaderboardItemPrefab", "Prefabs/VersusLeaderboardItem");
-        // Its loading window is shown only while the player logs in.
+        // Its loading window is shown only while the player logs in, its Facebook window only while Facebook is not.
         Host.SceneStartsInactive(typeof(VersusPane), "loadingWindow");
+        Host.SceneStartsInactive(typeof(VersusPane), "fbWindow");
         Host.SceneHoldsElements(typeof(VersusLeaderboardWindow), "timeframeButtons", "timeframe",
             VersusLeaderboardWindow.Timeframe.Global, VersusLeaderboardWindow.Timeframe.CurrentWeek, VersusLeaderboardWindow.Timeframe.LastWeek);
         // The social screen's return-favour and ask windows open on their buttons, its check marks and the daily task's

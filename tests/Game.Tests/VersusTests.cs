@@ -1,8 +1,5 @@
-using System.IO;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using MIVEFEN.PlayFabPhotonPlugin;
-using StandIn;
 using Xunit;
 
 public class VersusTests
@@ -86,23 +83,6 @@ public class VersusTests
     }
 
     [Fact]
-    public void LoggingInForVersus_LogsInToTheGameServer_WithTheCustomIdTheGameKeeps()
-    {
-        string save = PlayerSession.NewSaveFolder();
-
-        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus, "press VersusPane LoginFBAction", "wait 7", "show", "quit"));
-        string customId = JsonDocument.Parse(SaveFile.Entry(save, "PD")).RootElement.GetProperty("playfabCustomId").GetString();
-
-        Assert.False(string.IsNullOrEmpty(customId));
-        using (JsonDocument prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(save, "playerprefs.json"))))
-            Assert.Equal(customId, prefs.RootElement.GetProperty("PF_CustomID").GetProperty("string").GetString());
-        // Facebook is logged in; the server runs no cloud script, so the player's Facebook data is not saved there.
-        Assert.DoesNotContain("Window fbWindow", output.Substring(output.LastIndexOf("scene ")));
-        Assert.Contains("Popup NoNetPopup(Clone): labelDisplay=Connection error", output);
-        Assert.DoesNotContain("error:", output);
-    }
-
-    [Fact]
     public void Killswitch_DownloadedFromTheGamesUrl_TurnsVersusOffFromTheNextStart()
     {
         string save = PlayerSession.NewSaveFolder();
@@ -134,21 +114,27 @@ public class VersusTests
     }
 
     [Fact]
-    public void GameServerLogin_WithAKnownCustomId_IsRefusedWhileTheSessionTicketIsNotConfirmed()
+    public void VersusLogin_PaysTheFacebookRewardOnce_AndTheGameServerKeepsTheAccountAndItsScoreAcrossARestart()
     {
-        Host.Reset();
-        PlayFabAuthentication.Init("4E37");
-        string customId = null;
-        PlayFabAuthentication.CreateAccount(id => customId = id, null);
-        Host.RunFrames(2, 1 / 60f);
-        Assert.True(PlayFabAuthentication.LoggedIn);
+        string save = PlayerSession.NewSaveFolder();
+        string[] logIn = { "press VersusPane LoginFBAction", "wait 7", "show" };
 
-        // The account exists, but the cloud script that records the session ticket runs no server logic.
-        ErrorType? failure = null;
-        PlayFabAuthentication.LoginWithCustomData(new CustomIDLoginData { customID = customId }, () => failure = ErrorType.None, (error, msg) => failure = error);
-        Host.RunFrames(3, 1 / 60f);
+        string first = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus, logIn,
+            ChooseReplay("VersusReplayItem"), "press VersusBetWindow AcceptBetAction", PlayerMoves.DriveWell,
+            BackToVersus, "show", "quit"));
+        string customId = JsonDocument.Parse(SaveFile.Entry(save, "PD")).RootElement.GetProperty("playfabCustomId").GetString();
+        string second = PlayerSession.Run(save, PlayerMoves.Join("press VersusMapItem ButtonAction", "wait 2", logIn,
+            "press VersusPane ShowLeaderboardsAction", "wait 1", "show", "quit"));
+        string[] shows = (first + second).Split("scene ");
 
-        Assert.Equal(ErrorType.PlayFab, failure);
-        Assert.False(PlayFabAuthentication.LoggedIn);
+        // The first login pays the 10 gold once; the versus pane stays, with no Facebook window left over it.
+        Assert.Contains("premiumDisplay/display=30 |", shows[1]);
+        Assert.Contains("Pane VersusPane", shows[1]);
+        Assert.DoesNotContain("Window fbWindow", shows[2]);
+        Assert.Contains("premiumDisplay/display=30 |", shows[4]);
+        Assert.Contains("nameDisplay=Player | leaderboardItemParent/VersusLeaderboardItem(Clone)/pointsDisplay=43", shows[4]);
+        Assert.Equal(customId, JsonDocument.Parse(SaveFile.Entry(save, "PD")).RootElement.GetProperty("playfabCustomId").GetString());
+        Assert.DoesNotContain("NoNetPopup", first + second);
+        Assert.DoesNotContain("error", first + second);
     }
 }

@@ -119,6 +119,12 @@ public static class PlayerData
         Save();
     }
 
+    public static void ReceiveRewardForFacebook(int premium)
+    {
+        data.receivedRewardForFacebook = true;
+        AddCurrency(CurrencyType.Premium, premium);
+    }
+
     private static int GetCurrency(CurrencyType type)
     {
         switch (type) {

@@ -111,6 +111,9 @@ public class SocialMedia : MonoBehaviour
 	{
 		FacebookManager.sessionOpenedEvent -= FbSessionOpened;
 		isFbLoggingIn = false;
+		// The first login pays its reward, once.
+		if (!PlayerData.ReceivedRewardForFacebook)
+			PlayerData.ReceiveRewardForFacebook(GameData.instance.facebookLoginReward);
 	}
 
 	// Asks Facebook who the player is; finished (if any) is called once it has answered.

@@ -262,7 +262,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                     {
                         Json.JsonObject jsonResult = (Json.JsonObject)obj.FunctionResult;
 
-                        if (jsonResult != null && jsonResult.Keys.Contains("ResultType") && jsonResult["ResultType"].GetType() == typeof(ulong))
+                        if (jsonResult.Keys.Contains("ResultType") && jsonResult["ResultType"].GetType() == typeof(ulong))
                         {
                             checked
                             {
