@@ -129,7 +129,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void SetSessionTicketWithUserDataFail(ErrorType errorType, string msg, object customData)
         {
-            Log("SetSessionTicketWithUserDataFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("SetSessionTicketWithUserDataFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (datas != null && datas.Length == 3)
             {
@@ -1189,7 +1189,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 List<AccountType> failAccounts = (List<AccountType>)datas[3];
                 AccountTypeListResult OnSuccess = (AccountTypeListResult)datas[4];
                 Error OnFail = (Error)datas[5];
-                successAccounts.Add(AccountType.CustomID);
+                successAccounts.Add(AccountType.Facebook);
                 LinkAccount(links, index + 1, successAccounts, failAccounts, OnSuccess, OnFail);
             }
         }
@@ -1350,7 +1350,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         }
         static void LinkFacebookFail(PlayFabError obj)
         {
-            Log("LinkFacebookFail - " + obj.Error.ToString() + (!string.IsNullOrEmpty(obj.ErrorMessage) ? ", " + obj.ErrorMessage : string.Empty));
+            Log("LinkFacebookFail - " + obj.Error.ToString() + (string.IsNullOrEmpty(obj.ErrorMessage) ? ", " + obj.ErrorMessage : string.Empty));
             object[] datas = (object[])obj.CustomData;
             if (datas != null && datas.Length == 4)
             {
@@ -1739,7 +1739,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 Dictionary<string, object> request = new Dictionary<string, object>();
                 request.Add("PlayFabId", (object)playerId);
                 request.Add("Keys", prefsToCopy);
-                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", request, OverrideFacebookSuccess, OverrideFacebookFail, datas);
+                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", request, OverrideFacebookSuccess, OverrideFacebookFail, datas[1]);
             }
         }
         static void LinkFacebookAccountForOverrideFail(PlayFabError obj)
@@ -1756,14 +1756,14 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         static void OverrideFacebookSuccess(System.Object value, System.Object customData)
         {
             Log("OverrideFacebookSuccess");
-            EmptyResult OnSuccess = (EmptyResult)((object[])customData)[1];
+            EmptyResult OnSuccess = (EmptyResult)customData;
             OnSuccess?.Invoke();
         }
         static void OverrideFacebookFail(ErrorType errorType, string msg, System.Object customData)
         {
             Log("OverrideFacebookFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
-            Error OnFail = (Error)((object[])customData)[2];
-            OnFail?.Invoke(errorType, msg);
+            EmptyResult OnSuccess = (EmptyResult)customData;
+            OnSuccess?.Invoke();
         }
 
 
@@ -1801,7 +1801,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         }
         static void LinkFacebookForPokerFail(PlayFabError obj)
         {
-            Log("LinkFacebookForPokerFail - " + obj.Error.ToString() + (!string.IsNullOrEmpty(obj.ErrorMessage) ? ", " + obj.ErrorMessage : string.Empty));
+            Log("LinkFacebookForPokerFail - " + obj.Error.ToString() + (string.IsNullOrEmpty(obj.ErrorMessage) ? ", " + obj.ErrorMessage : string.Empty));
             object[] datas = (object[])obj.CustomData;
             if (datas != null && datas.Length == 3)
             {
@@ -2103,7 +2103,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 string playerId = (string)datas[2];
                 Dictionary<string, object> request = new Dictionary<string, object>();
                 request.Add("PlayFabId", (object)playerId);
-                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", request, OverrideFacebookInPokerSuccess, OverrideFacebookInPokerFail, datas);
+                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", request, OverrideFacebookInPokerSuccess, OverrideFacebookInPokerFail, datas[0]);
             }
         }
         static void LinkFacebookAccountForOverrideInPokerFail(PlayFabError obj)
@@ -2120,14 +2120,14 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         static void OverrideFacebookInPokerSuccess(System.Object value, System.Object customData)
         {
             Log("OverrideFacebookSuccess");
-            EmptyResult OnSuccess = (EmptyResult)((object[])customData)[0];
+            EmptyResult OnSuccess = (EmptyResult)customData;
             OnSuccess?.Invoke();
         }
         static void OverrideFacebookInPokerFail(ErrorType errorType, string msg, System.Object customData)
         {
             Log("OverrideFacebookFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
-            Error OnFail = (Error)((object[])customData)[1];
-            OnFail?.Invoke(errorType, msg);
+            EmptyResult OnSuccess = (EmptyResult)customData;
+            OnSuccess?.Invoke();
         }
 
         /// <summary>
@@ -2479,7 +2479,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void CheckSessionTicketFail(ErrorType errorType, string msg, object customData)
         {
-            Log("CheckSessionTicketFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("CheckSessionTicketFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (datas != null && datas.Length == 2)
             {
@@ -2490,7 +2490,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         public static void SetSessionTicket(EmptyResult OnSuccess, Error OnFail)
         {
-            Log("SetSessionTicket");
+            Log("SheckSessionTicket");
             ErrorType errorType = PlayFabHelper.CheckAccess();
             if (errorType == ErrorType.None)
             {
@@ -2515,7 +2515,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void SetSessionTicketFail(ErrorType errorType, string msg, object customData)
         {
-            Log("SetSessionTicketFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("SetSessionTicketFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (datas != null && datas.Length == 2)
             {
@@ -2547,7 +2547,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void GetAccountInfoSessionFail(ErrorType errorType, string msg, object customData)
         {
-            Log("CheckSessionTicketFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("CheckSessionTicketFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (datas != null && datas.Length == 2)
             {
@@ -2694,7 +2694,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void SetDisplayNameSessionFail(ErrorType errorType, string msg, object customData)
         {
-            Log("SetDisplayNameFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("SetDisplayNameFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (datas != null && datas.Length == 3)
             {
@@ -2794,7 +2794,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void GetFacebookFriendsFail(ErrorType errorType, string msg, object customData)
         {
-            Log("GetFacebookFriendsFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("GetFacebookFriendsFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (customData != null && datas.Length == 2)
             {
@@ -2842,7 +2842,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void GetFacebookFriendsUserDataFail(ErrorType errorType, string msg, object customData)
         {
-            Log("GetFacebookFriendsUserDataFail - " + errorType.ToString() + (!string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
+            Log("GetFacebookFriendsUserDataFail - " + errorType.ToString() + (string.IsNullOrEmpty(msg) ? ", " + msg : string.Empty));
             object[] datas = (object[])customData;
             if (customData != null && datas.Length == 3)
             {
@@ -2984,7 +2984,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void SubtractUserVirtualCurrencySuccess(ModifyUserVirtualCurrencyResult obj)
         {
-            Log("SubtractUserVirtualCurrencySuccess");
+            Log("AddUserVirtualCurrencySuccess");
             object[] datas = (object[])obj.CustomData;
             if (datas != null && datas.Length == 2)
             {
@@ -2995,7 +2995,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
         static void SubtractUserVirtualCurrencyFail(PlayFabError obj)
         {
-            Log("SubtractUserVirtualCurrencyFail - " + obj.ErrorMessage);
+            Log("AddUserVirtualCurrencyFail - " + obj.ErrorMessage);
             object[] datas = (object[])obj.CustomData;
             if (datas != null && datas.Length == 2)
             {
