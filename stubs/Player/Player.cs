@@ -73,6 +73,7 @@ public static class Player
         Host.SceneRefersToPrefab(typeof(VersusStreakDisplay), "rewardItemPrefab", "Prefabs/VersusRewardItem");
         Host.SceneRefersToPrefab(typeof(VersusLeaderboardWindow), "leaderboardItemPrefab", "Prefabs/VersusLeaderboardItem");
         Host.SceneStartsInactive(typeof(VersusPane), "loadingWindow");
+        Host.SceneStartsInactive(typeof(VersusPane), "fbWindow");
         Host.SceneHoldsElements(typeof(VersusLeaderboardWindow), "timeframeButtons", "timeframe",
             VersusLeaderboardWindow.Timeframe.Global, VersusLeaderboardWindow.Timeframe.CurrentWeek, VersusLeaderboardWindow.Timeframe.LastWeek);
         foreach (string part in new[] { "returnFavorWindow", "returnAskRequestsWindow", "checkAllFuel", "checkAllPowerBoost",

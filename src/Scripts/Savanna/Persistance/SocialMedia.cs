@@ -97,6 +97,8 @@ public class SocialMedia : MonoBehaviour
 	{
 		FacebookManager.sessionOpenedEvent -= FbSessionOpened;
 		isFbLoggingIn = false;
+		if (!PlayerData.ReceivedRewardForFacebook)
+			PlayerData.ReceiveRewardForFacebook(GameData.instance.facebookLoginReward);
 	}
 
 	public void RefreshFBUserInfo(Action finished)
