@@ -68,6 +68,9 @@ public static class Player
         // A price group's buttons each show the price in their own currency.
         Host.SceneSets(typeof(PriceButtonGroup), "premiumButton", "currency", CurrencyType.Premium);
         Host.SceneSets(typeof(PriceButtonGroup), "versusButton", "currency", CurrencyType.Versus);
+        // The garage's skip-delivery button shows its price in premium; the mechanic's free fuel page opens on its button.
+        Host.SceneSets(typeof(DeliveryButtonGroup), "button", "currency", CurrencyType.Premium);
+        Host.SceneStartsInactive(typeof(MechanicPane), "freeFuelGroup");
         // The shop's currency pages each hold 2 item slots (and the info bar's back button is a menu button, whose action
         // the shop names); a page list spawns its dots from a prefab. The lootbox page
         // spawns its items (and the lootbox window its cards and drops, the daily panes their items) from prefabs; a
