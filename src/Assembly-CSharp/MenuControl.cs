@@ -300,6 +300,11 @@ public class MenuControl : MonoBehaviour
             PopupManager.CreateInsufficientFundsPopup(CurrencyType.Versus);
             return;
         }
+        // A boosted race uses one of the mechanic's races.
+        if (carParams.isBoosted) {
+            PlayerData.SetMechanicRaces(PlayerData.MechanicRaces - 1);
+            ProfileData.AddPowerBoost();
+        }
         PlayerData.UseFuel(raceData.fuelCost);
         ProfileData.FuelUsed(raceData.fuelCost);
         Race.SetNew(raceData, carParams);

@@ -113,4 +113,21 @@ public class RaceTests
         Assert.Contains("labelDisplay=Out of fuel", shows[shows.Length - 1]);
         Assert.DoesNotContain("scene Race", "scene " + shows[shows.Length - 1]);
     }
+
+    [Fact]
+    public void MechanicBoost_ForOneRace_BoostsOnlyTheNextRace()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        string[] race = PlayerMoves.Join("press MapPane ForceSelect RaceZone", "press MapPane RaceAction", PlayerMoves.DriveBadly, ToResultsAndBack);
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox,
+            "press MenuControl ShowMechanic Race", "wait 1", "press MechanicPane MechanicHelp1Action", "press Popup ButtonAction 1", "wait 1",
+            "press MenuControl GoBack", "wait 1", race, race, "quit"));
+        string[] shows = output.Split("scene ");
+
+        Assert.Contains("playerDisplay/timeDisplay=31.685", shows[1]);
+        Assert.Contains("playerDisplay/timeDisplay=31.755", shows[3]);   // unboosted
+        Assert.Contains("\"mechanicRaces\":0", SaveFile.Entry(save, "PD"));
+        Assert.Contains("totalBoosts=1", SaveFile.Entry(save, "ProfileData"));
+    }
 }
