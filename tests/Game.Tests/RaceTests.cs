@@ -130,4 +130,22 @@ public class RaceTests
         Assert.Contains("\"mechanicRaces\":0", SaveFile.Entry(save, "PD"));
         Assert.Contains("totalBoosts=1", SaveFile.Entry(save, "ProfileData"));
     }
+
+    [Fact]
+    public void SubPart_FittedInTheEngine_MakesTheCarFaster()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        string[] toEngineUpgrades = { "press CarInfoDisplay PressedAction", "wait 1", "press GaragePane UpgradesAction", "wait 1",
+            "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction" };
+        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, toEngineUpgrades,
+            "press UpgradePane BuyWithCashAction", "press Popup ButtonAction 1", "wait 1", "quit"));
+        SaveFile.EditEntry(save, "PD", player => player["items"]["sp_1_0_1"] = 1);   // a +5 power part won earlier
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(toEngineUpgrades,
+            "press UpgradePane SubPartSocketSelected 0", "press SubPartDisplay PressedAction", "press UpgradePane FitSubPartAction", "wait 1",
+            "press MenuControl GoBack", "wait 1", "press MenuControl GoBack", "wait 1",
+            "press MapPane ForceSelect RaceZone", "press MapPane RaceAction", PlayerMoves.DriveWell, "show", "quit"));
+
+        Assert.Contains("playerDisplay/timeDisplay=14.058", output);   // 14.264 without the part
+    }
 }

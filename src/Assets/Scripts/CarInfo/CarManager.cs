@@ -284,7 +284,7 @@ public class CarManager : MonoSingleton<CarManager>
     {
         CarData data = car.Data;
         UpgradeVals levels = car.GetUsedUpgrades();
-        while (data.GetUpgradedRating(levels) > maxRating) {
+        while (data.GetUpgradedRating(levels) + data.GetSubPartRating(car.fittedSubParts) > maxRating) {
             UpgradeType? cheapest = null;
             int cheapestLoss = int.MaxValue;
             foreach (UpgradeType type in Enum.GetValues(typeof(UpgradeType))) {

@@ -110,7 +110,7 @@ using UnityEngine;
 		public int GetRating()
 		{
 			CarData cd = Data;
-			int rating = cd.ratingBase + GetSubPartRating();
+			int rating = cd.ratingBase + cd.GetSubPartRating(fittedSubParts);
 			foreach (var pair in upgradeStatuses) {
 				rating += cd.GetUpgradeRating(pair.Key, pair.Value.UsedLevel);
 			}
@@ -121,7 +121,7 @@ using UnityEngine;
 		public int GetRating(UpgradeType overrideUpgradeType, int overrideLevel)
 		{
 			CarData cd = Data;
-			int rating = cd.ratingBase + GetSubPartRating();
+			int rating = cd.ratingBase + cd.GetSubPartRating(fittedSubParts);
 			foreach (var pair in upgradeStatuses) {
 				if (pair.Key == overrideUpgradeType) {
 					rating += cd.GetUpgradeRating(pair.Key, overrideLevel);
@@ -292,6 +292,7 @@ using UnityEngine;
 			p.decalId = currentDecalId;
 			p.decalColorId = currentDecalColorId;
 			p.upgradeLevels = GetUsedUpgrades();
+			p.subParts = fittedSubParts.Clone();
 			p.partGroupId = currentPartGroupId;
 			p.isBoosted = PlayerData.MechanicRaces > 0;
 			return p;
@@ -300,7 +301,7 @@ using UnityEngine;
 		public StatGroup GetCurrentStats()
 		{
 			CarData cd = Data;
-			StatGroup stats = cd.stats + GetSubPartStats();
+			StatGroup stats = cd.stats + cd.GetSubPartStats(fittedSubParts);
 			foreach (var pair in upgradeStatuses) {
 				for (int tempLevel = 0; tempLevel <= pair.Value.UsedLevel; tempLevel++) {
 					stats += cd.upgradeGroups [pair.Key].upgrades [tempLevel].statChange;
@@ -319,13 +320,9 @@ using UnityEngine;
 			return GetMaxOwnedStage(upgradeType) < GetSubPartSockets(upgradeType)[socket].requiredLevel;
 		}
 
-		// The sub-part in that socket: one of the car's tier, of the socket's type and the fitted rarity; null if empty.
 		public SubPart GetFittedSubPart(UpgradeType upgradeType, int socket)
 		{
-			SubPartRarity rarity = fittedSubParts.GetPartRarity(upgradeType, socket);
-			if (rarity == SubPartRarity.None) return null;
-			SubPartType type = GetSubPartSockets(upgradeType)[socket].type;
-			return CarManager.Instance.subParts.Find(p => p.tier == Data.tier && p.type == type && p.rarity == rarity);
+			return Data.GetSubPart(fittedSubParts, upgradeType, socket);
 		}
 
 		public void FitSubPart(UpgradeType upgradeType, int socket, SubPart subPart)
@@ -333,36 +330,6 @@ using UnityEngine;
 			fittedSubParts.SetPartRarity(upgradeType, socket, subPart.rarity);
 			ResetSimdQuarterTime();
 			Save(true);
-		}
-
-		private StatGroup GetSubPartStats()
-		{
-			StatGroup stats = new StatGroup();
-			foreach (SubPart part in GetFittedSubParts()) {
-				stats += part.GetStats();
-			}
-			return stats;
-		}
-
-		private int GetSubPartRating()
-		{
-			int rating = 0;
-			foreach (SubPart part in GetFittedSubParts()) {
-				rating += part.rating;
-			}
-			return rating;
-		}
-
-		private List<SubPart> GetFittedSubParts()
-		{
-			List<SubPart> parts = new List<SubPart>();
-			foreach (UpgradeType type in upgradeStatuses.Keys) {
-				for (int socket = 0; socket < GetSubPartSockets(type).Length; socket++) {
-					SubPart part = GetFittedSubPart(type, socket);
-					if (part != null) parts.Add(part);
-				}
-			}
-			return parts;
 		}
 
 		public int[][] GetCurrentGearThresholds()

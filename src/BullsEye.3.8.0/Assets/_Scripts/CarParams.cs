@@ -14,6 +14,8 @@ public class CarParams {
 	
 	public UpgradeVals upgradeLevels;
 	
+	public SubPartGroup subParts;
+	
 	public int decalColorId;
 	
 	public string id = "1";
@@ -71,8 +73,8 @@ public class CarParams {
 	
 	public void Refresh() {
 		CarData car = CarManager.Instance.GetCar(this.id);
-		this.stats = car.GetUpgradedStats(this.upgradeLevels);
-		this.rating = car.GetUpgradedRating(this.upgradeLevels);
+		this.stats = car.GetUpgradedStats(this.upgradeLevels) + car.GetSubPartStats(this.subParts);
+		this.rating = car.GetUpgradedRating(this.upgradeLevels) + car.GetSubPartRating(this.subParts);
 		if (string.IsNullOrEmpty(this.decalId) || this.decalId == "0") {
 			CarDecalData defaultCarDecal = car.GetDefaultCarDecal();
 			this.decalId = defaultCarDecal.decalId;

@@ -116,6 +116,51 @@ public class CarData
         return ratingBase + rating;
     }
 
+    // The sub-part in that socket: one of the car's tier, of the socket's type and the fitted rarity; null if empty.
+    public SubPart GetSubPart(SubPartGroup subParts, UpgradeType upgradeType, int socket)
+    {
+        SubPartRarity rarity = subParts.GetPartRarity(upgradeType, socket);
+        if (rarity == SubPartRarity.None) return null;
+        SubPartType type = GameData.instance.subPartTemplate.GetSockets(upgradeType)[socket].type;
+        return CarManager.Instance.subParts.Find(p => p.tier == tier && p.type == type && p.rarity == rarity);
+    }
+
+    public StatGroup GetSubPartStats(SubPartGroup subParts)
+    {
+        StatGroup buff = new StatGroup();
+        foreach (SubPart part in GetSubParts(subParts))
+        {
+            buff += part.GetStats();
+        }
+        return buff;
+    }
+
+    public int GetSubPartRating(SubPartGroup subParts)
+    {
+        int rating = 0;
+        foreach (SubPart part in GetSubParts(subParts))
+        {
+            rating += part.rating;
+        }
+        return rating;
+    }
+
+    // The sub-parts fitted (an opponent's car has none: null).
+    private List<SubPart> GetSubParts(SubPartGroup subParts)
+    {
+        List<SubPart> parts = new List<SubPart>();
+        if (subParts == null) return parts;
+        foreach (UpgradeType type in Enum.GetValues(typeof(UpgradeType)))
+        {
+            for (int socket = 0; socket < GameData.instance.subPartTemplate.GetSockets(type).Length; socket++)
+            {
+                SubPart part = GetSubPart(subParts, type, socket);
+                if (part != null) parts.Add(part);
+            }
+        }
+        return parts;
+    }
+
     public EngineProfile GetEngineProfile(int engineLevel)
     {
         EngineProfile profile = null;
