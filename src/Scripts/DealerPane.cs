@@ -183,10 +183,17 @@ public class DealerPane : Pane
 
 	private void Buy(CarData car, CurrencyType currency)
 	{
-		if (!PlayerData.TrySpendingCurrency(currency, car.price.GetCurrency(currency))) {
+		int amount = car.price.GetCurrency(currency);
+		if (!PlayerData.TrySpendingCurrency(currency, amount)) {
 			PopupManager.CreateInsufficientFundsPopup(currency);
 			return;
 		}
+		if (currency == CurrencyType.Cash)
+			ProfileData.AddCarCashSpent(amount);
+		else if (currency == CurrencyType.Premium)
+			ProfileData.AddCarPremiumSpent(amount);
+		else
+			ProfileData.AddCarVersusSpent(amount);
 
 		PlayerCar playerCar = CarManager.Instance.BuyCar(car.id);
 		InfoBar.instance.ResetCar();

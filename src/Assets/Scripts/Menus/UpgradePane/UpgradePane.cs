@@ -199,6 +199,10 @@ public class UpgradePane : Pane
 			PopupManager.CreateInsufficientFundsPopup(currency);
 			return;
 		}
+		if (currency == CurrencyType.Cash)
+			ProfileData.AddUpgradeCashSpent(amount);
+		else if (currency == CurrencyType.Premium)
+			ProfileData.AddUpgradePremiumSpent(amount);
 
 		int oldRating = car.GetRating();
 		CarManager.Instance.BuyUpgrade(car, type);
