@@ -64,6 +64,10 @@ public class MenuControl : MonoBehaviour
         instance = this;
         Global.Init();
         Global.LateInit();
+        // Back from a race that quick upgrades or auto-adjusting lowered the car for: its upgrades come back before the
+        // info bar draws the car.
+        CarManager.Instance.suppressAutomaticFitting = false;
+        CarManager.Instance.RestorePreRaceUpgrades();
         // The daily tasks count the player's races and other actions from the start.
         DailyTasksManager.Create();
     }
@@ -85,9 +89,6 @@ public class MenuControl : MonoBehaviour
         deliveryWindow.Hide();
         notifPromptWindow.Hide();
         CarManager.PlayerCarDeliveredEvent += CarDelivered;
-        // Back from a race that quick upgrades or auto-adjusting lowered the car for: its upgrades come back.
-        CarManager.Instance.suppressAutomaticFitting = false;
-        CarManager.Instance.RestorePreRaceUpgrades();
         raterWindow.Hide();
         rankingWindow.Hide();
         rankingWindowMultiplayer.Hide();
