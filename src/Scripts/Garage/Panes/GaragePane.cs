@@ -69,6 +69,7 @@ public class GaragePane : Pane
 		Showcase.SetActive(name, true);
 		Refresh();
 		MenuAudio.instance.SwitchToGarage();
+		CarManager.PlayerCarDeliveredEvent += CarDelivered;
 	}
 
 	protected override void WillHide()
@@ -79,6 +80,7 @@ public class GaragePane : Pane
 		currentCarOverride = null;
 		setCurrentCarOverride = null;
 		MenuAudio.instance.SwitchFromGarage();
+		CarManager.PlayerCarDeliveredEvent -= CarDelivered;
 	}
 
 	protected override void HideFinished()
@@ -133,6 +135,12 @@ public class GaragePane : Pane
 		deliveryButtonGroup.SetActive(car.IsBeingDelivered);
 		if (car.IsBeingDelivered)
 			deliveryButtonGroup.SetDelivery(car.Data.deliverySkipCost, car.DeliverySeconds);
+	}
+
+	// A car that arrives while the garage is open: its delivery gives way to the choose button.
+	private void CarDelivered(PlayerCar car)
+	{
+		ShowCar(shownIndex);
 	}
 
 	private void NextCarAction()
