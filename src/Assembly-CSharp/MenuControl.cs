@@ -63,6 +63,9 @@ public class MenuControl : MonoBehaviour
         instance = this;
         Global.Init();
         Global.LateInit();
+        // Upgrades lowered for the last race come back before the info bar draws the car.
+        CarManager.Instance.suppressAutomaticFitting = false;
+        CarManager.Instance.RestorePreRaceUpgrades();
         DailyTasksManager.Create();
     }
 
@@ -83,8 +86,6 @@ public class MenuControl : MonoBehaviour
         deliveryWindow.Hide();
         notifPromptWindow.Hide();
         CarManager.PlayerCarDeliveredEvent += CarDelivered;
-        CarManager.Instance.suppressAutomaticFitting = false;
-        CarManager.Instance.RestorePreRaceUpgrades();
         raterWindow.Hide();
         rankingWindow.Hide();
         rankingWindowMultiplayer.Hide();
@@ -288,6 +289,10 @@ public class MenuControl : MonoBehaviour
         if (versusRace != null && !PlayerData.TrySpendingCurrency(CurrencyType.Versus, versusRace.betValue)) {
             PopupManager.CreateInsufficientFundsPopup(CurrencyType.Versus);
             return;
+        }
+        if (carParams.isBoosted) {
+            PlayerData.SetMechanicRaces(PlayerData.MechanicRaces - 1);
+            ProfileData.AddPowerBoost();
         }
         PlayerData.UseFuel(raceData.fuelCost);
         ProfileData.FuelUsed(raceData.fuelCost);

@@ -49,6 +49,8 @@ public static class Player
         Host.SceneRefersToPrefab(typeof(SubPartPicker), "subPartDisplayPrefab", "Prefabs/SubPartDisplay");
         Host.SceneSets(typeof(PriceButtonGroup), "premiumButton", "currency", CurrencyType.Premium);
         Host.SceneSets(typeof(PriceButtonGroup), "versusButton", "currency", CurrencyType.Versus);
+        Host.SceneSets(typeof(DeliveryButtonGroup), "button", "currency", CurrencyType.Premium);
+        Host.SceneStartsInactive(typeof(MechanicPane), "freeFuelGroup");
         Host.SceneHoldsChildren(typeof(ShopPage), typeof(ShopItem), 2);
         Host.ScenePartHolds(typeof(Menu.PlayerInfo.InfoBar), "backButton", typeof(MenuButton));
         Host.SceneRefersToPrefab(typeof(CompactList), "itemPrefab", "Prefabs/CompactListItem");

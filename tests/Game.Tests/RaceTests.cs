@@ -113,4 +113,39 @@ public class RaceTests
         Assert.Contains("labelDisplay=Out of fuel", shows[shows.Length - 1]);
         Assert.DoesNotContain("scene Race", "scene " + shows[shows.Length - 1]);
     }
+
+    [Fact]
+    public void MechanicBoost_ForOneRace_BoostsOnlyTheNextRace()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        string[] race = PlayerMoves.Join("press MapPane ForceSelect RaceZone", "press MapPane RaceAction", PlayerMoves.DriveBadly, ToResultsAndBack);
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox,
+            "press MenuControl ShowMechanic Race", "wait 1", "press MechanicPane MechanicHelp1Action", "press Popup ButtonAction 1", "wait 1",
+            "press MenuControl GoBack", "wait 1", race, race, "quit"));
+        string[] shows = output.Split("scene ");
+
+        Assert.Contains("playerDisplay/timeDisplay=31.685", shows[1]);
+        Assert.Contains("playerDisplay/timeDisplay=31.755", shows[3]);   // unboosted
+        Assert.Contains("\"mechanicRaces\":0", SaveFile.Entry(save, "PD"));
+        Assert.Contains("totalBoosts=1", SaveFile.Entry(save, "ProfileData"));
+    }
+
+    [Fact]
+    public void SubPart_FittedInTheEngine_MakesTheCarFaster()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        string[] toEngineUpgrades = { "press CarInfoDisplay PressedAction", "wait 1", "press GaragePane UpgradesAction", "wait 1",
+            "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction" };
+        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, toEngineUpgrades,
+            "press UpgradePane BuyWithCashAction", "press Popup ButtonAction 1", "wait 1", "quit"));
+        SaveFile.EditEntry(save, "PD", player => player["items"]["sp_1_0_1"] = 1);   // a +5 power part won earlier
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(toEngineUpgrades,
+            "press UpgradePane SubPartSocketSelected 0", "press SubPartDisplay PressedAction", "press UpgradePane FitSubPartAction", "wait 1",
+            "press MenuControl GoBack", "wait 1", "press MenuControl GoBack", "wait 1",
+            "press MapPane ForceSelect RaceZone", "press MapPane RaceAction", PlayerMoves.DriveWell, "show", "quit"));
+
+        Assert.Contains("playerDisplay/timeDisplay=14.058", output);   // 14.264 without the part
+    }
 }
