@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.AudioSource (Unity engine): makes no sound; keeps clip, volume, pitch and loop, and is
-// playing from Play until Stop or Pause, or until the clip's length has run (in real time, scaled by pitch) when
-// it does not loop.
+// playing from Play until Stop or Pause, or until the clip's length has run (in unscaled game time, scaled by pitch)
+// when it does not loop.
 using System;
 
 namespace UnityEngine
@@ -21,14 +21,14 @@ namespace UnityEngine
             {
                 if (!playing || !clip) return false;
                 if (loop || pitch == 0f) return true;
-                return (Time.realtimeSinceStartup - startedAt) * Math.Abs(pitch) <= clip.length;
+                return (Time.unscaledTime - startedAt) * Math.Abs(pitch) <= clip.length;
             }
         }
 
         public void Play()
         {
             playing = clip;
-            startedAt = Time.realtimeSinceStartup;
+            startedAt = Time.unscaledTime;
         }
 
         public void Pause() { playing = false; }

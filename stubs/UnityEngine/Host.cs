@@ -2,6 +2,8 @@
 // register and load scenes, press OnGUI buttons, send pause and quit, and read what the engine caught, only through it.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -9,10 +11,18 @@ namespace StandIn
 {
     public static class Host
     {
-        // Runs count frames, each frameSeconds of unscaled game time long.
+        // Runs count frames, each frameSeconds of unscaled game time long. Answers to web requests land between frames;
+        // while one is awaited, a frame lasts its length in real time too, as on a device.
         public static void RunFrames(int count, float frameSeconds)
         {
-            for (int i = 0; i < count; i++) Loop.Frame(frameSeconds);
+            for (int i = 0; i < count; i++)
+            {
+                var clock = Stopwatch.StartNew();
+                WWW.Land();
+                Loop.Frame(frameSeconds);
+                int left = (int)(frameSeconds * 1000 - clock.ElapsedMilliseconds);
+                if (WWW.Pending && left > 0) Thread.Sleep(left);
+            }
         }
 
         // A scene is built as a GameObject named like the scene holding a rootComponent.

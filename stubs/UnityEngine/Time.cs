@@ -1,17 +1,23 @@
-// Stand-in for UnityEngine.Time (Unity engine): the game clock. It moves only when the frame loop runs a frame.
+// Stand-in for UnityEngine.Time (Unity engine): the game clock. It moves only when the frame loop runs a frame;
+// realtimeSinceStartup is the wall clock.
+using System;
+using System.Diagnostics;
+
 namespace UnityEngine
 {
     public static class Time
     {
         static float scale = 1f;
+        static readonly double startedAgo = (DateTime.Now - Process.GetCurrentProcess().StartTime).TotalSeconds;
+        static readonly Stopwatch clock = Stopwatch.StartNew();
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 
-        // The loop's unscaled clock, not the wall clock.
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        // Real seconds since the program started, as on a device.
+        public static float realtimeSinceStartup { get { return (float)(startedAgo + clock.Elapsed.TotalSeconds); } }
 
         public static float timeScale
         {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.WWW (Unity engine): a web request over HttpClient (or a file:// read), started in the
-// constructor; isDone turns true when the answer has arrived. A failed request, or an HTTP status other than 2xx,
-// sets error ("404 Not Found", or the failure's message); text and bytes hold the body.
+// constructor; isDone turns true at the first frame boundary after the answer has arrived. A failed request, or an
+// HTTP status other than 2xx, sets error ("404 Not Found", or the failure's message); text and bytes hold the body.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,9 +14,13 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        static readonly List<WWW> pending = new List<WWW>();   // answers not yet landed
+
+        static WWW() { StandIn.Host.Resetting += () => { lock (pending) pending.Clear(); }; }
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
-        volatile bool done;
+        volatile bool arrived;
+        bool done;
         byte[] body;
         string errorText;
         Texture2D loadedTexture;
@@ -27,7 +31,20 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
+            lock (pending) pending.Add(this);
             Task.Run(() => Fetch(url, postData, headers));
+        }
+
+        internal static bool Pending { get { lock (pending) return pending.Count > 0; } }
+
+        // At a frame boundary: the answers that have arrived become visible.
+        internal static void Land()
+        {
+            lock (pending)
+            {
+                foreach (WWW w in pending) w.done = w.arrived;
+                pending.RemoveAll(w => w.done);
+            }
         }
 
         async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)
@@ -66,7 +83,7 @@ namespace UnityEngine
             }
             finally
             {
-                done = true;
+                arrived = true;
             }
         }
 

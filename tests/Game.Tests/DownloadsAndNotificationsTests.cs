@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -81,15 +80,13 @@ public class DownloadsAndNotificationsTests
             return tsv;
         })) {
             TSVManager.Instance.DownloadTSV("upgradeMap", () => done = true, reason => error = reason);
-            var clock = Stopwatch.StartNew();
-            while (!done && error == null && clock.Elapsed.TotalSeconds < 10)
-                Host.RunFrames(1, Player.FrameSeconds);
+            Player.Wait(1);
         }
         Host.Reset();
 
         TSVData data = TSVManager.Instance.LoadTSV("upgradeMap");
 
-        Assert.Null(error);
+        Assert.True(done, error);
         Assert.Equal("Bearer local-token", auth);
         Assert.True(File.Exists(Path.Combine(folder, "MIVEFEN/GoogleDriveAccess/TSV/upgradeMap.txt")));
         Assert.Equal("240", data.FindRow(row => row["car"] == "2")["power"]);
