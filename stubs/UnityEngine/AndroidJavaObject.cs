@@ -1,15 +1,20 @@
 // Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass (Unity engine): there is no Java side. Static calls
 // are recorded (StandIn.Host.AndroidCalls) and return the default value, except where a device plugin's answer is what
-// the game reads back: the connectivity plugin (com.syrivex.connectivity) answers from the host's network state.
-// Fields set on an object are kept, and a recorded call shows them.
+// the game reads back: the connectivity plugin (com.syrivex.connectivity) answers from the host's network state and,
+// while registered, sends the game its changes. Fields set on an object are kept, and a recorded call shows them.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
+        const string Connectivity = "com.syrivex.connectivity.UnityPlugin";
         internal static readonly List<string> calls = new List<string>();
+        static bool networkReceiverRegistered;
+
+        static AndroidJavaObject() { StandIn.Host.Resetting += () => networkReceiverRegistered = false; }
 
         readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
@@ -19,14 +24,36 @@ namespace UnityEngine
 
         public void Set<FieldType>(string fieldName, FieldType val) { fields[fieldName] = val; }
 
-        public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+            if (className == Connectivity && (methodName == "register" || methodName == "deregister"))
+                networkReceiverRegistered = methodName == "register";
+        }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             Record(methodName, args);
-            if (className == "com.syrivex.connectivity.UnityPlugin" && methodName.StartsWith("isConnected") && typeof(ReturnType) == typeof(bool))
+            if (className == Connectivity && methodName.StartsWith("isConnected") && typeof(ReturnType) == typeof(bool))
                 return (ReturnType)(object)(StandIn.Host.Reachability != NetworkReachability.NotReachable);
             return default(ReturnType);
+        }
+
+        // The device went off or on the network: the registered plugin sends its NetworkStateReceiver object the
+        // message NetworkStateChange ("1" connected, "0" not), which arrives on the next frame.
+        internal static void NetworkStateChanged(bool connected)
+        {
+            if (!networkReceiverRegistered) return;
+            StandIn.SdkCallbacks.Post(() =>
+            {
+                GameObject receiver = GameObject.Find("NetworkStateReceiver");
+                if (receiver == null) return;
+                foreach (Component c in receiver.components.ToArray())
+                {
+                    MethodInfo m = c.GetType().GetMethod("NetworkStateChange", new[] { typeof(string) });
+                    if (m != null) StandIn.Loop.Call(c, m, new object[] { connected ? "1" : "0" }, "NetworkStateChange");
+                }
+            });
         }
 
         void Record(string methodName, object[] args)

@@ -135,8 +135,20 @@ namespace StandIn
             PlayerPrefs.Save();
         }
 
-        // What Application.internetReachability answers.
-        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // What Application.internetReachability answers; the device going off or on the network is told to the game
+        // by the connectivity plugin.
+        public static NetworkReachability Reachability
+        {
+            get { return reachability; }
+            set
+            {
+                if (value == reachability) return;
+                reachability = value;
+                AndroidJavaObject.NetworkStateChanged(value != NetworkReachability.NotReachable);
+            }
+        }
 
         // The static calls the game made to Android plugins, each as "class.method(arguments)", oldest first.
         public static IReadOnlyList<string> AndroidCalls { get { return AndroidJavaObject.calls; } }
@@ -173,7 +185,7 @@ namespace StandIn
             PlayerPrefs.Reload();
             TouchScreenKeyboard.opened = null;
             AndroidJavaObject.calls.Clear();
-            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
 }

@@ -86,6 +86,19 @@ public class VersusTests
     }
 
     [Fact]
+    public void GoingOffline_WhileBetting_CancelsTheBetting()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus,
+            ChooseReplay("VersusReplayItem"), "net off", "wait 1", "show", "quit"));
+
+        Assert.Contains("Pane VersusPane", output);
+        Assert.DoesNotContain("betChooseGroup", output);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
     public void LoggingInForVersus_LogsInToTheGameServer_WithTheCustomIdTheGameKeeps()
     {
         string save = PlayerSession.NewSaveFolder();
