@@ -19,14 +19,14 @@ namespace UnityEngine
             {
                 if (!playing || !clip) return false;
                 if (loop || pitch == 0f) return true;
-                return (Time.realtimeSinceStartup - startedAt) * Math.Abs(pitch) <= clip.length;
+                return (Time.unscaledTime - startedAt) * Math.Abs(pitch) <= clip.length;
             }
         }
 
         public void Play()
         {
             playing = clip;
-            startedAt = Time.realtimeSinceStartup;
+            startedAt = Time.unscaledTime;
         }
 
         public void Pause() { playing = false; }

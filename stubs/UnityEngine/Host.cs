@@ -1,6 +1,8 @@
 // Part of the stand-in Unity player (namespace StandIn, not Unity API): what the Player and the tests drive.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,9 +10,17 @@ namespace StandIn
 {
     public static class Host
     {
+        // While a request is awaited, a frame also lasts its length in real time, as on a device.
         public static void RunFrames(int count, float frameSeconds)
         {
-            for (int i = 0; i < count; i++) Loop.Frame(frameSeconds);
+            for (int i = 0; i < count; i++)
+            {
+                var clock = Stopwatch.StartNew();
+                WWW.Land();
+                Loop.Frame(frameSeconds);
+                int left = (int)(frameSeconds * 1000 - clock.ElapsedMilliseconds);
+                if (WWW.Pending && left > 0) Thread.Sleep(left);
+            }
         }
 
         public static void RegisterScene(string name, Type rootComponent)
@@ -97,7 +107,19 @@ namespace StandIn
             PlayerPrefs.Save();
         }
 
-        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // The connectivity plugin tells the game of a change.
+        public static NetworkReachability Reachability
+        {
+            get { return reachability; }
+            set
+            {
+                if (value == reachability) return;
+                reachability = value;
+                AndroidJavaObject.NetworkStateChanged(value != NetworkReachability.NotReachable);
+            }
+        }
 
         public static IReadOnlyList<string> AndroidCalls { get { return AndroidJavaObject.calls; } }
 
@@ -128,7 +150,7 @@ namespace StandIn
             PlayerPrefs.Reload();
             TouchScreenKeyboard.opened = null;
             AndroidJavaObject.calls.Clear();
-            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
 }

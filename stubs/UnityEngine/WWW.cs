@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW: a request over HttpClient (or a file:// read), started in the constructor.
+// Stand-in for UnityEngine.WWW: a request over HttpClient (or a file:// read), started in the constructor; its answer
+// lands at the first frame boundary after it arrived.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,9 +13,13 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        static readonly List<WWW> pending = new List<WWW>();   // answers not yet landed
+
+        static WWW() { StandIn.Host.Resetting += () => { lock (pending) pending.Clear(); }; }
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
-        volatile bool done;
+        volatile bool arrived;
+        bool done;
         byte[] body;
         string errorText;
         Texture2D loadedTexture;
@@ -25,7 +30,20 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
+            lock (pending) pending.Add(this);
             Task.Run(() => Fetch(url, postData, headers));
+        }
+
+        internal static bool Pending { get { lock (pending) return pending.Count > 0; } }
+
+        // At a frame boundary: the answers that have arrived become visible.
+        internal static void Land()
+        {
+            lock (pending)
+            {
+                foreach (WWW w in pending) w.done = w.arrived;
+                pending.RemoveAll(w => w.done);
+            }
         }
 
         async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)
@@ -64,7 +82,7 @@ namespace UnityEngine
             }
             finally
             {
-                done = true;
+                arrived = true;
             }
         }
 

@@ -81,6 +81,18 @@ public class VersusTests
     }
 
     [Fact]
+    public void GoingOffline_WhileBetting_CancelsTheBetting()
+    {
+        string save = PlayerSession.NewSaveFolder();
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(OpenVersus,
+            ChooseReplay("VersusReplayItem"), "net off", "wait 1", "show", "quit"));
+
+        Assert.Contains("Pane VersusPane", output);
+        Assert.DoesNotContain("betChooseGroup", output);
+        Assert.DoesNotContain("error", output);
+    }
+
     public void Killswitch_DownloadedFromTheGamesUrl_TurnsVersusOffFromTheNextStart()
     {
         string save = PlayerSession.NewSaveFolder();
