@@ -1,7 +1,10 @@
-// Stand-in for Prime31's Play Game Services plugin (namespace Prime31): the calls the game makes and the listener's static
-// events. Nothing signs in to Play Games here (the game never asks this plugin to), so the events never fire, the score
-// request has no answer and there is no snapshot to delete.
+// Stand-in for Prime31's Play Game Services plugin (namespace Prime31): a sign-in service with one local player and no
+// other players. authenticate signs the player in on the next frame and raises authenticationSucceeded; signOut signs
+// out. What a signed-in player reports (achievements, scores, snapshots) is kept as the Android plugin calls are kept
+// (StandIn.Host.AndroidCalls); a signed-out player's reports are refused. There is no other player on a leaderboard,
+// so the score request has no answer.
 using System;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -9,14 +12,54 @@ namespace Prime31
 
     public static class PlayGameServices
     {
+        internal const string LocalPlayerId = "g01234567890123456789";
+
+        static readonly AndroidJavaClass plugin = new AndroidJavaClass("com.prime31.PlayGameServicesPlugin");
+        static bool signedIn;
+
+        static PlayGameServices() { StandIn.Host.Resetting += () => signedIn = false; }
+
+        public static void authenticate()
+        {
+            StandIn.SdkCallbacks.Post(() =>
+            {
+                signedIn = true;
+                GooglePlayServicesEventListener.AuthenticationSucceeded(LocalPlayerId);
+            });
+        }
+
+        public static void signOut() { signedIn = false; }
+
+        public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
+        {
+            Keep("unlockAchievement", achievementId, showsCompletionNotification);
+        }
+
+        public static void submitScore(string leaderboardId, long score, string scoreTag = "")
+        {
+            Keep("submitScore", leaderboardId, score, scoreTag);
+        }
+
+        public static void saveSnapshot(string snapshotName, bool createIfMissing, byte[] data, string description)
+        {
+            Keep("saveSnapshot", snapshotName, createIfMissing, Convert.ToBase64String(data), description);
+        }
+
         public static void loadCurrentPlayerLeaderboardScore(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool social) { }
 
-        public static void deleteSnapshot(string snapshotName) { }
+        public static void deleteSnapshot(string snapshotName) { Keep("deleteSnapshot", snapshotName); }
+
+        static void Keep(string method, params object[] args)
+        {
+            if (signedIn) plugin.CallStatic(method, args);
+        }
     }
 
     public static class GooglePlayServicesEventListener
     {
         public static event Action<string> authenticationSucceeded;
         public static event Action<string> profileImageLoadedAtPath;
+
+        internal static void AuthenticationSucceeded(string playerId) { if (authenticationSucceeded != null) authenticationSucceeded(playerId); }
     }
 }

@@ -81,6 +81,24 @@ public class OptionsAndProfileTests
         Assert.DoesNotContain("error", output);
     }
 
+    [Fact]
+    public void PlayGames_SignsInAtTheStart_AndItsSignOutKeepsThePlayerSignedOutOnTheNextStart()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        // The options' Google button holds no label: a press on its object finds it only while it shows.
+        string[] pressGoogleButton = { "press MenuControl ShowOptions", "wait 1", "press Transform@googleButton GetEnumerator" };
+
+        string first = PlayerSession.Run(save, PlayerMoves.Join(pressGoogleButton, "show", "press OptionsPane GooglePlayServicesAction",
+            "wait 2", "press Transform@googleButton GetEnumerator", "quit"));
+        string next = PlayerSession.Run(save, PlayerMoves.Join(pressGoogleButton, "quit"));
+
+        string[] signedInThenOut = first.Split("scene Menu");
+        Assert.DoesNotContain("no active Transform", signedInThenOut[0]);
+        Assert.Contains("no active Transform", signedInThenOut[1]);
+        Assert.Contains("no active Transform", next);
+        Assert.DoesNotContain("error", first + next);
+    }
+
     // The player is that much XP into level 1, as an earlier session left them.
     private static void SetXp(string saveFolder, int xp)
     {

@@ -11,6 +11,9 @@ public static class GameServices
 {
 	private const string AutoAuthPrefsKey = "GSAutoAuth";
 	private const string AchievementBundlePrefix = "com.alraFen.thraxRush.";
+	private const string TotalCashLeaderboard = "total_cash";
+	private const string TimeLeaderboardPrefix = "time_";
+	private const string DistanceLeaderboard = "total_distance";
 
 	public static event Action afterSignInEvent;
 
@@ -44,6 +47,9 @@ public static class GameServices
 			GooglePlayServicesEventListener.authenticationSucceeded += AuthenticationSucceeded;
 			initialized = true;
 		}
+
+		if (CanAutoAuth)
+			PlayGameServices.authenticate();
 	}
 
 	private static void AuthenticationSucceeded(string playerId)
@@ -66,6 +72,7 @@ public static class GameServices
 		authenticated = false;
 		useGoogleDrive = false;
 		CanAutoAuth = false;
+		PlayGameServices.signOut();
 	}
 
 	/// <summary>
@@ -76,21 +83,30 @@ public static class GameServices
 		return AchievementBundlePrefix + id;
 	}
 
-	// Reports and the snapshot go to the platform while the player is signed in. The Prime31 Play Games stand-in of
-	// this build has no sign-in, reporting or snapshot call, so the four below have nothing to send through yet.
+	// Reports and the snapshot go to the platform, which keeps them while the player is signed in.
 	public static void ReportAchiev(string bundleId)
 	{
+		PlayGameServices.unlockAchievement(bundleId, true);
 	}
 
 	public static void TryReportTotalCash(long totalCash)
 	{
+		PlayGameServices.submitScore(TotalCashLeaderboard, totalCash);
 	}
 
+	// The time goes to the leaderboard of its distance and tier (and of its distance, when the player's best), the
+	// distance driven in hundredths of a mile.
 	public static void TryReportTimeAndDistance(int timeMs, int tier, string carId, RaceDistance distance, float totalDistance, bool isOverallBest)
 	{
+		string timeLeaderboard = TimeLeaderboardPrefix + distance.ToString().ToLowerInvariant();
+		PlayGameServices.submitScore(timeLeaderboard + "_tier_" + tier, timeMs);
+		if (isOverallBest)
+			PlayGameServices.submitScore(timeLeaderboard, timeMs);
+		PlayGameServices.submitScore(DistanceLeaderboard, (long)Math.Round(totalDistance * 100));
 	}
 
 	public static void SaveSnapshot(string key, byte[] data)
 	{
+		PlayGameServices.saveSnapshot(key, true, data, string.Empty);
 	}
 }
