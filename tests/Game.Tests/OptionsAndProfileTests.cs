@@ -82,6 +82,22 @@ public class OptionsAndProfileTests
     }
 
     [Fact]
+    public void LevelUpShared_PaysThe500CashTheShareOffers()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        PlayerSession.Run(save, "quit");
+        SetXp(save, 90);
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, "show",
+            "press PopupLevel ShareAction", "wait 2", "show", "quit"));
+
+        string[] shows = output.Split("scene Menu");
+        Assert.Contains("cashDisplay/display=2 000 |", shows[1]);
+        Assert.Contains("cashDisplay/display=2 500 |", shows[2]);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
     public void PlayGames_SignsInAtTheStart_AndItsSignOutKeepsThePlayerSignedOutOnTheNextStart()
     {
         string save = PlayerSession.NewSaveFolder();

@@ -41,7 +41,8 @@ public class SocialMedia : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Posts a share to the player's Facebook feed (signing in first) or tweets it; a posted share pays its fuel reward.
+	/// Posts a share to the player's Facebook feed (signing in first) or tweets it; a posted share pays its rewards, the
+	/// silver as cash.
 	/// </summary>
 	public static void TryShare(Share share, Share.ShareType shareType)
 	{
@@ -79,9 +80,14 @@ public class SocialMedia : MonoBehaviour
 
 	private static void SharePosted(Share share)
 	{
-		int fuel;
+		int fuel, silver;
 		if (share.reward.TryGetValue(Share.RewardType.Fuel, out fuel) && fuel > 0)
 			PlayerData.AddFuel(fuel);
+		if (share.reward.TryGetValue(Share.RewardType.Silver, out silver) && silver > 0)
+		{
+			PlayerData.AddCurrency(CurrencyType.Cash, silver);
+			ProfileData.AddCash(silver);
+		}
 	}
 
 	// Facebook: the local player's id and name as the Graph API last answered them (current once asked this session).
