@@ -239,6 +239,12 @@ public class MenuControl : MonoBehaviour
         levelPopup.Show(level, GameData.instance.levels[level - 2], AnnounceLevelUp);
     }
 
+    // The popup does not call its close action: the next level shows once the one before is closed.
+    private void Update()
+    {
+        AnnounceLevelUp();
+    }
+
     public void ShowMechanic(MechanicPane.Mode mode)
     {
         mechanicPane.SetMode(mode);

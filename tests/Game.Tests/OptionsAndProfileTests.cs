@@ -64,20 +64,23 @@ public class OptionsAndProfileTests
     }
 
     [Fact]
-    public void ReachingALevel_ShowsTheLevelPopup_WhichPaysItsReward()
+    public void TwoLevelsReachedAtOnce_ShowTwoLevelPopupsOneAfterTheOther_EachPayingItsReward()
     {
         string save = PlayerSession.NewSaveFolder();
         PlayerSession.Run(save, "quit");
-        SetXp(save, 90);
+        SetXp(save, 240);
 
         string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, "show",
+            "press PopupLevel CollectRewardAction", "wait 1", "show",
             "press PopupLevel CollectRewardAction", "wait 1", "show", "quit"));
 
         string[] shows = output.Split("scene Menu");
         Assert.Contains("PopupLevel levelPopup: oldLevelDisplay=1 | newLevelDisplay=2 | rewardDisplay=+5", shows[1]);
         Assert.Contains("premiumDisplay/display=20 |", shows[1]);
-        Assert.DoesNotContain("PopupLevel", shows[2]);
+        Assert.Contains("PopupLevel levelPopup: oldLevelDisplay=2 | newLevelDisplay=3 | rewardDisplay=+6", shows[2]);
         Assert.Contains("premiumDisplay/display=25 |", shows[2]);
+        Assert.DoesNotContain("PopupLevel", shows[3]);
+        Assert.Contains("premiumDisplay/display=31 |", shows[3]);
         Assert.DoesNotContain("error", output);
     }
 
