@@ -186,15 +186,17 @@ public class MenuControl : MonoBehaviour
         ShowShop();
     }
 
-    // The map's buttons to the daily login rewards and the daily tasks.
+    // The map's buttons to the daily login rewards and the daily tasks, which open once the tutorial lets them.
     public void ShowDailyRewards()
     {
-        ShowPane(PaneType.DailyRewards, true);
+        if (DailyRewardsManager.Instance.IsEnabled)
+            ShowPane(PaneType.DailyRewards, true);
     }
 
     public void ShowDailyTasks()
     {
-        ShowPane(PaneType.DailyTasks, true);
+        if (DailyTasksManager.Instance.IsShowingEnabled())
+            ShowPane(PaneType.DailyTasks, true);
     }
 
     public void ShowUpgrades(string carId, UpgradeType upgradeType, int level)

@@ -2,39 +2,50 @@ using Xunit;
 
 public class DailyTests
 {
+    // The tutorial's boss race, won: the daily panes open from the next start.
+    private static readonly string[] BossRaceWon = PlayerMoves.Join(
+        "press MapPane ForceSelect RaceBoss", "press MapPane RaceAction", PlayerMoves.DriveWell,
+        "press RaceControl ContinueAction", "wait 1");
+
     [Fact]
-    public void DailyReward_IsClaimedOnce_AndASecondClaimTheSameDayIsRefused()
+    public void DailyReward_OpensByItselfOnceTheBossRaceIsPast_OnceASession_AndIsClaimedOnce()
     {
         string save = PlayerSession.NewSaveFolder();
-        string[] openAndClaim = { "press MenuControl ShowDailyRewards", "wait 1", "show", "press DailyRewardsPane ClaimAction", "wait 2" };
+        string tutorial = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox,
+            "press MenuControl ShowDailyRewards", "wait 1", "show", BossRaceWon, "quit"));
 
-        string first = PlayerSession.Run(save, PlayerMoves.Join(openAndClaim, "show", "quit"));
-        string again = PlayerSession.Run(save, PlayerMoves.Join(openAndClaim, "show", "quit"));
+        string first = PlayerSession.Run(save, "wait 1", "show", "press MenuControl GoBack", "wait 1", "show",
+            "press MenuControl ShowDailyRewards", "wait 1", "press DailyRewardsPane ClaimAction", "wait 2", "show", "quit");
+        string again = PlayerSession.Run(save, "wait 1", "show", "press MenuControl ShowDailyRewards", "wait 1", "show",
+            "press DailyRewardsPane ClaimAction", "wait 2", "show", "quit");
+        string[] shows = (first + again).Split("scene ");
 
-        Assert.Contains("currentDayRewardDisplay/rewardText=[cash] 500", first);
-        Assert.Contains("cashDisplay/display=3 500", first.Split("scene ")[2]);
-        Assert.Matches("nextRewardTimer/display=Resets in [0-9]{2}:[0-9]{2}:[0-9]{2}", again.Split("scene ")[1]);
-        Assert.Contains("cashDisplay/display=3 500", again.Split("scene ")[2]);
+        Assert.DoesNotContain("DailyRewardsPane", tutorial);
+        Assert.Contains("currentDayRewardDisplay/rewardText=[cash] 500", shows[1]);
+        Assert.Contains("Pane MapPane", shows[2]);
+        Assert.Contains("cashDisplay/display=3 160", shows[3]);
+        Assert.Contains("Pane MapPane", shows[4]);
+        Assert.Matches("nextRewardTimer/display=Resets in [0-9]{2}:[0-9]{2}:[0-9]{2}", shows[5]);
+        Assert.Contains("cashDisplay/display=3 160", shows[6]);
         Assert.Contains("\"cd\":1", SaveFile.Entry(save, "DailyR"));
-        Assert.DoesNotContain("error", first + again);
+        Assert.DoesNotContain("error", tutorial + first + again);
     }
 
     [Fact]
-    public void DailyTask_CompletedByRacing_PaysItsRewardWhenCollected()
+    public void DailyTask_CompletedByRacing_OpensTheTasksByItself_AndPaysItsRewardWhenCollected()
     {
         string save = PlayerSession.NewSaveFolder();
-        // The tasks count once the tutorial is past its first street race: a player who has won a ranking race.
-        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, "press MapPane ForceSelect RaceInfluence",
-            "press MapPane RaceAction", PlayerMoves.DriveWell, "press RaceControl ContinueAction", "wait 1", "quit"));
+        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, BossRaceWon, "quit"));
 
-        string output = PlayerSession.Run(save, PlayerMoves.Join("press MapPane ForceSelect RaceZone", "press MapPane RaceAction",
-            PlayerMoves.DriveWell, "press RaceControl ContinueAction", "wait 1",
-            "press MenuControl ShowDailyTasks", "wait 1", "show", "press DailyTasksPane CollectAction", "wait 1", "show", "quit"));
+        // The daily reward's pane opens first, at the start.
+        string output = PlayerSession.Run(save, PlayerMoves.Join("wait 1", "press MenuControl GoBack", "wait 1",
+            "press MapPane ForceSelect RaceZone", "press MapPane RaceAction", PlayerMoves.DriveWell,
+            "press RaceControl ContinueAction", "wait 1", "show", "press DailyTasksPane CollectAction", "wait 1", "show", "quit"));
         string[] shows = output.Split("scene ");
 
         Assert.Contains("titleDisplay/display=Hit the road | scrollList/DailyTaskDisplay(Clone)/descDisplay/display=Race 1 time | scrollList/DailyTaskDisplay(Clone)/progressDisplay=1/1", shows[1]);
-        Assert.Contains("cashDisplay/display=2 820", shows[1]);
-        Assert.Contains("cashDisplay/display=3 020", shows[2]);
+        Assert.Contains("cashDisplay/display=3 020", shows[1]);
+        Assert.Contains("cashDisplay/display=3 220", shows[2]);
         Assert.Contains("{\"t\":2,\"st\":2,\"c\":1}", SaveFile.Entry(save, "DailyT"));   // AnyRace: reward collected
         Assert.DoesNotContain("error", output);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
@@ -60,9 +59,9 @@ public class DownloadsAndNotificationsTests
 
         Host.Pause(true);
 
-        string scheduled = Host.AndroidCalls.Last(c => c.Contains("._scheduleNotification("));
-        Assert.Contains("title=Your car misses you!", scheduled);
-        Assert.Contains("iconName=not_7days", scheduled);
+        // Among the notifications scheduled (the daily reward's too) is the reminder.
+        Assert.Contains(Host.AndroidCalls, c => c.Contains("._scheduleNotification(")
+            && c.Contains("title=Your car misses you!") && c.Contains("iconName=not_7days"));
         Host.Reset();
     }
 

@@ -27,7 +27,8 @@ public class VersusTests
     }
 
     private static readonly string[] BackToVersus = {
-        "press RaceControl ContinueAction", "wait 1", "press VersusMapItem ButtonAction", "wait 2"
+        "press RaceControl ContinueAction", "wait 1", "press MenuControl GoBack", "wait 1",
+        "press VersusMapItem ButtonAction", "wait 2"
     };
 
     private static int Cash(string show)
@@ -44,7 +45,9 @@ public class VersusTests
             ChooseReplay("VersusReplayItem"), "show", "press VersusBetWindow AcceptBetAction", PlayerMoves.DriveWell, "show",
             BackToVersus, "show", "quit"));
         string won = SaveFile.Entry(save, "VS");
-        string second = PlayerSession.Run(save, PlayerMoves.Join("press VersusMapItem ButtonAction", "wait 2", "show",
+        // Past the tutorial, the daily reward's pane opens by itself at the start, and the tasks' after a race.
+        string second = PlayerSession.Run(save, PlayerMoves.Join("wait 1", "press MenuControl GoBack", "wait 1",
+            "press VersusMapItem ButtonAction", "wait 2", "show",
             ChooseReplay("VersusReplayItem"), "press VersusBetWindow AcceptBetAction", PlayerMoves.DriveBadly, "show",
             BackToVersus, "show", "quit"));
         string[] shows = (first + second).Split("scene ");

@@ -59,6 +59,13 @@ public class MapPane : Pane
     if (pendingDemoTier != null) {
       PlayNewTierDemo(pendingDemoTier.Value - 1);
     }
+    else if (DailyRewardsManager.Instance.ShouldRedirectToPane()) {
+      DailyRewardsManager.Instance.hasRedirectedThisSession = true;
+      MenuControl.instance.ShowDailyRewards();
+    }
+    else if (DailyTasksManager.Instance.ShouldRedirectToPane()) {
+      MenuControl.instance.ShowDailyTasks();
+    }
     else if ((int) PlayerData.Fuel <= 4 && !GameSessionInfo.askedAboutLowFuel && MIVEFEN.Ads.AdManagerBase<AdManager>.Instance.IsVideoReady()) {
       GameSessionInfo.askedAboutLowFuel = true;
 
