@@ -186,12 +186,14 @@ public class MenuControl : MonoBehaviour
 
     public void ShowDailyRewards()
     {
-        ShowPane(PaneType.DailyRewards, true);
+        if (DailyRewardsManager.Instance.IsEnabled)
+            ShowPane(PaneType.DailyRewards, true);
     }
 
     public void ShowDailyTasks()
     {
-        ShowPane(PaneType.DailyTasks, true);
+        if (DailyTasksManager.Instance.IsShowingEnabled())
+            ShowPane(PaneType.DailyTasks, true);
     }
 
     public void ShowUpgrades(string carId, UpgradeType upgradeType, int level)
@@ -230,6 +232,12 @@ public class MenuControl : MonoBehaviour
             return;
         PlayerData.LevelAnnounced(level);
         levelPopup.Show(level, GameData.instance.levels[level - 2], AnnounceLevelUp);
+    }
+
+    // The popup does not call its close action: the next level shows once the one before is closed.
+    private void Update()
+    {
+        AnnounceLevelUp();
     }
 
     public void ShowMechanic(MechanicPane.Mode mode)

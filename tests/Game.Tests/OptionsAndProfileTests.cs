@@ -64,21 +64,58 @@ public class OptionsAndProfileTests
     }
 
     [Fact]
-    public void ReachingALevel_ShowsTheLevelPopup_WhichPaysItsReward()
+    public void TwoLevelsReachedAtOnce_ShowTwoLevelPopupsOneAfterTheOther_EachPayingItsReward()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        PlayerSession.Run(save, "quit");
+        SetXp(save, 240);
+
+        string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, "show",
+            "press PopupLevel CollectRewardAction", "wait 1", "show",
+            "press PopupLevel CollectRewardAction", "wait 1", "show", "quit"));
+
+        string[] shows = output.Split("scene Menu");
+        Assert.Contains("PopupLevel levelPopup: oldLevelDisplay=1 | newLevelDisplay=2 | rewardDisplay=+5", shows[1]);
+        Assert.Contains("premiumDisplay/display=20 |", shows[1]);
+        Assert.Contains("PopupLevel levelPopup: oldLevelDisplay=2 | newLevelDisplay=3 | rewardDisplay=+6", shows[2]);
+        Assert.Contains("premiumDisplay/display=25 |", shows[2]);
+        Assert.DoesNotContain("PopupLevel", shows[3]);
+        Assert.Contains("premiumDisplay/display=31 |", shows[3]);
+        Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void LevelUpShared_PaysThe500CashTheShareOffers()
     {
         string save = PlayerSession.NewSaveFolder();
         PlayerSession.Run(save, "quit");
         SetXp(save, 90);
 
         string output = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, "show",
-            "press PopupLevel CollectRewardAction", "wait 1", "show", "quit"));
+            "press PopupLevel ShareAction", "wait 2", "show", "quit"));
 
         string[] shows = output.Split("scene Menu");
-        Assert.Contains("PopupLevel levelPopup: oldLevelDisplay=1 | newLevelDisplay=2 | rewardDisplay=+5", shows[1]);
-        Assert.Contains("premiumDisplay/display=20 |", shows[1]);
-        Assert.DoesNotContain("PopupLevel", shows[2]);
-        Assert.Contains("premiumDisplay/display=25 |", shows[2]);
+        Assert.Contains("cashDisplay/display=2 000 |", shows[1]);
+        Assert.Contains("cashDisplay/display=2 500 |", shows[2]);
         Assert.DoesNotContain("error", output);
+    }
+
+    [Fact]
+    public void PlayGames_SignsInAtTheStart_AndItsSignOutKeepsThePlayerSignedOutOnTheNextStart()
+    {
+        string save = PlayerSession.NewSaveFolder();
+        // The options' Google button holds no label: a press on its object finds it only while it shows.
+        string[] pressGoogleButton = { "press MenuControl ShowOptions", "wait 1", "press Transform@googleButton GetEnumerator" };
+
+        string first = PlayerSession.Run(save, PlayerMoves.Join(pressGoogleButton, "show", "press OptionsPane GooglePlayServicesAction",
+            "wait 2", "press Transform@googleButton GetEnumerator", "quit"));
+        string next = PlayerSession.Run(save, PlayerMoves.Join(pressGoogleButton, "quit"));
+
+        string[] signedInThenOut = first.Split("scene Menu");
+        Assert.DoesNotContain("no active Transform", signedInThenOut[0]);
+        Assert.Contains("no active Transform", signedInThenOut[1]);
+        Assert.Contains("no active Transform", next);
+        Assert.DoesNotContain("error", first + next);
     }
 
     // The player is that much XP into level 1, as an earlier session left them.

@@ -67,9 +67,14 @@ public class SocialMedia : MonoBehaviour
 
 	private static void SharePosted(Share share)
 	{
-		int fuel;
+		int fuel, silver;
 		if (share.reward.TryGetValue(Share.RewardType.Fuel, out fuel) && fuel > 0)
 			PlayerData.AddFuel(fuel);
+		if (share.reward.TryGetValue(Share.RewardType.Silver, out silver) && silver > 0)
+		{
+			PlayerData.AddCurrency(CurrencyType.Cash, silver);
+			ProfileData.AddCash(silver);
+		}
 	}
 
 	public string fbId;

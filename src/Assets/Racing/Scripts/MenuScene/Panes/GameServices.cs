@@ -6,6 +6,9 @@ public static class GameServices
 {
 	private const string AutoAuthPrefsKey = "GSAutoAuth";
 	private const string AchievementBundlePrefix = "com.alraFen.thraxRush.";
+	private const string TotalCashLeaderboard = "total_cash";
+	private const string TimeLeaderboardPrefix = "time_";
+	private const string DistanceLeaderboard = "total_distance";
 
 	public static event Action afterSignInEvent;
 
@@ -33,6 +36,9 @@ public static class GameServices
 			GooglePlayServicesEventListener.authenticationSucceeded += AuthenticationSucceeded;
 			initialized = true;
 		}
+
+		if (CanAutoAuth)
+			PlayGameServices.authenticate();
 	}
 
 	private static void AuthenticationSucceeded(string playerId)
@@ -55,6 +61,7 @@ public static class GameServices
 		authenticated = false;
 		useGoogleDrive = false;
 		CanAutoAuth = false;
+		PlayGameServices.signOut();
 	}
 
 	public static string GetAchieveBundleId(string id)
@@ -62,20 +69,28 @@ public static class GameServices
 		return AchievementBundlePrefix + id;
 	}
 
-	// The Prime31 Play Games stand-in has no sign-in, reporting or snapshot call to send these through.
 	public static void ReportAchiev(string bundleId)
 	{
+		PlayGameServices.unlockAchievement(bundleId, true);
 	}
 
 	public static void TryReportTotalCash(long totalCash)
 	{
+		PlayGameServices.submitScore(TotalCashLeaderboard, totalCash);
 	}
 
+	// The distance driven in hundredths of a mile.
 	public static void TryReportTimeAndDistance(int timeMs, int tier, string carId, RaceDistance distance, float totalDistance, bool isOverallBest)
 	{
+		string timeLeaderboard = TimeLeaderboardPrefix + distance.ToString().ToLowerInvariant();
+		PlayGameServices.submitScore(timeLeaderboard + "_tier_" + tier, timeMs);
+		if (isOverallBest)
+			PlayGameServices.submitScore(timeLeaderboard, timeMs);
+		PlayGameServices.submitScore(DistanceLeaderboard, (long)Math.Round(totalDistance * 100));
 	}
 
 	public static void SaveSnapshot(string key, byte[] data)
 	{
+		PlayGameServices.saveSnapshot(key, true, data, string.Empty);
 	}
 }
