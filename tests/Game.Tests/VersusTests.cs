@@ -136,7 +136,7 @@ public class VersusTests
             ChooseReplay("VersusReplayItem"), "press VersusBetWindow AcceptBetAction", PlayerMoves.DriveWell,
             BackToVersus, "show", "quit"));
         string customId = JsonDocument.Parse(SaveFile.Entry(save, "PD")).RootElement.GetProperty("playfabCustomId").GetString();
-        string second = PlayerSession.Run(save, PlayerMoves.Join("press VersusMapItem ButtonAction", "wait 2", logIn,
+        string second = PlayerSession.Run(save, PlayerMoves.Join("press MenuControl GoBack", "wait 1", "press VersusMapItem ButtonAction", "wait 2", logIn,
             "press VersusPane ShowLeaderboardsAction", "wait 1", "show", "quit"));
         string[] shows = (first + second).Split("scene ");
 
