@@ -2,17 +2,12 @@ using Xunit;
 
 public class DailyTests
 {
-    // The tutorial's boss race, won: the daily panes open from the next start.
-    private static readonly string[] BossRaceWon = PlayerMoves.Join(
-        "press MapPane ForceSelect RaceBoss", "press MapPane RaceAction", PlayerMoves.DriveWell,
-        "press RaceControl ContinueAction", "wait 1");
-
     [Fact]
     public void DailyReward_OpensByItselfOnceTheBossRaceIsPast_OnceASession_AndIsClaimedOnce()
     {
         string save = PlayerSession.NewSaveFolder();
         string tutorial = PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox,
-            "press MenuControl ShowDailyRewards", "wait 1", "show", BossRaceWon, "quit"));
+            "press MenuControl ShowDailyRewards", "wait 1", "show", PlayerMoves.WinBossRace, "quit"));
 
         string first = PlayerSession.Run(save, "wait 1", "show", "press MenuControl GoBack", "wait 1", "show",
             "press MenuControl ShowDailyRewards", "wait 1", "press DailyRewardsPane ClaimAction", "wait 2", "show", "quit");
@@ -35,7 +30,7 @@ public class DailyTests
     public void DailyTask_CompletedByRacing_OpensTheTasksByItself_AndPaysItsRewardWhenCollected()
     {
         string save = PlayerSession.NewSaveFolder();
-        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, BossRaceWon, "quit"));
+        PlayerSession.Run(save, PlayerMoves.Join(PlayerMoves.BuyStreetFox, PlayerMoves.WinBossRace, "quit"));
 
         // The daily reward's pane opens first, at the start.
         string output = PlayerSession.Run(save, PlayerMoves.Join("wait 1", "press MenuControl GoBack", "wait 1",

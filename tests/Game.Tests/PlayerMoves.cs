@@ -25,6 +25,11 @@ public static class PlayerMoves
     // In the race scene: holds the gas through the countdown and never shifts.
     public static readonly string[] DriveBadly = { "press RaceControl ThrottleDownAction", "wait 45" };
 
+    // From the map: races the tier's boss race, wins it and comes back to the map.
+    public static readonly string[] WinBossRace = Join(
+        "press MapPane ForceSelect RaceBoss", "press MapPane RaceAction", DriveWell,
+        "press RaceControl ContinueAction", "wait 1");
+
     public static string[] Join(params object[] parts)
     {
         var commands = new List<string>();

@@ -4,17 +4,13 @@ using Xunit;
 
 public class VersusTests
 {
-    private static readonly string[] BossRace = PlayerMoves.Join(
-        "press MapPane ForceSelect RaceBoss", "press MapPane RaceAction", PlayerMoves.DriveWell,
-        "press RaceControl ContinueAction", "wait 1");
-
     // The game server has no other players: the game's dummy replays (Dave, Lena, Marco) are listed.
     private static readonly string[] OpenVersus = PlayerMoves.Join(PlayerMoves.BuyStreetFox,
         "press CarInfoDisplay PressedAction", "wait 1", "press GaragePane UpgradesAction", "wait 1",
         "press UpgradePane NextUpgradeAction", "press UpgradePane NextUpgradeAction",
         "press UpgradePane BuyWithCashAction", "press Popup ButtonAction 1", "wait 1",
         "press MenuControl GoBack", "wait 1", "press MenuControl GoBack", "wait 1",
-        BossRace, BossRace, "press VersusMapItem ButtonAction", "wait 2");
+        PlayerMoves.WinBossRace, PlayerMoves.WinBossRace, "press VersusMapItem ButtonAction", "wait 2");
 
     private static string[] ChooseReplay(string item)
     {
