@@ -92,6 +92,7 @@ public class VersusTests
         Assert.DoesNotContain("error", output);
     }
 
+    [Fact]
     public void Killswitch_DownloadedFromTheGamesUrl_TurnsVersusOffFromTheNextStart()
     {
         string save = PlayerSession.NewSaveFolder();
