@@ -29,10 +29,10 @@ public class OptionsAndProfileTests
             "press MenuControl ShowOptions", "wait 1", "show", "quit");
 
         string[] shows = output.Split("scene Menu");
-        Assert.Contains("musicLabel=Musik: an | soundLabel=Ton: an | languageLabel=English", shows[1]);
+        Assert.Contains("musicLabel=Musik: an | soundLabel=Ton: an | notificationLabel=Mitteilungen: an | languageLabel=English", shows[1]);
         Assert.Contains("Pane MapPane", shows[2]);
         Assert.Contains("tierDisplay/label=Tier 1", shows[2]);
-        Assert.Contains("musicLabel=Music: on | soundLabel=Sound: on | languageLabel=German", shows[3]);
+        Assert.Contains("musicLabel=Music: on | soundLabel=Sound: on | notificationLabel=Notifications: on | languageLabel=German", shows[3]);
         Assert.DoesNotContain("error", output);
     }
 

@@ -56,6 +56,15 @@ public class OptionsPane : Pane
       soundLabel.RefreshWithId("options_sound_off");
     }
 
+    if (Options.NotificationsEnabled) {
+      notificationIcon.SetSpriteAlpha(1);
+      notificationLabel.RefreshWithId("options_notifications_on");
+    }
+    else {
+      notificationIcon.SetSpriteAlpha(0.4f);
+      notificationLabel.RefreshWithId("options_notifications_off");
+    }
+
     if (freeFuelButton) {
       freeFuelButton.SetActive(!PlayerData.UnlimitedFuel);
     }
