@@ -574,7 +574,7 @@ using UnityEngine;
 				LoadUpgradeStatuses(data[4]);
 
 				bool isBeingDelivered = data[5] != "0";
-				deliveryDate = isBeingDelivered ?  new DateTime(long.Parse(data[5])) : DateTime.Now;
+				deliveryDate = isBeingDelivered ?  new DateTime(long.Parse(data[5])) : DateTimeStore.Now;
 				if (isBeingDelivered && DeliverySeconds <= 0) {
 					isNew = true;	
 					reportToAnalytics = true;
