@@ -76,9 +76,10 @@ public class SimCarReplay {
 
         //Shifts TSV
         if (lastShift >= 0) {
-            string[] shifts = new string[lastShift];
-            for(int i=0; i<lastShift; i++) {
-                shifts[i] = (inputs[i].frameTime * 1000).ToString();
+            CarInputFrame[] shiftInputs = Array.FindAll(inputs, (f) => f.shift);
+            string[] shifts = new string[shiftInputs.Length];
+            for(int i=0; i<shiftInputs.Length; i++) {
+                shifts[i] = (shiftInputs[i].frameTime * 1000).ToString();
             }
 
             tsv += string.Join(",", shifts);
