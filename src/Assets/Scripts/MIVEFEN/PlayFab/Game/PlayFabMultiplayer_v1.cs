@@ -334,7 +334,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin {
 				int score = (int)customDataArray[0];
 				int tier = (int)customDataArray[1];
 				string playfabId = (string)customDataArray[2];
-				UpdateScoreAgain(new ScoreData { score = score, tier = tier }, playfabId);
+				PlayFabHelper.PlayFabController.StartCoroutine(UpdateScoreAfterTime(new ScoreData { score = score, tier = tier }, playfabId, 3));
 			}
 		}
 
@@ -479,7 +479,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin {
 			if (customDataArray != null && customDataArray.Length == 2) {
 				GameData gameData = (GameData)customDataArray[0];
 				string playfabId = (string)customDataArray[1];
-				UpdatePowerAgain(gameData, playfabId);
+				PlayFabHelper.PlayFabController.StartCoroutine(UpdatePowerAfterTime(gameData, playfabId, 3));
 			}
 		}
 
