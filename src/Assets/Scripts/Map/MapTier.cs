@@ -152,23 +152,31 @@ public class MapTier : MonoBehaviour
 
 	public void Refresh() {
         SetLocked(tierData.Tier > RaceManager.Instance.UnlockedTier);
-        var dailyItem = items[MapItem.Type.RaceDaily];
-        dailyItem.SetClickable(true);
-        dailyItem.SetGrayedOut(!DailyManager.Instance.CanRace());
+        MapItem dailyItem;
+        if (items.TryGetValue(MapItem.Type.RaceDaily, out dailyItem)) {
+            dailyItem.SetClickable(true);
+            dailyItem.SetGrayedOut(!DailyManager.Instance.CanRace());
+        }
         var debugUnlockRaces = RaceManager.Instance.debugUnlockRaces;
         var modifiedUnlocked = debugUnlockRaces || (RaceManager.Instance.IsModifiedUnlocked() && tierData.bossRaceGroup != null && tierData.bossRaceGroup.IsCompleted());
-        items[MapItem.Type.RaceModified].SetActive(modifiedUnlocked);
-        if (modifiedUnlocked)
-            items[MapItem.Type.RaceModified].SetClickable(tierData.modifiedGroup.CanRace());
+        if (items.ContainsKey(MapItem.Type.RaceModified)) {
+            items[MapItem.Type.RaceModified].SetActive(modifiedUnlocked);
+            if (modifiedUnlocked)
+                items[MapItem.Type.RaceModified].SetClickable(tierData.modifiedGroup.CanRace());
+        }
         var limitedUnlocked = debugUnlockRaces || RaceManager.Instance.IsLimitedUnlocked();
-        items[MapItem.Type.RaceLimited].SetActive(limitedUnlocked);
+        if (items.ContainsKey(MapItem.Type.RaceLimited))
+            items[MapItem.Type.RaceLimited].SetActive(limitedUnlocked);
 
-        items[MapItem.Type.RaceZone].Refresh();
+        if (items.ContainsKey(MapItem.Type.RaceZone))
+            items[MapItem.Type.RaceZone].Refresh();
 
         var masterUnlocked = RaceManager.Instance.UnlockedTier > 5;
-        items[MapItem.Type.RaceMaster].SetActive(masterUnlocked);
-        if (masterUnlocked)
-            items[MapItem.Type.RaceBoss].SetActive(false);
+        if (items.ContainsKey(MapItem.Type.RaceMaster)) {
+            items[MapItem.Type.RaceMaster].SetActive(masterUnlocked);
+            if (masterUnlocked && items.ContainsKey(MapItem.Type.RaceBoss))
+                items[MapItem.Type.RaceBoss].SetActive(false);
+        }
 
         var modeEnabled = VersusManager.Instance.modeEnabled;
         var versusItem = items[MapItem.Type.Versus];
@@ -188,15 +196,15 @@ public class MapTier : MonoBehaviour
 
     public void RefreshMultiplayerStatus() {
         var item = GetRaceItem(MapItem.Type.RaceInfluence);
-        item.SetMultiplayer();
+        if (item != null) item.SetMultiplayer();
         item = GetRaceItem(MapItem.Type.RaceZone);
-        item.SetMultiplayer();
+        if (item != null) item.SetMultiplayer();
         item = GetRaceItem(MapItem.Type.RaceLimited);
-        item.SetMultiplayer();
+        if (item != null) item.SetMultiplayer();
         item = GetRaceItem(MapItem.Type.RaceModified);
-        item.SetMultiplayer();
+        if (item != null) item.SetMultiplayer();
         item = GetRaceItem(MapItem.Type.RaceMaster);
-        item.SetMultiplayer();
+        if (item != null) item.SetMultiplayer();
     }
 
     private void ShowRequiredBossPopup() {
