@@ -62,6 +62,7 @@ public class CarShowcase : MonoBehaviour
         ShowCar(car.carId, car.currentColorId, string.IsNullOrEmpty(carParams.decalId) ? car.GetDefaultDecal().decalId : carParams.decalId);
         shownCar.decalColorId = car.currentDecalColorId;
         shownCar.partGroupId = car.GetCurrentPartGroupId();
+        Paint();
     }
 
     public void ShowCar(string carId, int colorId, string decalId)
