@@ -36,8 +36,8 @@ public class CarShowcaseDragger : Touchable
     base.OnTouchDrag();
     var relativeOffset = (Vector2)Input.mousePosition - lastTouchPos;
 
-    relativeOffset.x /= normalizationFactor.x;
-    relativeOffset.y /= normalizationFactor.y;
+    relativeOffset.x *= normalizationFactor.x;
+    relativeOffset.y *= normalizationFactor.y;
 
     carShowcase.Dragged(relativeOffset);
 
