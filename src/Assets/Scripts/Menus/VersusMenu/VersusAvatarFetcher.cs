@@ -41,6 +41,7 @@ public class VersusAvatarFetcher : MonoBehaviour, IVersusAvatarFetcher {
 		avatarTexture = null;
 
 		MonoSingleton<VersusManager>.Instance.avatarKeeper.ReleaseAvatar(currentId, this);
+		currentId = null;
 	}
 
 	void OnDestroy() {
