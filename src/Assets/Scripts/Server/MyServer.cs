@@ -80,6 +80,11 @@ public class PlayFabManager : MonoSingleton<PlayFabManager>
 
     void CustomIDLoginFail(ErrorType errorType, string msg)
     {
+        if (!string.IsNullOrEmpty(GetAccountId()))
+        {
+            IsLoggingIn = false;
+            return;
+        }
         PlayFabAuthentication.CreateAccount(new StringResult(CreateAccountSuccess), new Error(CreateAccountFail));
     }
 
