@@ -127,7 +127,7 @@ public class RacerInfoBadge : MonoBehaviour
 
 		Sequence seq = DOTween.Sequence();
 
-		if (!MultiplayerController.CanUseMultiplayer())
+		if (tierPic.gameObject.activeSelf)
 		{
 			seq.Append(tierPic.transform.DOLocalMoveX(tierPos.x, animTime).SetEase(Ease.InOutCubic).SetDelay(delay));
 		}
