@@ -18,7 +18,7 @@ public class AgentWindow : Window, IEscapeBackable
 
     public void SetText(string labelId, string bodyId, params string[] bodyParams)
     {
-
+        labelDisplay.RefreshWithId(labelId);
         bodyDisplay.Refresh(bodyId, bodyParams);
     }
 
