@@ -67,6 +67,8 @@ public class VersusLeaderboardWindow : Window
 
     public void Show(int tier)
     {
+        if (this.tier != tier)
+            players.Clear();
         this.tier = tier;
         PlaceTimeframeButtons();
         Show();
