@@ -303,7 +303,8 @@ namespace MIVEFEN.Localization
             if (!langResource || langResource.name != resName)
             {
                 UnloadLanguageResource();
-                LoadLanguageResource(resName);
+                if (!LoadLanguageResource(resName))
+                    return LanguageLoadResult.Error;
                 return LanguageLoadResult.LoadedNew;
             }
             else
