@@ -65,7 +65,7 @@ public class LootboxUnpacker {
 
 		unpackedLootbox.baseDrops = drops;
 
-		if (improved) {
+		if (improved && lootbox.IsImprovable()) {
 
 			Improve(unpackedLootbox); // Adds a new set of randomly generated items and reworks all drops
 		}
