@@ -75,6 +75,8 @@ public class LootboxShopItem : MonoBehaviour
 
 	private void RefreshPrice()
 	{
+		this.CancelInvoke(RefreshPrice);
+		this.CancelInvoke(TickDownTime);
 		switch (costCurrency)
 		{
 			case LootboxPurchaseCurrency.CurrencySoft:
@@ -108,6 +110,7 @@ public class LootboxShopItem : MonoBehaviour
 	private void SetCurrencyPrice(CurrencyType currency, int value, int iconVariant)
 	{
 		priceDisplay.SetLabelText(MenuSprites.Instance.GetCurrencyTextTag(currency, iconVariant) + " " + costQuantity);
+		SetButtonEnabled(true);
 	}
 
 	private void SetTimePrice(int secondsUntilClaim)
