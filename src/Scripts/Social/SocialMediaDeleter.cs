@@ -73,11 +73,11 @@ public class SocialMediaDeleter : MonoBehaviour
 
 					if (fuelZeroed)
 					{
-						DeleteFuel(false);
+						fuelIds.Remove(requestID);
 					}
 					else if (pbZeroed)
 					{
-						DeletePowerBoost(false);
+						pbIds.Remove(requestID);
 					}
 				}
 
