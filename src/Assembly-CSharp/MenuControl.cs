@@ -234,7 +234,7 @@ public class MenuControl : MonoBehaviour
         levelPopup.Show(level, GameData.instance.levels[level - 2], AnnounceLevelUp);
     }
 
-    // The popup does not call its close action: the next level shows once the one before is closed.
+    // A level reached in the menu shows once no level popup is open.
     private void Update()
     {
         AnnounceLevelUp();

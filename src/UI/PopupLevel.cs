@@ -5,6 +5,7 @@ using UnityEngine;
 public class PopupLevel : MonoBehaviour, IEscapeBackable
 {
 	int reward;
+	Action onClose;
 
 	public Transform glow;
 	public Transform levelLabel;
@@ -50,6 +51,7 @@ public class PopupLevel : MonoBehaviour, IEscapeBackable
 		SetActive(true);
 
 		shareLevel = level;
+		onClose = onCloseAction;
 
 		oldLevelDisplay.text = (level - 1).ToString();
 		newLevelDisplay.text = level.ToString();
@@ -117,6 +119,11 @@ public class PopupLevel : MonoBehaviour, IEscapeBackable
 		SetActive(false);
 
 		shared = false;
+
+		Action action = onClose;
+		onClose = null;
+		if (action != null)
+			action();
 	}
 
 	private void CollectRewardAction()
