@@ -153,7 +153,7 @@ public class TSVData : IEnumerable<TSVData.Row> {
 			for (int i = 0; i < matrix.Length; i++) {
 				string[] lineArray = lines[i].Split('\t');
 				for (int j = 0; j < descriptorArrayLength; j++) {
-					matrix[i][j] = lineArray[j];
+					matrix[i][j] = (j < lineArray.Length) ? lineArray[j] : string.Empty;
 				}
 			}
 		}

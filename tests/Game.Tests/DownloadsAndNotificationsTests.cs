@@ -90,6 +90,15 @@ public class DownloadsAndNotificationsTests
         Host.Reset();
     }
 
+    [Fact]
+    public void TsvSheet_WithAShortRowAndAFinalNewline_IsRead()
+    {
+        TSVData data = TSVData.GetDataFromTSVText("Upgrade map\t\t\ncar\ttier\tpower\n1\t1\n2\t1\t240\n", 2);
+
+        Assert.Equal("", data.FindRow(row => row["car"] == "1")["power"]);
+        Assert.Equal("240", data.FindRow(row => row["car"] == "2")["power"]);
+    }
+
     private static string UseNewDataFolder()
     {
         string folder = PlayerSession.NewSaveFolder();
