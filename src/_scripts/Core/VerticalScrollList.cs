@@ -72,7 +72,7 @@ public class VerticalScrollList : VerticalRoller
 
     public float GetLength()
     {
-        return elementCount*(elementLength+offset)+offset;
+        return ((elementCount + slots.Length - 1) / slots.Length)*(elementLength+offset)+offset;
     }
 
     public void Clear()
