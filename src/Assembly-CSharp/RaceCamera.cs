@@ -52,10 +52,10 @@ public class RaceCamera : MonoBehaviour
 	private void LateUpdate()
 	{
 		float distance = this.GetDistance();
-		float num = (distance >= 0f) ? (distance / this.minDistance) : (-distance / this.maxDistance);
-		num /= 2f;
-		num += 0.5f;
-		this.currentProgress = Mathf.Lerp(this.lastProgress, num, Time.deltaTime * this.speed);
+		float progress = (distance >= 0f) ? (distance / this.minDistance) : (-distance / this.maxDistance);
+		progress /= 2f;
+		progress += 0.5f;
+		this.currentProgress = Mathf.Lerp(this.lastProgress, progress, Time.deltaTime * this.speed);
 		this.lastProgress = this.currentProgress;
 		float time = 0f;
 		if (this.currentProgress <= 0.5f)

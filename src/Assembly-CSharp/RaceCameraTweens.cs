@@ -88,8 +88,8 @@ public class RaceCameraTweens : MonoBehaviour
 	private float GetDistanceFactor()
 	{
 		float z = Mathf.Clamp(this.cameraMove.tf.position.z - this.followedCam.followPoint.position.z, -this.maxDistance, this.maxDistance);
-		float num = z / this.maxDistance;
-		return this.distanceCurve.Evaluate((num + 1f) / 2f);
+		float relativeDistance = z / this.maxDistance;
+		return this.distanceCurve.Evaluate((relativeDistance + 1f) / 2f);
 	}
 
 	public CarHolder car;
@@ -196,12 +196,12 @@ public class RaceCameraTweens : MonoBehaviour
 
 		public float GetTotalVal()
 		{
-			float num = 0f;
+			float total = 0f;
 			foreach (RaceCameraTweens.ValPair valPair in this.vals)
 			{
-				num += valPair.val;
+				total += valPair.val;
 			}
-			return num;
+			return total;
 		}
 
 		private void RemoveCompleted(RaceCameraTweens.ValPair valPair)
@@ -211,14 +211,14 @@ public class RaceCameraTweens : MonoBehaviour
 
 		public void DrawOnGUI(string name, int column, int startRow)
 		{
-			int num = 0;
+			int i = 0;
 			GUIGrid.Box(column, startRow, name);
-			while (num < this.vals.Count)
+			while (i < this.vals.Count)
 			{
-				GUIGrid.Box(column, startRow + num + 1, (this.vals[num].val * this.amplitude).ToString("f2"));
-				num++;
+				GUIGrid.Box(column, startRow + i + 1, (this.vals[i].val * this.amplitude).ToString("f2"));
+				i++;
 			}
-			GUIGrid.Box(column, startRow + num + 1, "Total:\n" + (this.GetTotalVal() * this.amplitude).ToString("f2"));
+			GUIGrid.Box(column, startRow + i + 1, "Total:\n" + (this.GetTotalVal() * this.amplitude).ToString("f2"));
 		}
 
 		public Transform tf;

@@ -36,10 +36,10 @@ public class RaceEndCamera : MonoBehaviour
 			this.target = (this.playerOnly ? this.player : ((this.player.position.z < this.opponent.position.z) ? this.player : this.opponent));
 		}
 		float distance = this.GetDistance(this.target);
-		float num = (distance <= 0f) ? (distance / this.minDistance) : (distance / this.maxDistance);
-		num /= 2f;
-		num += 0.5f;
-		this.currentProgress = num;
+		float progress = (distance <= 0f) ? (distance / this.minDistance) : (distance / this.maxDistance);
+		progress /= 2f;
+		progress += 0.5f;
+		this.currentProgress = progress;
 		float time = 0f;
 		if (this.currentProgress <= 0.5f)
 		{

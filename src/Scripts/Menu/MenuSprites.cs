@@ -483,12 +483,12 @@ public class MenuSprites : MonoBehaviour
 
     public string GetCurrencyTextTag(CurrencyType currency, int variant)
     {
-        int num = Array.FindIndex(this.currencyTextTags, t => t.currency == currency && t.variant == variant);
-        if (num == -1)
+        int index = Array.FindIndex(this.currencyTextTags, t => t.currency == currency && t.variant == variant);
+        if (index == -1)
         {
             return string.Empty;
         }
-        return this.currencyTextTags[num].name;
+        return this.currencyTextTags[index].name;
     }
 
     public static void CleanUp()

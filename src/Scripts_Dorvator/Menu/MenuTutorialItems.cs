@@ -69,10 +69,10 @@ public class MenuTutorialItems : MonoBehaviour
         this.goMap.SetActive(false);
         this.getMoneyForUpgrades.SetActive(false);
         this.goUpgrades.SetActive(false);
-        bool flag = TutorialManager.Instance.UpgradeStep == UpgradeTutorialStep.Explained;
-        this.goUpgrades.SetActive(flag);
-        this.mapBack.SetActive(flag);
-        if (!flag)
+        bool upgradeExplained = TutorialManager.Instance.UpgradeStep == UpgradeTutorialStep.Explained;
+        this.goUpgrades.SetActive(upgradeExplained);
+        this.mapBack.SetActive(upgradeExplained);
+        if (!upgradeExplained)
         {
             switch (TutorialManager.Instance.Step)
             {

@@ -179,9 +179,9 @@ public static class DistributedPrefs
                 {
                     if (gPSSNAP_DATE >= pREFS_DATE)
                     {
-                        int num1 = Convert.ToInt32(GameServices.snapProgress);
-                        int num2 = Convert.ToInt32(PlayerPrefs.GetString("TMP_PROGRESS", "0"));
-                        if (num2 > num1)
+                        int snapshotProgress = Convert.ToInt32(GameServices.snapProgress);
+                        int savedProgress = Convert.ToInt32(PlayerPrefs.GetString("TMP_PROGRESS", "0"));
+                        if (savedProgress > snapshotProgress)
                         {
                             Prime31.PlayGameServices.deleteSnapshot("Main");
                             SaveManager.Instance.ForceDelayedSave();
