@@ -1737,7 +1737,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 List<string> prefsToCopy = (List<string>)datas[0];
                 string playerId = (string)datas[3];
                 Dictionary<string, object> request = new Dictionary<string, object>();
-                request.Add("PlayFabId", (object)playerId);
+                request.Add("PlayFabId", playerId);
                 request.Add("Keys", prefsToCopy);
                 PlayFabHelper.ExecuteCloudScript("OverrideFacebook", request, OverrideFacebookSuccess, OverrideFacebookFail, datas[1]);
             }
@@ -2102,7 +2102,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             {
                 string playerId = (string)datas[2];
                 Dictionary<string, object> request = new Dictionary<string, object>();
-                request.Add("PlayFabId", (object)playerId);
+                request.Add("PlayFabId", playerId);
                 PlayFabHelper.ExecuteCloudScript("OverrideFacebook", request, OverrideFacebookInPokerSuccess, OverrideFacebookInPokerFail, datas[0]);
             }
         }

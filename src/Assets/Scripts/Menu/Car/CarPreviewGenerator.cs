@@ -40,7 +40,7 @@ public class CarPreviewGenerator : MonoBehaviour
 
   public void CancelGenerating(CarDescriptor carDescriptor)
   {
-    PreviewRequest req = requests.Find(r => (object)r.descriptor == (object)carDescriptor);
+    PreviewRequest req = requests.Find(r => r.descriptor == carDescriptor);
 
     if(req != null)
     {
