@@ -74,12 +74,12 @@ public class SimCarReplay {
         int lastShift = Array.FindIndex(inputs, (f) => f.shift);
         int nitroPress = Array.FindIndex(inputs, (f) => f.nitro);
 
+        CarInputFrame[] shiftFrames = Array.FindAll(inputs, (f) => f.shift);
         //Shifts TSV
         if (lastShift >= 0) {
-            CarInputFrame[] shiftInputs = Array.FindAll(inputs, (f) => f.shift);
-            string[] shifts = new string[shiftInputs.Length];
-            for(int i=0; i<shiftInputs.Length; i++) {
-                shifts[i] = (shiftInputs[i].frameTime * 1000).ToString();
+            string[] shifts = new string[shiftFrames.Length];
+            for(int i=0; i<shiftFrames.Length; i++) {
+                shifts[i] = (shiftFrames[i].frameTime * 1000).ToString();
             }
 
             tsv += string.Join(",", shifts);
@@ -87,7 +87,6 @@ public class SimCarReplay {
         tsv += "\t";
 
         //Formatting shifts in separate columns
-        CarInputFrame[] shiftFrames = Array.FindAll(inputs, (f) => f.shift);
         int numColumns = 7;
 
         for (int i = 0; i < numColumns; i++) {
