@@ -96,8 +96,6 @@ public class LootboxShopItem : MonoBehaviour
 				SetTimePrice(secondsUntilClaimable);
 				buttonColorElement.sprite = buttonColorSprites[0];
 
-				this.CancelInvoke(RefreshPrice);
-				this.CancelInvoke(TickDownTime);
 				if (secondsUntilClaimable > 0)
 				{
 					this.Invoke(RefreshPrice, secondsUntilClaimable + 1);
