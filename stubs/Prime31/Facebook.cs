@@ -1,4 +1,5 @@
-// Stand-in for Prime31's Facebook plugin: one local player with no friends; graph requests answer from what the game sent.
+// Stand-in for Prime31's Facebook plugin: one local player with no friends, whose login fails while the device is offline;
+// graph requests answer from what the game sent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,10 +13,12 @@ namespace Prime31
     public static class FacebookManager
     {
         public static event Action sessionOpenedEvent;
+        public static event Action<P31Error> loginFailedEvent;
         public static event Action<P31Error> shareDialogFailedEvent;
         public static event Action<string> dialogCompletedWithUrlEvent;
 
         internal static void SessionOpened() { if (sessionOpenedEvent != null) sessionOpenedEvent(); }
+        internal static void LoginFailed() { if (loginFailedEvent != null) loginFailedEvent(new P31Error()); }
         internal static void DialogCompleted(string url) { if (dialogCompletedWithUrlEvent != null) dialogCompletedWithUrlEvent(url); }
     }
 
@@ -31,6 +34,11 @@ namespace Prime31
         {
             StandIn.SdkCallbacks.Post(() =>
             {
+                if (StandIn.Host.Reachability == NetworkReachability.NotReachable)
+                {
+                    FacebookManager.LoginFailed();
+                    return;
+                }
                 loggedIn = true;
                 FacebookManager.SessionOpened();
             });

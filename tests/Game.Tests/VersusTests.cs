@@ -147,4 +147,17 @@ public class VersusTests
         Assert.DoesNotContain("NoNetPopup", first + second);
         Assert.DoesNotContain("error", first + second);
     }
+
+    [Fact]
+    public void VersusLogin_FailedOffline_ShowsTheConnectionError_AndTheNextLoginOnlineGoesThrough()
+    {
+        string output = PlayerSession.Run(PlayerSession.NewSaveFolder(), PlayerMoves.Join(OpenVersus,
+            "net off", "press VersusPane LoginFBAction", "wait 7", "show", "press Popup ButtonAction 0", "wait 1",
+            "net on", "press VersusMapItem ButtonAction", "wait 2", "press VersusPane LoginFBAction", "wait 7", "show", "quit"));
+        string[] shows = output.Split("scene ");
+
+        Assert.Contains("Popup NoNetPopup", shows[1]);
+        Assert.Contains("premiumDisplay/display=30 |", shows[2]);
+        Assert.DoesNotContain("Window loadingWindow", output);
+    }
 }

@@ -46,12 +46,20 @@ public class SocialMedia : MonoBehaviour
 		else
 		{
 			Action posting = null;
+			Action<P31Error> failed = null;
 			posting = () =>
 			{
 				FacebookManager.sessionOpenedEvent -= posting;
+				FacebookManager.loginFailedEvent -= failed;
 				PostToFacebook(share);
 			};
+			failed = error =>
+			{
+				FacebookManager.sessionOpenedEvent -= posting;
+				FacebookManager.loginFailedEvent -= failed;
+			};
 			FacebookManager.sessionOpenedEvent += posting;
+			FacebookManager.loginFailedEvent += failed;
 			FacebookCombo.loginWithReadPermissions(new[] { "email" });
 		}
 	}
@@ -95,15 +103,24 @@ public class SocialMedia : MonoBehaviour
 
 		instance.isFbLoggingIn = true;
 		FacebookManager.sessionOpenedEvent += instance.FbSessionOpened;
+		FacebookManager.loginFailedEvent += instance.FbLoginFailed;
 		FacebookCombo.loginWithReadPermissions(new[] { "public_profile" });
 	}
 
 	private void FbSessionOpened()
 	{
 		FacebookManager.sessionOpenedEvent -= FbSessionOpened;
+		FacebookManager.loginFailedEvent -= FbLoginFailed;
 		isFbLoggingIn = false;
 		if (!PlayerData.ReceivedRewardForFacebook)
 			PlayerData.ReceiveRewardForFacebook(GameData.instance.facebookLoginReward);
+	}
+
+	private void FbLoginFailed(P31Error error)
+	{
+		FacebookManager.sessionOpenedEvent -= FbSessionOpened;
+		FacebookManager.loginFailedEvent -= FbLoginFailed;
+		isFbLoggingIn = false;
 	}
 
 	public void RefreshFBUserInfo(Action finished)
