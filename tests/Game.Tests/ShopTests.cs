@@ -111,6 +111,28 @@ public class ShopTests
         Host.Reset();
     }
 
+    [Fact]
+    public void ShopRoller_DraggedLeftPastHalfAPage_TurnsToTheNextPageOnce()
+    {
+        Host.Reset();
+        var roller = new UnityEngine.GameObject("roller").AddComponent<PagedHorizontalRoller>();
+        roller.start = -200f;
+        roller.pageWidth = 100f;
+        roller.pageCount = 3;
+        roller.changePageThreshold = 50f;
+        roller.Init();
+
+        // 100 pixels on the 1280 wide screen move the page 60 units
+        roller.Pressed(new UnityEngine.Vector2(600f, 0f));
+        roller.Dragged(new UnityEngine.Vector2(500f, 0f));
+        roller.Dragged(new UnityEngine.Vector2(490f, 0f));
+        Assert.Equal(1, roller.currentPageIndex);
+        roller.Released();
+
+        Assert.Equal(1, roller.currentPageIndex);
+        Host.Reset();
+    }
+
     private static void MoveLootboxClaimBack(string save, TimeSpan time)
     {
         SaveFile.EditEntry(save, "LB", lootboxes => {

@@ -5,6 +5,8 @@ public class PagedHorizontalRoller : HorizontalRoller
 {
     private Vector2 initialTouchPoint;
 
+    private int pressedPageIndex;
+
     public int currentPageIndex;
 
     public float pageWidth;
@@ -29,6 +31,7 @@ public class PagedHorizontalRoller : HorizontalRoller
     {
         base.Pressed(touchPoint);
         this.initialTouchPoint = touchPoint;
+        this.pressedPageIndex = this.currentPageIndex;
     }
 
     public override void Dragged(Vector2 touchPoint)
@@ -44,11 +47,11 @@ public class PagedHorizontalRoller : HorizontalRoller
         this.currentCoord += (touchPoint.x - this.lastTouchPoint.x) * 2f * (float)this.camScale / (float)Screen.width;
         if (this.currentCoord > this.GetCurrentElementPosition() + this.changePageThreshold)
         {
-            this.PageChanged(1);
+            this.PageChanged(-1);
         }
         if (this.currentCoord < this.GetCurrentElementPosition() - this.changePageThreshold)
         {
-            this.PageChanged(-1);
+            this.PageChanged(1);
         }
         this.lastTouchPoint = touchPoint;
     }
@@ -57,7 +60,8 @@ public class PagedHorizontalRoller : HorizontalRoller
     {
         base.Released();
         float x = (this.lastTouchPoint - this.initialTouchPoint).x;
-        if (Mathf.Abs(x) > this.changePageThreshold)
+        // A drag that already turned the page turns no further one
+        if (Mathf.Abs(x) > this.changePageThreshold && this.currentPageIndex == this.pressedPageIndex)
         {
             this.PageChanged((x > 0f) ? -1 : 1);
         }
