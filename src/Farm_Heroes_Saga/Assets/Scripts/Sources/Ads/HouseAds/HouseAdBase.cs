@@ -18,6 +18,7 @@ public class HouseAdBase : MonoBehaviour
 
 	public event Action OnClicked;
 	public event Action OnClosed;
+	public event Action OnLoaded;
 	public event Action<string> OnError;
 
 	public virtual void Init()
@@ -60,6 +61,8 @@ public class HouseAdBase : MonoBehaviour
 		Texture2D picture = request.texture;
 		adImage.sprite = Sprite.Create(picture, new Rect(0, 0, picture.width, picture.height), new Vector2(0.5f, 0.5f), 100f);
 		isLoaded = true;
+		if (OnLoaded != null)
+			OnLoaded();
 	}
 
 	protected void ShowAd()

@@ -52,6 +52,7 @@ public class HouseAdInterstitial : HouseAdBase, IAdsCompany
 		hauseAdType = HauseAdType.Interstitial;
 		OnClicked += adClicked;
 		OnClosed += adClosed;
+		OnLoaded += adLoaded;
 		base.OnError += ErrorEvent;
 
 
@@ -120,6 +121,14 @@ public class HouseAdInterstitial : HouseAdBase, IAdsCompany
 	public void adClosed()
 	{
 		Hide();
+	}
+
+	public void adLoaded()
+	{
+		if (OnLoad != null)
+		{
+			OnLoad(this);
+		}
 	}
 
 	public void ErrorEvent(string msg)
