@@ -127,6 +127,7 @@ namespace Revive {
 					yield break;
 				}
 				if (string.IsNullOrEmpty (request.error)) {
+					SetCompetitionVersion(configurationOfCompetition.competition_version);
 					yield return StartCoroutine(GetContentFromJson( request.text));
 				} else {
 					Error(request.error);
@@ -181,7 +182,6 @@ namespace Revive {
 
 					if(configurationOfCompetition.competition_version > GetCompetitionVersion()){
 						DeleteOldVersionTexture2D();
-						SetCompetitionVersion(configurationOfCompetition.competition_version);
 						WWWForm messageToSend = new WWWForm();
 						messageToSend.AddField ("zoneid", configurationOfCompetition.competition_zoneid);
 						StartCoroutine(GetContent(messageToSend));
