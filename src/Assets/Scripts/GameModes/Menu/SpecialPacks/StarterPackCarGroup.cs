@@ -18,10 +18,10 @@ public class StarterPackCarGroup : MonoBehaviour {
         if (car != null) {
             var desc = car.GetDescriptor();
             if ((descriptor == null) || !descriptor.IsSame(desc)) {
-                descriptor = desc;
                 if (generatingPreview) {
                     CancelPreviewGeneration();
                 }
+                descriptor = desc;
                 GeneratePreview();
             } else {
                 // don't need to do anything! already generated same texture
